@@ -1,0 +1,105 @@
+using Microsoft.Xna.Framework;
+
+namespace XnaProject
+{
+    /// <summary>
+    /// Implements demo level select screen
+    /// </summary>
+    class DemoSelectScreen : MenuScreen
+    {
+        #region Initialization
+
+
+        /// <summary>
+        /// Constructs ADemoSelectScreen
+        /// </summary>
+        public DemoSelectScreen()
+            : base("Demo Selection")
+        {
+            // add menu entries
+            MenuEntry def01DemoBeach = new MenuEntry("The Beach");
+            // Each entry below is wired to its handler and then added in the same order, so the
+            // on-screen order is the order of the MenuEntries.Add calls.
+            MenuEntry def01DemoForest = new MenuEntry("The Forest");
+            MenuEntry def01DemoDesert = new MenuEntry("The Desert");
+            MenuEntry def01DemoMountains = new MenuEntry("The Mountains");
+            MenuEntry def01DemoSpace = new MenuEntry("Space");
+            MenuEntry def01MenuBack = new MenuEntry("Return to Main Menu");
+
+            // hook up menu event handlers
+            def01DemoBeach.Selected += Level01Selected;
+            def01DemoForest.Selected += Level02Selected;
+            def01DemoDesert.Selected += Level03Selected;
+            def01DemoMountains.Selected += Level04Selected;
+            def01DemoSpace.Selected += Level05Selected;
+            // Picking the last entry runs the same path as pressing cancel, so both go back to the
+            // main menu.
+            def01MenuBack.Selected += OnCancel;
+
+
+            // add entries to menu
+            MenuEntries.Add(def01DemoBeach);
+            MenuEntries.Add(def01DemoForest);
+            MenuEntries.Add(def01DemoDesert);
+            MenuEntries.Add(def01DemoMountains);
+            MenuEntries.Add(def01DemoSpace);
+            MenuEntries.Add(def01MenuBack);
+            
+        }
+
+        #endregion
+
+        #region Update and Draw
+
+        /// <summary>
+        /// Updates the demo selection screen
+        /// </summary>
+        public override void Update(GameTime gameTime, bool otherScreenHasFocus, bool coveredByOtherScreen)
+        {
+            // Update each nested MenuEntry object.
+            base.Update(gameTime, otherScreenHasFocus, coveredByOtherScreen);
+        }
+
+        #endregion
+        
+        #region Event Handlers
+
+
+        void Level01Selected(object sender, PlayerIndexEventArgs e)
+        {
+            // Each level handler loads a LevelScreen through the loading screen, keyed by a path
+            // under XmlLevels, and passes on the index of the player who made the choice.
+            LoadingScreen.Load(ScreenManager, true, e.PlayerIndex, new LevelScreen("XmlLevels/demoBeach"));
+        }
+
+        void Level02Selected(object sender, PlayerIndexEventArgs e)
+        {
+            LoadingScreen.Load(ScreenManager, true, e.PlayerIndex, new LevelScreen("XmlLevels/demoForest"));
+        }
+
+        void Level03Selected(object sender, PlayerIndexEventArgs e)
+        {
+            LoadingScreen.Load(ScreenManager, true, e.PlayerIndex, new LevelScreen("XmlLevels/demoDesert"));
+        }
+
+        void Level04Selected(object sender, PlayerIndexEventArgs e)
+        {
+            LoadingScreen.Load(ScreenManager, true, e.PlayerIndex, new LevelScreen("XmlLevels/demoMountains"));
+        }
+
+        void Level05Selected(object sender, PlayerIndexEventArgs e)
+        {
+            LoadingScreen.Load(ScreenManager, true, e.PlayerIndex, new LevelScreen("XmlLevels/demoSpace"));
+        }
+        
+        /// <summary>
+        /// Responds to user cancelling, returning to the main menu.
+        /// </summary>
+        protected override void OnCancel(PlayerIndex playerIndex)
+        {
+            // Cancelling adds a fresh MainMenuScreen rather than only closing this one.
+            ScreenManager.AddScreen(new MainMenuScreen(), playerIndex);
+        }
+        #endregion
+    }
+}

@@ -39,7 +39,7 @@ namespace CutscenesLibrary
     private GraphicsDevice _graphics;
     private SpriteBatch _spriteBatch;
     private RenderTarget2D _renderTarget;
-    private DepthStencilBuffer _depthStencilBuffer;
+    private DepthFormat _depthStencilBuffer;
 
     /// <summary>
     /// Colour Array
@@ -125,31 +125,36 @@ namespace CutscenesLibrary
     {
       // When the surface format is swapped for the display format, the multisample check is
       // skipped and the device's multisample type is kept.
-      MultiSampleType sampleType = device.PresentationParameters.MultiSampleType;
+      int sampleType = device.PresentationParameters.MultiSampleCount;
+      SurfaceFormat selectedFormat;
+      DepthFormat selectedDepth;
+      int selectedSampleType;
 
-      if (!GraphicsAdapter.DefaultAdapter.CheckDeviceFormat(DeviceType.Hardware, GraphicsAdapter.DefaultAdapter.CurrentDisplayMode.Format,
-          TextureUsage.None, QueryUsages.None, ResourceType.RenderTarget, surface))
+      if (!GraphicsAdapter.DefaultAdapter.QueryRenderTargetFormat(device.GraphicsProfile, surface, DepthFormat.Depth24Stencil8,
+          sampleType, out selectedFormat, out selectedDepth, out selectedSampleType) && selectedFormat != surface)
       {
         surface = device.DisplayMode.Format;
       }
-      else if (!GraphicsAdapter.DefaultAdapter.CheckDeviceMultiSampleType(DeviceType.Hardware, surface, device.PresentationParameters.IsFullScreen, sampleType))
+      else if (selectedSampleType != sampleType)
       {
-        sampleType = MultiSampleType.None;
+        sampleType = 0;
       }
 
       // The width and height arguments are overwritten here, so the result always matches the back
       // buffer, adjusted to what the hardware accepts.
       CheckTextureSize(device.PresentationParameters.BackBufferWidth, device.PresentationParameters.BackBufferHeight, out width, out height);
 
-      return new RenderTarget2D(device, width, height, numberLevels, surface, sampleType, 0);
+      return new RenderTarget2D(device, width, height, numberLevels > 1, surface, DepthFormat.Depth24Stencil8, sampleType, RenderTargetUsage.DiscardContents);
     }
 
     public static bool CheckTextureSize(int width, int height, out int newwidth, out int newheight)
     {
       bool resize = false;
-      GraphicsDeviceCapabilities capabilities = GraphicsAdapter.DefaultAdapter.GetCapabilities(DeviceType.Hardware);
+      // The Reach profile limits textures to 2048 and asks for power-of-two sizes; HiDef allows 4096.
+      bool requiresPower2 = !GraphicsAdapter.DefaultAdapter.IsProfileSupported(GraphicsProfile.HiDef);
+      int maxTextureSize = requiresPower2 ? 2048 : 4096;
 
-      if (capabilities.TextureCapabilities.RequiresPower2)
+      if (requiresPower2)
       {
         resize = true;
         // Rounds up to a power of two, for example 720 becomes 1024 and 1280 becomes 2048. A size
@@ -161,35 +166,26 @@ namespace CutscenesLibrary
         height = (int)Math.Pow(2.0, num);
       }
 
-      if (capabilities.TextureCapabilities.RequiresSquareOnly)
-      {
-        resize = true;
-        width = Math.Max(width, height);
-        height = width;
-      }
-
       // The clamp runs last, so a power-of-two or square size can still be cut below what those
       // rules require.
-      newwidth = Math.Min(capabilities.MaxTextureWidth, width);
-      newheight = Math.Min(capabilities.MaxTextureHeight, height);
+      newwidth = Math.Min(maxTextureSize, width);
+      newheight = Math.Min(maxTextureSize, height);
       return resize;
     }
 
-    public static DepthStencilBuffer CreateDepthStencil(RenderTarget2D target)
+    public static DepthFormat CreateDepthStencil(RenderTarget2D target)
     {
-      return new DepthStencilBuffer(target.GraphicsDevice, target.Width, target.Height, target.GraphicsDevice.DepthStencilBuffer.Format, target.MultiSampleType, target.MultiSampleQuality);
+      return target.DepthStencilFormat;
     }
     /// <summary>
     /// Falls back to the device's current depth format when the requested one cannot pair with the
     /// target.
     /// </summary>
-    public static DepthStencilBuffer CreateDepthStencil(RenderTarget2D target, DepthFormat depth)
+    public static DepthFormat CreateDepthStencil(RenderTarget2D target, DepthFormat depth)
     {
-      if (GraphicsAdapter.DefaultAdapter.CheckDepthStencilMatch(DeviceType.Hardware, 
-          GraphicsAdapter.DefaultAdapter.CurrentDisplayMode.Format, 
-          target.Format, depth))
+      if (target.DepthStencilFormat == depth)
       {
-        return new DepthStencilBuffer(target.GraphicsDevice, target.Width, target.Height, depth, target.MultiSampleType, target.MultiSampleQuality);
+        return depth;
       }
 
       return CreateDepthStencil(target);
@@ -209,11 +205,11 @@ namespace CutscenesLibrary
       Vector2 internalFontLineHeight = height.MeasureString(textOutput);
 
       // new render target
-      _graphics.SetRenderTarget(0, _renderTarget);
+      _graphics.SetRenderTarget(_renderTarget);
 
       // set the new depth stencil
-      DepthStencilBuffer old = _graphics.DepthStencilBuffer;
-      _graphics.DepthStencilBuffer = _depthStencilBuffer;
+      DepthStencilState old = _graphics.DepthStencilState;
+      _graphics.DepthStencilState = DepthStencilState.Default;
 
       Color clearColor = Color.Yellow;
 
@@ -255,13 +251,13 @@ namespace CutscenesLibrary
       _spriteBatch.End();
 
       // and onto the graphics device back buffer
-      _graphics.SetRenderTarget(0, null);
+      _graphics.SetRenderTarget(null);
 
       // reset the depth stencil
-      _graphics.DepthStencilBuffer = old;
+      _graphics.DepthStencilState = old;
 
       // resolve render target.
-      Texture2D finalTexture = _renderTarget.GetTexture();
+      Texture2D finalTexture = _renderTarget;
 
       // Wrapped text is cropped to 1024 wide. Otherwise the crop is the pen position plus 24, for
       // example 300 becomes 324.
@@ -287,7 +283,7 @@ namespace CutscenesLibrary
       // must still fit inside the surface or GetData fails.
       Color[] croppedPixel = new Color[cropped.Width * cropped.Height];
 
-      Texture2D pictureThumbnail = new Texture2D(_graphics, cropped.Width, cropped.Height, 1, TextureUsage.None, SurfaceFormat.Color);
+      Texture2D pictureThumbnail = new Texture2D(_graphics, cropped.Width, cropped.Height, false, SurfaceFormat.Color);
 
       finalTexture.GetData<Color>(0, cropped, croppedPixel, 0, cropped.Width * cropped.Height);
 

@@ -54,7 +54,7 @@ namespace XnaProject
             // Centres the message in the viewport, independently of where the background box is
             // centred.
             Vector2 textPosition = (viewportSize - messageSize) / 2;
-            Color color = new Color(255, 255, 255, fade);
+            Color color = new Color(255, 255, 255, (int)fade);
 
             spriteBatch.Begin();
 

@@ -6,7 +6,6 @@ using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Input;
 using System;
 using System.Collections.Generic;
-using XnaProject.Managers;
 using XnaProject.Components;
 using XnaLibrary;
 #endregion
@@ -208,7 +207,7 @@ namespace XnaProject
             // length.
             Vector2 titleOrigin = font.MeasureString(menuTitle) / 2;
             // Alpha follows TransitionAlpha, so the title fades with the screen.
-            Color titleColor = new Color(192, 192, 192, TransitionAlpha);
+            Color titleColor = new Color(192, 192, 192, (int)TransitionAlpha);
             float titleScale = 1.25f;
 
 
@@ -243,7 +242,7 @@ namespace XnaProject
             xOffset = centerY + imgWidth / 2;
 
             SpriteBatch spriteBatch = this.ScreenManager.SpriteBatch;
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend);
 
           
             // Dark backing
@@ -259,7 +258,7 @@ namespace XnaProject
                 barTexture,
                 backing,
                 null,
-                new Color(Microsoft.Xna.Framework.Graphics.Color.Black, 100),
+                new Color(Microsoft.Xna.Framework.Color.Black, 100),
                 0,
                 Vector2.Zero,
                 SpriteEffects.None,
@@ -347,7 +346,7 @@ namespace XnaProject
                         barTexture,
                         bar,
                         null,
-                        new Color(Microsoft.Xna.Framework.Graphics.Color.Black, TransitionAlpha),
+                        new Color(Microsoft.Xna.Framework.Color.Black, TransitionAlpha),
                         0,
                         Vector2.Zero,
                         SpriteEffects.None,
@@ -357,7 +356,7 @@ namespace XnaProject
                         barTexture,
                         barColor,
                         null,
-                        new Color(Microsoft.Xna.Framework.Graphics.Color.Green, TransitionAlpha),
+                        new Color(Microsoft.Xna.Framework.Color.Green, TransitionAlpha),
                         0,
                         Vector2.Zero,
                         SpriteEffects.None,
@@ -373,7 +372,7 @@ namespace XnaProject
                         smallFont,
                         progressString,
                         progressStringPos,
-                        new Color(Microsoft.Xna.Framework.Graphics.Color.White, TransitionAlpha),
+                        new Color(Microsoft.Xna.Framework.Color.White, TransitionAlpha),
                         0,
                         progressStringOrigin,
                         1,
@@ -497,7 +496,7 @@ namespace XnaProject
             // DRAW TITLE
             Vector2 titlePosition = new Vector2(426, 80);
             Vector2 titleOrigin = font.MeasureString(menuTitle) / 2;
-            Color titleColor = new Color(192, 192, 192, TransitionAlpha);
+            Color titleColor = new Color(192, 192, 192, (int)TransitionAlpha);
             float titleScale = 1.25f;
 
 

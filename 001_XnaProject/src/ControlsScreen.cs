@@ -99,7 +99,7 @@ namespace XnaProject
             SpriteFont font = ScreenManager.Font;
 
              
-                spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
+                spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend);
 
                 // 900x500 panel centred on the screen. The corner is moved back by half of each
                 // size, 450 and 250.
@@ -142,7 +142,7 @@ namespace XnaProject
             {
                 Vector2 titlePosition = new Vector2(Hud.TopCenter.X, Hud.TopCenter.Y + 70);
                 Vector2 titleOrigin = font.MeasureString(menuTitle) / 2;
-                Color titleColor = new Color(255, 255, 255, TransitionAlpha);
+                Color titleColor = new Color(255, 255, 255, (int)TransitionAlpha);
                 float titleScale = 1.25f;
 
                 // The overlay fades with TransitionAlpha and is centred on the screen using its

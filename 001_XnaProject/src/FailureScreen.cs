@@ -155,7 +155,7 @@ namespace XnaProject
         {
             const string message = "Are you sure you want to quit this game?";
 
-            MessageBoxScreen confirmQuitMessageBox = new ExitBoxScreen(message);
+            ExitBoxScreen confirmQuitMessageBox = new ExitBoxScreen(message);
 
             confirmQuitMessageBox.Accepted += ConfirmQuitMessageBoxAccepted;
 

@@ -101,8 +101,8 @@ namespace XnaProject
             renderTarget = new RenderTarget2D(ScreenManager.GraphicsDevice,
                     pp.BackBufferWidth,
                     pp.BackBufferHeight,
-                    1,
-                    ScreenManager.GraphicsDevice.DisplayMode.Format);
+                    false,
+                    ScreenManager.GraphicsDevice.DisplayMode.Format, DepthFormat.None);
         }
 
         /// <summary>
@@ -529,11 +529,11 @@ namespace XnaProject
         {
             // The scene is drawn into renderTarget rather than the back buffer, so ScreenShake can
             // move the whole frame afterwards.
-            ScreenManager.GraphicsDevice.SetRenderTarget(0, renderTarget);
+            ScreenManager.GraphicsDevice.SetRenderTarget(renderTarget);
             ScreenManager.GraphicsDevice.Clear(ClearOptions.Target, backgroundColor, 0, 0);
 
             // Start in Some Mode
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None, ViewTransformationMatrix());
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend, null, null, null, null, ViewTransformationMatrix());
 
             #region Draw Background
             DrawBackground(spriteBatch);
@@ -559,7 +559,7 @@ namespace XnaProject
             spriteBatch.End();
 
             // Start in some mode
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.BackToFront, SaveStateMode.None, ViewTransformationMatrix());
+            spriteBatch.Begin(SpriteSortMode.BackToFront, BlendState.AlphaBlend, null, null, null, null, ViewTransformationMatrix());
 
             #region ReDraw Zones
             foreach (Zone zone in level.Zones)
@@ -657,7 +657,7 @@ namespace XnaProject
             spriteBatch.End();
 
             // Start in some mode
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None, ViewTransformationMatrix());
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend, null, null, null, null, ViewTransformationMatrix());
 
             player.InputWheel.Draw(spriteBatch);
 

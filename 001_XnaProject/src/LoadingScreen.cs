@@ -272,7 +272,7 @@ namespace XnaProject
                 Vector2 viewportSize = new Vector2(viewport.Width, viewport.Height);
                 font.MeasureString(message);
 
-                Color color = new Color(255, 255, 255, TransitionAlpha);
+                Color color = new Color(255, 255, 255, (int)TransitionAlpha);
 
                 spriteBatch.Begin();
 
@@ -332,10 +332,9 @@ namespace XnaProject
             // 3,000,000 and a delta of 100,000, this gives 100,000 × 10,000,000 / 3,000,000 =
             // 333,333 ticks, about 33.3 ms.
             TimeSpan elapsedGameTime = TimeSpan.FromTicks(deltaTime * TimeSpan.TicksPerSecond / Stopwatch.Frequency);
-            TimeSpan totalRealTime = loadStartTime.TotalRealTime + elapsedGameTime;
             TimeSpan totalGameTime = loadStartTime.TotalGameTime + elapsedGameTime;
 
-            return new GameTime(totalRealTime, elapsedGameTime, totalGameTime, elapsedGameTime);
+            return new GameTime(totalGameTime, elapsedGameTime);
         }
 
         /// <summary>

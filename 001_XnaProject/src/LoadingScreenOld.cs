@@ -243,7 +243,7 @@ namespace XnaProject
                 Vector2 spriteHalfTexture = new Vector2(sprite.Width / 2, sprite.Height );
 
                 // Alpha follows the transition so logo, sprite and tip fade together.
-                Color color = new Color(255, 255, 255, TransitionAlpha);
+                Color color = new Color(255, 255, 255, (int)TransitionAlpha);
 
                 spriteBatch.Begin();
 

@@ -309,7 +309,7 @@ namespace XnaProject
         void OptionsMenuEntrySelected(object sender, PlayerIndexEventArgs e)
         {
             // go to options screen
-            ScreenManager.AddScreen(new OptionsMenuScreen(), e.PlayerIndex);
+            ScreenManager.AddScreen(new HelpAndOptionsScreen(), e.PlayerIndex);
         }
         #endregion
         #region Quit

@@ -70,7 +70,7 @@ namespace XnaProject
                                 (int)textSize.X + 64,
                                 (int)textSize.Y + 32);
             
-            Color color = new Color(255, 255, 255, TransitionAlpha);
+            Color color = new Color(255, 255, 255, (int)TransitionAlpha);
 
             spriteBatch.Begin();
 
@@ -90,15 +90,15 @@ namespace XnaProject
                 0, center, 0.8f,
                 SpriteEffects.None, 0);
 
-            spriteBatch.DrawString(font, text, scoreTitlePosition, new Color(Microsoft.Xna.Framework.Graphics.Color.DarkRed, color.A));
+            spriteBatch.DrawString(font, text, scoreTitlePosition, new Color(Microsoft.Xna.Framework.Color.DarkRed, color.A));
 
             Vector2 continuePositionOrigin = font.MeasureString(continueText) / 2;
             continuePositionOrigin.X = 0;
 
-            spriteBatch.Draw(buttonATexture, continuePosition, null, color, 0f, Hud.GetTextureOrigin(buttonATexture), 1f, SpriteEffects.None, 0);
+            spriteBatch.Draw(aButtonTexture, continuePosition, null, color, 0f, Hud.GetTextureOrigin(aButtonTexture), 1f, SpriteEffects.None, 0);
             spriteBatch.DrawString(font, continueText,
                 continuePosition + new Vector2(30, 0),
-                new Color(Microsoft.Xna.Framework.Graphics.Color.Green, TransitionAlpha),
+                new Color(Microsoft.Xna.Framework.Color.Green, TransitionAlpha),
                 0, continuePositionOrigin, 1, SpriteEffects.None, 0);         
             
             spriteBatch.End();

@@ -43,8 +43,8 @@ namespace XnaProject
 
             backingTexture = AssetManager.GetTexture(@"Textures/Hud/backing");
 
-            aTexture = AssetManager.GetTexture(@"Textures/Icons/button_a");
-            bTexture = AssetManager.GetTexture(@"Textures/Icons/button_b");
+            aButtonTexture = AssetManager.GetTexture(@"Textures/Icons/button_a");
+            bButtonTexture = AssetManager.GetTexture(@"Textures/Icons/button_b");
         }
         
 
@@ -58,7 +58,7 @@ namespace XnaProject
 
             // Only Accepted is hooked, so declining simply closes the box and leaves the pause
             // menu open.
-            MessageBoxScreen confirmQuitMessageBox = new ExitBoxScreen(message);
+            ExitBoxScreen confirmQuitMessageBox = new ExitBoxScreen(message);
 
             confirmQuitMessageBox.Accepted += ConfirmQuitMessageBoxAccepted;
         

@@ -27,7 +27,7 @@ namespace XnaProject
         SpriteFont mediumFont;
         SpriteFont bigFont;
         Texture2D blankTexture;
-        ResolveTexture2D colorBuffer;
+        RenderTarget2D colorBuffer;
 
         List<GameScreen> screens = new List<GameScreen>();
         /// <summary>
@@ -102,12 +102,13 @@ namespace XnaProject
             PresentationParameters pp = GraphicsDevice.PresentationParameters;
             // Sized and formatted like the back buffer so it can be drawn over the full screen
             // one-to-one.
-            colorBuffer = new ResolveTexture2D(GraphicsDevice, pp.BackBufferWidth, pp.BackBufferHeight, 1, pp.BackBufferFormat);
+            colorBuffer = new RenderTarget2D(GraphicsDevice, pp.BackBufferWidth, pp.BackBufferHeight, false, pp.BackBufferFormat, DepthFormat.None);
 
             // Clearing before the first resolve means the buffer starts as transparent black
             // rather than undefined content.
-            GraphicsDevice.Clear(Color.TransparentBlack);
-            GraphicsDevice.ResolveBackBuffer(colorBuffer);
+            GraphicsDevice.SetRenderTarget(colorBuffer);
+            GraphicsDevice.Clear(Color.Transparent);
+            GraphicsDevice.SetRenderTarget(null);
 
             isInitialized = true;
         }
@@ -249,13 +250,16 @@ namespace XnaProject
         }
         void MotionBlur()
         {
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None);
-            spriteBatch.Draw(colorBuffer, Vector2.Zero, new Color(255, 255, 255, MotionBlurAlpha));
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend);
+            spriteBatch.Draw(colorBuffer, Vector2.Zero, new Color(255, 255, 255, (int)MotionBlurAlpha));
             spriteBatch.End();
 
-            GraphicsDevice.ResolveBackBuffer(colorBuffer);
+            // The back buffer cannot be resolved into a texture, so its pixels are copied.
+            Color[] backBuffer = new Color[colorBuffer.Width * colorBuffer.Height];
+            GraphicsDevice.GetBackBufferData(backBuffer);
+            colorBuffer.SetData(backBuffer);
 
-            spriteBatch.Begin(SpriteBlendMode.None, SpriteSortMode.Deferred, SaveStateMode.None);
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.Opaque);
             spriteBatch.Draw(colorBuffer, Vector2.Zero, Color.White);
             spriteBatch.End();
         }
@@ -334,7 +338,7 @@ namespace XnaProject
             Viewport viewport = GraphicsDevice.Viewport;
 
             spriteBatch.Begin();
-            spriteBatch.Draw(blankTexture, new Rectangle(0, 0, viewport.Width, viewport.Height), new Color(0, 0, 0, (byte)alpha));
+            spriteBatch.Draw(blankTexture, new Rectangle(0, 0, viewport.Width, viewport.Height), new Color(0, 0, 0, (int)(byte)alpha));
             spriteBatch.End();
         }
 

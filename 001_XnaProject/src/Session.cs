@@ -11,6 +11,7 @@ using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 
 using XnaLibrary;
+using XnaProject.Components;
 
 #endregion
 
@@ -2060,8 +2061,8 @@ namespace XnaProject
 
             #region -----START-----
 
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred,
-                SaveStateMode.None, GetCameraTransform());
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend,
+                null, null, null, null, GetCameraTransform());
 
             Vector2 previousPos = Vector2.Zero;
 

@@ -21,6 +21,7 @@ namespace XnaProject
 
        string completionText;
        string resultText;
+       List<string> descriptionText;
        int cavemenPoints;
        int alienPoints;
 

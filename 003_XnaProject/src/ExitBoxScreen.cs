@@ -135,7 +135,7 @@ namespace XnaProject
                                                           (int)textSize.Y + 32);
 
             // Fade the popup alpha during transitions.
-            Color color = new Color(255, 255, 255, TransitionAlpha);
+            Color color = new Color(255, 255, 255, (int)TransitionAlpha);
             // Draw the background rectangle.
 
 

@@ -121,7 +121,7 @@ namespace XnaProject
             DrawButton(Buttons.B, Position.BottomLeft, "Back");
             // The Select prompt is shown only while an entry is highlighted; a negative index
             // means none is.
-            if (currentEntry >= 0)
+            if (selectedEntry >= 0)
             {
                 DrawButton(Buttons.A, Position.BottomRight, "Select");
             }

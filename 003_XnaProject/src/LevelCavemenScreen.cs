@@ -401,7 +401,7 @@ namespace XnaProject
 
             // First pass, drawn in submission order: the background, the zone glow, then scenery
             // with a negative layer, all behind everything else.
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None, ViewTransformationMatrix());
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend, null, null, null, null, ViewTransformationMatrix());
 
             DrawBackground(spriteBatch);
 
@@ -417,7 +417,7 @@ namespace XnaProject
 
             // The second pass is depth-sorted back to front. Layer 0 scenery is drawn before the
             // units and layer 1 after them.
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.BackToFront, SaveStateMode.None, ViewTransformationMatrix());
+            spriteBatch.Begin(SpriteSortMode.BackToFront, BlendState.AlphaBlend, null, null, null, null, ViewTransformationMatrix());
             
             foreach (Zone zone in level.Zones)
             {
@@ -504,7 +504,7 @@ namespace XnaProject
     
             // The camera transform is used again here so that world-space UI is drawn on top of
             // the HUD.
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None, ViewTransformationMatrix());
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend, null, null, null, null, ViewTransformationMatrix());
             player.InputWheel.Draw(spriteBatch);
             if (gameState != GameState.Intro)
             {

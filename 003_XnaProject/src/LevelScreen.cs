@@ -383,8 +383,8 @@ namespace XnaProject
             PresentationParameters pp = ScreenManager.GraphicsDevice.PresentationParameters;
             // Same size and format as the back buffer, so the copy in ScreenShake is one to one
             // when the back buffer is 1280x720.
-            renderTarget = new RenderTarget2D(ScreenManager.GraphicsDevice, pp.BackBufferWidth, pp.BackBufferHeight, 1,
-                                              ScreenManager.GraphicsDevice.DisplayMode.Format);
+            renderTarget = new RenderTarget2D(ScreenManager.GraphicsDevice, pp.BackBufferWidth, pp.BackBufferHeight, false,
+                                              ScreenManager.GraphicsDevice.DisplayMode.Format, DepthFormat.None);
 
             AudioManager.Initialize("Content\\Audio\\Cavemen and Aliens\\Cavemen_and_ Aliens.xgs", 
                 "Content\\Audio\\Cavemen and Aliens\\Cavemen_and_ Aliens.xwb", 
@@ -1780,9 +1780,9 @@ namespace XnaProject
         /// </summary>
         public override void Draw(GameTime gameTime)
         {
-            ScreenManager.GraphicsDevice.SetRenderTarget(0, renderTarget);
+            ScreenManager.GraphicsDevice.SetRenderTarget(renderTarget);
             ScreenManager.GraphicsDevice.Clear(ClearOptions.Target, backgroundColor, 0, 0);
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None,
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend, null, null, null, null,
                               ViewTransformationMatrix());
 
             DrawBackground(spriteBatch);
@@ -1804,9 +1804,9 @@ namespace XnaProject
             // BackToFront sorting lets zones, soldiers, and scenery with a layer of 0 or more
             // overlap by layer depth instead of draw order.
             spriteBatch.Begin(
-                SpriteBlendMode.AlphaBlend,
                 SpriteSortMode.BackToFront,
-                SaveStateMode.None,
+                BlendState.AlphaBlend,
+                null, null, null, null,
                 ViewTransformationMatrix()
                 );
 
@@ -1873,7 +1873,7 @@ namespace XnaProject
             // Drawn between batches because the effect manager runs its own SpriteBatch passes.
             effectManager.DrawAll(spriteBatch, level.Id, world.ToString());
 
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None,
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend, null, null, null, null,
                               ViewTransformationMatrix());
             player.InputWheel.Draw(spriteBatch);
 
@@ -1959,10 +1959,10 @@ namespace XnaProject
         {
             if (shake)
             {
-                ScreenManager.GraphicsDevice.SetRenderTarget(0, null);
-                SceneTexture = renderTarget.GetTexture();
+                ScreenManager.GraphicsDevice.SetRenderTarget(null);
+                SceneTexture = renderTarget;
 
-                spriteBatch.Begin(SpriteBlendMode.None, SpriteSortMode.Deferred, SaveStateMode.SaveState);
+                spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.Opaque);
                 spriteBatch.Draw(SceneTexture, new Rectangle(Helper.Random.Next(-shakeRange, shakeRange),
                     Helper.Random.Next(-shakeRange, shakeRange), 1280, 720), Color.White);
 
@@ -1970,10 +1970,10 @@ namespace XnaProject
             }
             else
             {
-                ScreenManager.GraphicsDevice.SetRenderTarget(0, null);
-                SceneTexture = renderTarget.GetTexture();
+                ScreenManager.GraphicsDevice.SetRenderTarget(null);
+                SceneTexture = renderTarget;
 
-                spriteBatch.Begin(SpriteBlendMode.None, SpriteSortMode.Deferred, SaveStateMode.SaveState);
+                spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.Opaque);
                 spriteBatch.Draw(SceneTexture, new Rectangle(0, 0, 1280, 720), Color.White);
 
                 spriteBatch.End();

@@ -24,6 +24,7 @@ namespace XnaProject
         private int cavemenPoints;
         private int alienPoints;
         private bool showEntireLevel = true;
+        private int p2ControllingPlayer = 1;
 
         public SkirmishHumanScreen(string filePath)
             : base(filePath)
@@ -35,6 +36,15 @@ namespace XnaProject
         {
             this.p1Army = p1Army;
             this.p2Army = p2Army;
+        }
+
+        /// <summary>
+        /// Player two plays on the pad that joined in the lobby.
+        /// </summary>
+        public SkirmishHumanScreen(string filePath, ArmyData p1Army, ArmyData p2Army, int p2ControllingPlayer)
+            : this(filePath, p1Army, p2Army)
+        {
+            this.p2ControllingPlayer = p2ControllingPlayer;
         }
 
         protected override void CreateWorld()
@@ -67,7 +77,7 @@ namespace XnaProject
 
             player.LoadCampaign(content, level, level.Zones.Count * 2, p1Army);
 
-            p2.LoadMultiplayer(content, level, p2Army, level.Zones.Count * 2, 1);
+            p2.LoadMultiplayer(content, level, p2Army, level.Zones.Count * 2, p2ControllingPlayer);
 
             soldiersRemaining[0] = player.Soldiers.Count;
             soldiersRemaining[1] = p2.Soldiers.Count;
@@ -351,7 +361,7 @@ namespace XnaProject
             {
                 ScreenManager.bloom.Visible = false;
                 SongManager.SetPlaybackMode(PlaybackMode.Pause);
-                ScreenManager.AddScreen(new SkirmishPauseScreen(this, level.Description), ControllingPlayer);
+                ScreenManager.AddScreen(new SkirmishPauseScreen(this, level.Description, true), ControllingPlayer);
             }
             else
             {
@@ -391,10 +401,10 @@ namespace XnaProject
         {
             // The whole scene is drawn to an offscreen target first, so it can be copied to the
             // back buffer at the end with an optional shake offset.
-            ScreenManager.GraphicsDevice.SetRenderTarget(0, renderTarget);
+            ScreenManager.GraphicsDevice.SetRenderTarget(renderTarget);
             ScreenManager.GraphicsDevice.Clear(ClearOptions.Target, backgroundColor, 0, 0);
             // Background
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None, ViewTransformationMatrix());
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend, null, null, null, null, ViewTransformationMatrix());
             DrawBackground(spriteBatch);
             player.DrawZoneGlow(spriteBatch, level.Zones);
             p2.DrawZoneGlow(spriteBatch, level.Zones);
@@ -411,7 +421,7 @@ namespace XnaProject
             spriteBatch.End();
             // This batch is sorted back to front, so depth values rather than call order decide
             // how zones, soldiers, scenery and characters overlap.
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.BackToFront, SaveStateMode.None, ViewTransformationMatrix());
+            spriteBatch.Begin(SpriteSortMode.BackToFront, BlendState.AlphaBlend, null, null, null, null, ViewTransformationMatrix());
             if (level.World == "Beach")
             {
                 effectManager.DrawWaves(spriteBatch);
@@ -494,7 +504,7 @@ namespace XnaProject
                 }
             }
             spriteBatch.End();
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None, ViewTransformationMatrix());
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend, null, null, null, null, ViewTransformationMatrix());
             if (gameState != GameState.Intro)
             {
                 player.DrawCursor(spriteBatch);
@@ -528,9 +538,9 @@ namespace XnaProject
 
             if (shake)
             {
-                ScreenManager.GraphicsDevice.SetRenderTarget(0, null);
-                SceneTexture = renderTarget.GetTexture();
-                spriteBatch.Begin(SpriteBlendMode.None, SpriteSortMode.Deferred, SaveStateMode.SaveState);
+                ScreenManager.GraphicsDevice.SetRenderTarget(null);
+                SceneTexture = renderTarget;
+                spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.Opaque);
                 // The shake offsets the whole scene by a random -10 to 9 pixels each frame. The
                 // output size is fixed at 1280x720.
                 spriteBatch.Draw(SceneTexture, new Rectangle(Helper.Random.Next(-10, 10), Helper.Random.Next(-10, 10), 1280, 720), Color.White);
@@ -538,9 +548,9 @@ namespace XnaProject
             }
             else
             {
-                ScreenManager.GraphicsDevice.SetRenderTarget(0, null);
-                SceneTexture = renderTarget.GetTexture();
-                spriteBatch.Begin(SpriteBlendMode.None, SpriteSortMode.Deferred, SaveStateMode.SaveState);
+                ScreenManager.GraphicsDevice.SetRenderTarget(null);
+                SceneTexture = renderTarget;
+                spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.Opaque);
                 spriteBatch.Draw(SceneTexture, new Rectangle(0, 0, 1280, 720), Color.White);
                 spriteBatch.End();
             }

@@ -475,7 +475,7 @@ namespace XnaProject
         {
             ScreenManager.FadeBackBufferToBlack(TransitionAlpha * 2 / 3);
             SpriteBatch spriteBatch = new SpriteBatch(ScreenManager.Game.GraphicsDevice);
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend);
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend);
 
             // The frame advances before the switch below. On the frame the selection changes, the
             // animation that was showing is the one that ticks.

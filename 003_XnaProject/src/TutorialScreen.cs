@@ -6,7 +6,6 @@ using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.GamerServices;
-using Microsoft.Xna.Framework.Net;
 using Microsoft.Xna.Framework.Storage;
 using Microsoft.Xna.Framework.Input;
 using XnaLibrary;
@@ -890,7 +889,7 @@ namespace XnaProject
             ScreenManager.GraphicsDevice.Clear(ClearOptions.Target, backgroundColor, 0, 0);
 
             // set the camera transform
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None, GetCameraTransform());
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend, null, null, null, null, GetCameraTransform());
 
             spriteBatch.Draw(backgroundTexture, Vector2.Zero, Color.White);
 
@@ -905,7 +904,7 @@ namespace XnaProject
 
             spriteBatch.End();
 
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.BackToFront, SaveStateMode.None, GetCameraTransform());
+            spriteBatch.Begin(SpriteSortMode.BackToFront, BlendState.AlphaBlend, null, null, null, null, GetCameraTransform());
 
             foreach (Zone zone in level.Zones)
             {

@@ -4,7 +4,6 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Input;
 using System.Linq;
-using XnaProject.Managers;
 using XnaProject.Components;
 using XnaLibrary;
 

@@ -1,0 +1,31 @@
+using System;
+using System.Collections.Generic;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Audio;
+using Microsoft.Xna.Framework.Content;
+using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Input;
+
+namespace XnaLibrary
+{
+    public enum GameState
+    {
+        AliensWin,
+        CavemenWin,
+        Game,
+        Intro,
+        Lose,
+        Lost,
+        NextLevel,
+        NotStarted,
+        P1Won,
+        P2Won,
+        Play,
+        Playing,
+        Starting,
+        Tie,
+        Tied,
+        WaitingForStart,
+        Win
+    }
+}

@@ -1,0 +1,18 @@
+using System;
+using System.Collections.Generic;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Audio;
+using Microsoft.Xna.Framework.Content;
+using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Input;
+
+namespace XnaLibrary
+{
+    public enum ProtectCharacter
+    {
+        Arnie,
+        Cornelious,
+        Cornelius,
+        None
+    }
+}

@@ -1,0 +1,18 @@
+using System;
+using System.Collections.Generic;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Audio;
+using Microsoft.Xna.Framework.Content;
+using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Input;
+
+namespace XnaLibrary
+{
+    public class Scenery
+    {
+        public void Draw(SpriteBatch p0) { throw new NotImplementedException(); }
+        public int Layer { get; set; }
+        public Vector2 Position { get; set; }
+        public string TextureAsset { get; set; }
+    }
+}

@@ -1,0 +1,29 @@
+using System;
+using System.Collections.Generic;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Audio;
+using Microsoft.Xna.Framework.Content;
+using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Input;
+
+namespace XnaLibrary
+{
+    public enum SongEnum
+    {
+        Bone,
+        DailyRoad,
+        GameMenu,
+        HackingMcLamers,
+        Iciness,
+        JungleRoll,
+        LoseTheme,
+        MAP,
+        Menu,
+        None,
+        Pixelspace,
+        ST3p,
+        ShermansMarch,
+        WalkingWithAButterflyOnYourHead,
+        intro
+    }
+}

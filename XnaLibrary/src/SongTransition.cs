@@ -1,0 +1,20 @@
+using System;
+using System.Collections.Generic;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Audio;
+using Microsoft.Xna.Framework.Content;
+using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Input;
+
+namespace XnaLibrary
+{
+    public enum SongTransition
+    {
+        CROSSFADE,
+        Cut,
+        HiHatTransition,
+        Immediate,
+        None,
+        Play
+    }
+}

@@ -1,19 +1,28 @@
-using System;
-using System.Collections.Generic;
-using Microsoft.Xna.Framework;
-using Microsoft.Xna.Framework.Audio;
-using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.Graphics;
-using Microsoft.Xna.Framework.Input;
-
 namespace XnaLibrary
 {
+    /// <summary>
+    /// The player's result on one campaign level and the asset the level is loaded from.
+    /// </summary>
     public class LevelStatistics
     {
-        public LevelStatistics(bool p0, int p1, int p2, string p3) { }
-        public bool completed { get; set; }
-        public int died { get; set; }
-        public string fileName { get; set; }
-        public int survived { get; set; }
+        public bool completed;
+        public int survived;
+        public int died;
+        public string fileName;
+
+        /// <summary>
+        /// Needed by the XmlSerializer that saves the player data.
+        /// </summary>
+        public LevelStatistics()
+        {
+        }
+
+        public LevelStatistics(bool completed, int survived, int died, string fileName)
+        {
+            this.completed = completed;
+            this.survived = survived;
+            this.died = died;
+            this.fileName = fileName;
+        }
     }
 }

@@ -1,17 +1,12 @@
-using System;
-using System.Collections.Generic;
-using Microsoft.Xna.Framework;
-using Microsoft.Xna.Framework.Audio;
-using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.Graphics;
-using Microsoft.Xna.Framework.Input;
-
 namespace XnaLibrary
 {
+    /// <summary>
+    /// The upgrade levels bought for one of an army's ships.
+    /// </summary>
     public class ShipData
     {
+        public int Speed { get; set; }
         public int Capacity { get; set; }
         public int Loading { get; set; }
-        public int Speed { get; set; }
     }
 }

@@ -1,29 +1,25 @@
-using System;
-using System.Collections.Generic;
-using Microsoft.Xna.Framework;
-using Microsoft.Xna.Framework.Audio;
-using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.Graphics;
-using Microsoft.Xna.Framework.Input;
-
 namespace XnaLibrary
 {
+    /// <summary>
+    /// The songs SongManager plays. Each member except None is a cue of the same name in the
+    /// music sound bank.
+    /// </summary>
     public enum SongEnum
     {
-        Bone,
-        DailyRoad,
-        GameMenu,
-        HackingMcLamers,
-        Iciness,
-        JungleRoll,
-        LoseTheme,
-        MAP,
-        Menu,
         None,
-        Pixelspace,
+        intro,
+        Menu,
         ST3p,
-        ShermansMarch,
+        MAP,
+        GameMenu,
+        Bone,
+        LoseTheme,
         WalkingWithAButterflyOnYourHead,
-        intro
+        HackingMcLamers,
+        JungleRoll,
+        Iciness,
+        ShermansMarch,
+        Pixelspace,
+        DailyRoad,
     }
 }

@@ -1,20 +1,17 @@
-using System;
-using System.Collections.Generic;
-using Microsoft.Xna.Framework;
-using Microsoft.Xna.Framework.Audio;
-using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.Graphics;
-using Microsoft.Xna.Framework.Input;
-
 namespace XnaLibrary
 {
+    /// <summary>
+    /// How SongManager changes from the current song to the next.
+    /// CROSSFADE fades the old song out while the new one fades in; every other member stops the
+    /// old song at once and starts the new one at full volume.
+    /// </summary>
     public enum SongTransition
     {
-        CROSSFADE,
-        Cut,
-        HiHatTransition,
-        Immediate,
         None,
-        Play
+        Cut,
+        Immediate,
+        Play,
+        HiHatTransition,
+        CROSSFADE,
     }
 }

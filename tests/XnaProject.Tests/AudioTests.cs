@@ -1,0 +1,66 @@
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Audio;
+using XnaLibrary;
+using Xunit;
+
+namespace XnaProject.Tests
+{
+    /// <summary>
+    /// The sound banks the screens switch between, and how the music changes songs.
+    /// </summary>
+    public class AudioTests
+    {
+        [Fact]
+        public void StoreBankLoadsFromTheGamesPathAndItsCuePlaysAndStops()
+        {
+            // The path exactly as the store screen passes it.
+            AudioManager.Initialize(@"Content\Audio\Huggie\Huggie.xgs", @"Content\Audio\Huggie\Huggie.xwb", @"Content\Audio\Huggie\Huggie.xsb");
+
+            Cue cue = AudioManager.GetCue("Buy");
+            cue.Play();
+            AudioManager.Update(new GameTime());
+            Assert.True(cue.IsPlaying);
+
+            cue.Stop(AudioStopOptions.Immediate);
+            Assert.True(cue.IsStopped);
+        }
+
+        [Fact]
+        public void CrossfadeHandsOverFromTheOldSongToTheNew()
+        {
+            SongManager.PlaySong(SongEnum.Menu, SongTransition.None);
+            SongManager.PlaySong(SongEnum.MAP, SongTransition.CROSSFADE);
+
+            Assert.Equal(SongEnum.MAP, SongManager.CurrentSong);
+            Assert.Equal(SongEnum.Menu, SongManager.FadingSong);
+            Assert.Equal(0f, SongManager.CurrentVolume);
+
+            SongManager.Fade(1f);
+            Assert.True(SongManager.CurrentVolume > 0f && SongManager.FadingVolume < 1f);
+
+            SongManager.Fade(5f);
+            Assert.Equal(1f, SongManager.CurrentVolume);
+            Assert.Equal(SongEnum.None, SongManager.FadingSong);
+
+            // A cut leaves nothing fading.
+            SongManager.PlaySong(SongEnum.LoseTheme, SongTransition.Cut);
+            Assert.Equal(SongEnum.None, SongManager.FadingSong);
+            Assert.Equal(1f, SongManager.CurrentVolume);
+        }
+
+        [Fact]
+        public void TogglePausePausesAndResumesAndANewSongLiftsThePause()
+        {
+            SongManager.PlaySong(SongEnum.ST3p);
+
+            SongManager.TogglePause();
+            Assert.True(SongManager.IsPaused);
+            SongManager.TogglePause();
+            Assert.False(SongManager.IsPaused);
+
+            SongManager.TogglePause();
+            SongManager.PlaySong(SongEnum.MAP, SongTransition.CROSSFADE);
+            Assert.False(SongManager.IsPaused);
+        }
+    }
+}

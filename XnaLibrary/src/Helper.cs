@@ -1,15 +1,16 @@
 using System;
-using System.Collections.Generic;
-using Microsoft.Xna.Framework;
-using Microsoft.Xna.Framework.Audio;
-using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.Graphics;
-using Microsoft.Xna.Framework.Input;
 
 namespace XnaLibrary
 {
+    /// <summary>
+    /// Shared helpers for the game.
+    /// </summary>
     public static class Helper
     {
-        public static Random Random { get; set; }
+        /// <summary>
+        /// One random number generator for the whole game, so values drawn in the same frame
+        /// still differ.
+        /// </summary>
+        public static readonly Random Random = new Random();
     }
 }

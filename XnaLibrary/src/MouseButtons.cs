@@ -1,13 +1,8 @@
-using System;
-using System.Collections.Generic;
-using Microsoft.Xna.Framework;
-using Microsoft.Xna.Framework.Audio;
-using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.Graphics;
-using Microsoft.Xna.Framework.Input;
-
 namespace XnaLibrary
 {
+    /// <summary>
+    /// Mouse buttons that InputManager.IsMouseButtonPress can test.
+    /// </summary>
     public enum MouseButtons
     {
         Left

@@ -1,18 +1,38 @@
-using System;
-using System.Collections.Generic;
-using Microsoft.Xna.Framework;
-using Microsoft.Xna.Framework.Audio;
-using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.Graphics;
-using Microsoft.Xna.Framework.Input;
-
 namespace XnaLibrary
 {
+    /// <summary>
+    /// A counter on the campaign map's HUD: an animated picture and the number it stands for.
+    /// The map sets value every frame from the gold or the banked soldiers.
+    /// </summary>
     public class Icon
     {
-        public Icon(Animation p0, IconType p1) { }
-        public Animation sprite { get; set; }
-        public IconType type { get; set; }
-        public int value { get; set; }
+        #region Fields
+
+        /// <summary>
+        /// The picture drawn beside the number.
+        /// </summary>
+        public Animation sprite;
+
+        /// <summary>
+        /// What the number counts.
+        /// </summary>
+        public IconType type;
+
+        /// <summary>
+        /// The number shown.
+        /// </summary>
+        public int value;
+
+        #endregion
+
+        #region Initialization
+
+        public Icon(Animation sprite, IconType type)
+        {
+            this.sprite = sprite;
+            this.type = type;
+        }
+
+        #endregion
     }
 }

@@ -1,13 +1,8 @@
-using System;
-using System.Collections.Generic;
-using Microsoft.Xna.Framework;
-using Microsoft.Xna.Framework.Audio;
-using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.Graphics;
-using Microsoft.Xna.Framework.Input;
-
 namespace XnaLibrary
 {
+    /// <summary>
+    /// What a map icon counts: the player's gold or the banked cavemen.
+    /// </summary>
     public enum IconType
     {
         Money,

@@ -1,15 +1,12 @@
-using System;
-using System.Collections.Generic;
-using Microsoft.Xna.Framework;
-using Microsoft.Xna.Framework.Audio;
-using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.Graphics;
-using Microsoft.Xna.Framework.Input;
-
 namespace XnaLibrary
 {
+    /// <summary>
+    /// What a figure on the campaign map is doing: on its way somewhere, or standing at the
+    /// place it was last sent to.
+    /// </summary>
     public enum ObjectState
     {
-        Moving
+        Moving,
+        Standing
     }
 }

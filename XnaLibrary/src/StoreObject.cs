@@ -1,13 +1,9 @@
-using System;
-using System.Collections.Generic;
-using Microsoft.Xna.Framework;
-using Microsoft.Xna.Framework.Audio;
-using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.Graphics;
-using Microsoft.Xna.Framework.Input;
-
 namespace XnaLibrary
 {
+    /// <summary>
+    /// The figure the store shows beside an item: the caveman for soldier upgrades, or the
+    /// pterodactyl whose job the item improves (Fire is the red pick-up pterodactyl).
+    /// </summary>
     public enum StoreObject
     {
         Caveman,

@@ -475,7 +475,7 @@ namespace CutscenesLibrary
                 //handles fade, (if handleFade = false, called from level editor, where no PSC loaded)
                 if (handleFade)
                 {
-                    colour.A = (byte)e.displayEventFade.GetCurrentFade(time);
+                    colour = Color.White * ((byte)e.displayEventFade.GetCurrentFade(time) / 255f);
                 }
                 Vector2 position = e.displayEventMovement.GetCurrentPosition(time);
                 Vector2 size = e.displayEventMovement.GetCurrentSize(time);

@@ -216,7 +216,7 @@ namespace CutscenesLibrary
       // fully transparent version of the current color
       // we are clearing the texture with a transparent background
       // so we can draw the text without a background.
-      clearColor.A = 0;
+      clearColor *= 0;
 
       // clear the render target
       _graphics.Clear(clearColor);

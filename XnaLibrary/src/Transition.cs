@@ -215,7 +215,7 @@ namespace XnaLibrary
         {
             if (alpha > 0)
             {
-                spriteBatch.DrawString(font, Text, DrawPosition, Color.White * alpha, 0, Hud.GetTextOrigin(font, Text), 1, SpriteEffects.None, 0);
+                spriteBatch.DrawString(font, Text, DrawPosition, Color.White * alpha, 0, Hud.GetTextOrigin(font, Text), 1, SpriteEffects.None, 1);
             }
         }
 
@@ -226,7 +226,8 @@ namespace XnaLibrary
         {
             if (alpha > 0)
             {
-                Hud.DrawShadowedString(spriteBatch, font, Text, DrawPosition, color * alpha, origin);
+                // In front, so a depth-sorted batch puts it over the textures.
+                Hud.DrawShadowedString(spriteBatch, font, Text, DrawPosition, color * alpha, 0, origin, 1, SpriteEffects.None, 1);
             }
         }
         #endregion

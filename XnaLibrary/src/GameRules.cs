@@ -1,22 +1,18 @@
-using System;
-using System.Collections.Generic;
-using Microsoft.Xna.Framework;
-using Microsoft.Xna.Framework.Audio;
-using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.Graphics;
-using Microsoft.Xna.Framework.Input;
-
 namespace XnaLibrary
 {
+    /// <summary>
+    /// Winning rule of a battle, read from the level's Rules string. The two skirmish screens call
+    /// their rule ZoneControl and Invasion; both mean "kill all enemies or capture all zones".
+    /// </summary>
     public enum GameRules
     {
-        Checkpoint,
         DefeatAll,
         Domination,
-        Invasion,
-        Scoretime,
         Time,
+        Zones,
+        Checkpoint,
+        Scoretime,
         ZoneControl,
-        Zones
+        Invasion = ZoneControl
     }
 }

@@ -1,18 +1,14 @@
-using System;
-using System.Collections.Generic;
-using Microsoft.Xna.Framework;
-using Microsoft.Xna.Framework.Audio;
-using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.Graphics;
-using Microsoft.Xna.Framework.Input;
-
 namespace XnaLibrary
 {
+    /// <summary>
+    /// Caveman who must survive the battle, read from the level's Protect string. Cornelius is the
+    /// spelling of the final level screen for the same elder.
+    /// </summary>
     public enum ProtectCharacter
     {
+        None,
         Arnie,
         Cornelious,
-        Cornelius,
-        None
+        Cornelius = Cornelious
     }
 }

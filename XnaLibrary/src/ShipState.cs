@@ -1,20 +1,17 @@
-using System;
-using System.Collections.Generic;
-using Microsoft.Xna.Framework;
-using Microsoft.Xna.Framework.Audio;
-using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.Graphics;
-using Microsoft.Xna.Framework.Input;
-
 namespace XnaLibrary
 {
+    /// <summary>
+    /// What a ship is doing. Idle (Ready): parked at its start position, loading. Back: out on its
+    /// round, flying from destination to destination. Returning (Leave): flying home to its start
+    /// position. MoveToStart: flying to a newly given start position, then Idle.
+    /// </summary>
     public enum ShipState
     {
-        Back,
         Idle,
-        Leave,
-        MoveToStart,
-        Ready,
-        Returning
+        Ready = Idle,
+        Back,
+        Returning,
+        Leave = Returning,
+        MoveToStart
     }
 }

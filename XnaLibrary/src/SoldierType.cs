@@ -1,15 +1,12 @@
-using System;
-using System.Collections.Generic;
-using Microsoft.Xna.Framework;
-using Microsoft.Xna.Framework.Audio;
-using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.Graphics;
-using Microsoft.Xna.Framework.Input;
-
 namespace XnaLibrary
 {
+    /// <summary>
+    /// Kind of soldier. Arnie is Colin, the chieftain's son; Cornelious is the elder.
+    /// </summary>
     public enum SoldierType
     {
+        Caveman,
+        Alien,
         Arnie,
         Cornelious
     }

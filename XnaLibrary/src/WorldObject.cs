@@ -1,15 +1,15 @@
-using System;
-using System.Collections.Generic;
 using Microsoft.Xna.Framework;
-using Microsoft.Xna.Framework.Audio;
-using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.Graphics;
-using Microsoft.Xna.Framework.Input;
 
 namespace XnaLibrary
 {
+    /// <summary>
+    /// Something placed in the level world.
+    /// </summary>
     public class WorldObject
     {
+        /// <summary>
+        /// World position; for a pick-up, the centre of its icon.
+        /// </summary>
         public Vector2 Position { get; set; }
     }
 }

@@ -23,6 +23,16 @@ namespace XnaLibrary
         #region Properties
 
         /// <summary>
+        /// Position in the level data (the base type's Position).
+        /// </summary>
+        [ContentSerializer(ElementName = "Position")]
+        Vector2 DataPosition
+        {
+            get { return Position; }
+            set { Position = value; }
+        }
+
+        /// <summary>
         /// Item name, e.g. "Health", "Ammo", "Gold" or the item a level hunts for.
         /// </summary>
         public string Name { get; set; }

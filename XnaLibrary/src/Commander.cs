@@ -939,7 +939,7 @@ namespace XnaLibrary
         }
 
         /// <summary>
-        /// Animates the soldiers and removes those whose death has played.
+        /// Animates the soldiers, at home and carried, and removes those whose death has played.
         /// </summary>
         protected void UpdateSoldiers(float elapsed)
         {
@@ -954,9 +954,13 @@ namespace XnaLibrary
             }
             foreach (Ship ship in Ships)
             {
-                foreach (Soldier soldier in ship.Soldiers)
+                for (int i = ship.Soldiers.Count - 1; i >= 0; i--)
                 {
-                    soldier.Update(elapsed);
+                    ship.Soldiers[i].Update(elapsed);
+                    if (ship.Soldiers[i].IsRemovable)
+                    {
+                        ship.Soldiers.RemoveAt(i);
+                    }
                 }
             }
         }
@@ -992,7 +996,7 @@ namespace XnaLibrary
             {
                 case 0:
                     Soldier passenger = ship.Soldiers.Find(s => s.ID == destination.SoldierID);
-                    if (passenger != null && zone.HasRoom(side, 0))
+                    if (passenger != null && passenger.State != SoldierState.Dead && zone.HasRoom(side, 0))
                     {
                         ship.Soldiers.Remove(passenger);
                         passenger.Position = zone.Position;
@@ -1068,7 +1072,7 @@ namespace XnaLibrary
             {
                 Soldier soldier = ship.Soldiers[i];
                 bool staying = ship.Destinations.Exists(d => d.SoldierID == soldier.ID);
-                if (!staying)
+                if (!staying && soldier.State != SoldierState.Dead)
                 {
                     ship.Soldiers.RemoveAt(i);
                     soldier.Position = new Vector2(ship.Position.X, ship.Position.Y + 40);

@@ -28,6 +28,11 @@ namespace XnaLibrary
         bool controlLoaded;
 
         /// <summary>
+        /// Set once the zone has given the cavemen Colin; cleared when they lose it.
+        /// </summary>
+        bool arnieBuilt;
+
+        /// <summary>
         /// Control points a side adds each second, for one soldier and for each soldier more, and
         /// the most it adds however many soldiers stand in the zone.
         /// </summary>
@@ -299,8 +304,8 @@ namespace XnaLibrary
 
         /// <summary>
         /// One frame of the zone: soldiers walk to their places and throw at their enemies, the
-        /// side alone in the zone gains control, and the base builds. When the cavemen take the
-        /// zone it gives them a copy of arnie (may be null) unless it cannot build "Arnie".
+        /// side alone in the zone gains control, and the base builds. Once while the cavemen hold
+        /// the zone it gives them a copy of arnie (may be null), when it may build "Arnie".
         /// </summary>
         public void Update(GameTime gameTime, Soldier arnie)
         {
@@ -357,13 +362,16 @@ namespace XnaLibrary
             Fight(elapsed, onGuard);
             UpdateProjectiles(elapsed);
 
-            bool heldByCavemen = HasControl[0];
             Capture(elapsed);
             UpdateControl();
 
-            if (HasControl[0] && !heldByCavemen)
+            if (!HasControl[0])
             {
-                BuildArnie(arnie);
+                arnieBuilt = false;
+            }
+            else if (!arnieBuilt)
+            {
+                arnieBuilt = BuildArnie(arnie);
             }
 
             HoldTime = HasControl[0] ? HoldTime + elapsed : 0f;
@@ -558,17 +566,22 @@ namespace XnaLibrary
             ScorePoints[1] = Math.Max(0, ControlPoints);
         }
 
-        void BuildArnie(Soldier arnie)
+        /// <summary>
+        /// Gives the cavemen a copy of arnie at the base, if the zone may build him; true if it
+        /// did.
+        /// </summary>
+        bool BuildArnie(Soldier arnie)
         {
             if (arnie == null || CannotBuild.Contains("Arnie") || !HasRoom(0, 0))
             {
-                return;
+                return false;
             }
 
             Vector2 start = BaseArea != null ? BaseArea.Position : Position;
             Soldier copy = new Soldier(arnie, start, start);
             copy.Side = 0;
             Soldiers[0].Add(copy);
+            return true;
         }
 
         #endregion

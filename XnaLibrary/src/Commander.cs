@@ -248,6 +248,8 @@ namespace XnaLibrary
             this.side = side;
             pathNodes = null;
             inventory.Clear();
+            healing.Clear();
+            InputWheel.Close();
             Gold = 0;
             EnemyKillCount = 0;
             SoldiersHelped = 0;

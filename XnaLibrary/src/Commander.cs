@@ -109,7 +109,15 @@ namespace XnaLibrary
         /// </summary>
         public int ControllingPlayer { get; set; }
 
-        public Cursor Cursor { get; protected set; }
+        Cursor cursor;
+
+        /// <summary>
+        /// The pointer the player moves over the level. A struct, so it is changed through the field.
+        /// </summary>
+        public Cursor Cursor
+        {
+            get { return cursor; }
+        }
 
         /// <summary>
         /// Enemies this side defeated, set when the battle ends.
@@ -146,7 +154,7 @@ namespace XnaLibrary
         /// </summary>
         public Vector2 Position
         {
-            get { return Cursor != null ? Cursor.Position : BasePosition; }
+            get { return Cursor.Texture != null ? Cursor.Position : BasePosition; }
         }
 
         /// <summary>
@@ -222,7 +230,7 @@ namespace XnaLibrary
         public void LoadCampaign(ContentManager content, Level level, int soldierCount, ArmyData army)
         {
             Load(content, level, army, 0, soldierCount);
-            Cursor = new Cursor(content, new Vector2(640, 360));
+            cursor = new Cursor(content, new Vector2(640, 360));
             LoadPlayer(content);
         }
 
@@ -234,7 +242,7 @@ namespace XnaLibrary
         {
             ControllingPlayer = controllingPlayer;
             Load(content, level, army, 1, soldierCount);
-            Cursor = new Cursor(content, new Vector2(level.ScreenSize.X - 640, 360), "Textures/Icons/CursorAlien", Color.White);
+            cursor = new Cursor(content, new Vector2(level.ScreenSize.X - 640, 360), "Textures/Icons/CursorAlien", Color.White);
             LoadPlayer(content);
         }
 
@@ -314,7 +322,7 @@ namespace XnaLibrary
 
         void LoadPlayer(ContentManager content)
         {
-            Cursor.Velocity = new Vector2(10f, 10f);
+            cursor.Velocity = new Vector2(10f, 10f);
             useMouse = side == 0;
             if (content != null)
             {
@@ -381,7 +389,7 @@ namespace XnaLibrary
         {
             position.X = MathHelper.Clamp(position.X, WorldBounds.Left, WorldBounds.Right);
             position.Y = MathHelper.Clamp(position.Y, WorldBounds.Top, WorldBounds.Bottom);
-            Cursor.Position = position;
+            cursor.Position = position;
         }
 
         public void SetPosition(float x, float y)
@@ -433,7 +441,7 @@ namespace XnaLibrary
         void UpdateHoveredZone(List<Zone> zones)
         {
             HoveredZone = -1;
-            if (Cursor == null)
+            if (Cursor.Texture == null)
             {
                 return;
             }

@@ -409,8 +409,7 @@ namespace XnaProject
         }
 
         /// <summary>
-        /// Checks run in order and a later match overwrites an earlier result, so reaching the end
-        /// wins even when every human is defeated in the same frame.
+        /// Checks run in order and a later match overwrites an earlier result.
         /// </summary>
         protected override void UpdateSharedRules()
         {
@@ -440,7 +439,7 @@ namespace XnaProject
                 endingText = hordeKillString;
             }
             
-            if (HasReachedEnd())
+            if (HasReachedEnd() && !AllHumansDefeated)
             {
                 gameState = GameState.Win;
                 endingText = player.Soldiers.Count.ToString() + " have survived the alien's defenses";

@@ -2433,9 +2433,6 @@ namespace XnaProject
                         {
                             gameState = GameState.CavemenWin;
                             endingText = player.Soldiers.Count + " have survived the alien's defenses";
-                            // Ends directly from here, and the win is handled again by the
-                            // gameState switch below in the same frame.
-                            GameWon(endingText);
                         }
                     }
                     break;

@@ -6,8 +6,10 @@ using Xunit;
 namespace XnaProject.Tests
 {
     /// <summary>
-    /// The sound banks the screens switch between, and how the music changes songs.
+    /// The sound banks the screens switch between, and how the music changes songs. They run
+    /// while the game is up, which has opened the sound device and the music bank.
     /// </summary>
+    [Collection("Game")]
     public class AudioTests
     {
         [Fact]

@@ -112,7 +112,7 @@ namespace XnaProject
             // the screen fades.
             if (Guide.IsTrialMode && this.unAvailable == true)
             {
-                color = new Color(color.R, color.G, color.B, 0.5f);
+                color = Color.FromNonPremultiplied(new Color(color.R, color.G, color.B, 0.5f).ToVector4());
             }
 
             // Draw text, centered on the middle of each line.

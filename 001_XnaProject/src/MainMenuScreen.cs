@@ -347,9 +347,9 @@ namespace XnaProject
             base.Draw(gameTime);
             if (selectedEntry >= 0)
             {
-                // Select is shown for all entries in the full game, but in trial mode only for
+                // Select is shown for all entries in the full game, but in trial mode not for
                 // entries marked UnAvailable.
-                if (!Guide.IsTrialMode || MenuEntries[selectedEntry].UnAvailable)
+                if (!Guide.IsTrialMode || !MenuEntries[selectedEntry].UnAvailable)
                     DrawButton(Buttons.A, Position.BottomRight, "Select");
             }
             if (Guide.IsTrialMode) DrawButton(Buttons.X, Position.BottomLeft, "Unlock");

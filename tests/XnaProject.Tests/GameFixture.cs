@@ -91,9 +91,17 @@ namespace XnaProject.Tests
         /// </summary>
         public void Press(GameScreen screen, params Buttons[] buttons)
         {
+            Press(screen, PlayerIndex.One, buttons);
+        }
+
+        /// <summary>
+        /// Gives screen one frame's input in which the given player's pad pressed the buttons.
+        /// </summary>
+        public void Press(GameScreen screen, PlayerIndex player, params Buttons[] buttons)
+        {
             InputManager input = new InputManager();
-            input.LastGamePadStates[0] = new GamePadState(Vector2.Zero, Vector2.Zero, 0, 0, new Buttons[0]);
-            input.CurrentGamePadStates[0] = new GamePadState(Vector2.Zero, Vector2.Zero, 0, 0, buttons);
+            input.LastGamePadStates[(int)player] = new GamePadState(Vector2.Zero, Vector2.Zero, 0, 0, new Buttons[0]);
+            input.CurrentGamePadStates[(int)player] = new GamePadState(Vector2.Zero, Vector2.Zero, 0, 0, buttons);
             screen.HandleInput(input);
         }
 

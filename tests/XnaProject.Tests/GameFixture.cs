@@ -23,6 +23,11 @@ namespace XnaProject.Tests
         /// </summary>
         public bool SawSplash { get; private set; }
 
+        /// <summary>
+        /// The title screen the start ended on.
+        /// </summary>
+        internal BackgroundScreen Title { get; private set; }
+
         readonly string saveRoot = Path.Combine(Path.GetTempPath(), "XnaProjectTests-" + Guid.NewGuid().ToString("N"));
 
         public GameFixture()
@@ -38,6 +43,7 @@ namespace XnaProject.Tests
                 SawSplash |= ScreenManager.GetScreens().Any(s => s is SplashScreen);
                 Game.RunOneFrame();
             }
+            Title = Top<BackgroundScreen>();
         }
 
         public void Dispose()

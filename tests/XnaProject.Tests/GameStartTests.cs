@@ -20,7 +20,7 @@ namespace XnaProject.Tests
         public void StartShowsTheSplashThenTheTitleScreen()
         {
             Assert.True(game.SawSplash);
-            BackgroundScreen title = game.Top<BackgroundScreen>();
+            BackgroundScreen title = game.Title;
             Assert.NotNull(title);
             Assert.NotNull(title.ControllingPlayer);
             Assert.True(Guide.IsTrialMode);

@@ -204,8 +204,8 @@ namespace XnaProject
             // only draw selected button when there is a selected entry
             if (selectedEntry >= 0)
             {
-                // In trial mode the Select prompt appears only for entries marked UnAvailable.
-                if (!Guide.IsTrialMode || MenuEntries[selectedEntry].UnAvailable)
+                // In trial mode the Select prompt is left out for entries marked UnAvailable.
+                if (!Guide.IsTrialMode || !MenuEntries[selectedEntry].UnAvailable)
                     DrawButton(Buttons.A, Position.BottomRight, "Select");
             }
             // Back is always shown because this screen, unlike the main menu, keeps the base back

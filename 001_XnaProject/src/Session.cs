@@ -340,6 +340,12 @@ namespace XnaProject
             InitSoldierAmount();
             CreateMapSoldiers();
 
+            // The money icon must be index 0, so it is added only when the list is empty.
+            if (icons.Count == 0)
+            {
+                icons.Add(new Icon(spriteMoneyIcon, IconType.Money));
+            }
+
             // icons persists across reloads, because Instance is passed back to LoadingScreen.
             // Slot 0 is gold and slot 1 is the soldier bank. The bank icon is added only on Choose
             // stages and dropped on the others.
@@ -353,13 +359,11 @@ namespace XnaProject
                 icons.RemoveAt(1);
             }
 
-            // The money icon must be index 0, so it is added only when the list is empty. When the
-            // list is empty the first check (Count == 1) does not fire, so on a fresh list the
-            // bank icon only appears on the next load.
-            if (icons.Count == 0)
-            {
-                icons.Add(new Icon(spriteMoneyIcon, IconType.Money));
-            }
+            // The icons outlive the content unloaded when this screen last left, so they take the
+            // sprites loaded above.
+            icons[0].sprite = spriteMoneyIcon;
+            if (icons.Count == 2)
+                icons[1].sprite = spriteBankIcon;
 
             // The cursor starts one marker below AccessibleLevel. For example, AccessibleLevel 4
             // gives currentMarkerId 3.

@@ -597,7 +597,7 @@ namespace XnaProject
                 // Entries the player cannot afford are tinted red.
                 if (GetItemPrice(index) > gold)
                 {
-                    this.MenuEntries[index].color = Color.Red;
+                    GetEntry(index).color = Color.Red;
                 }
             }
 

@@ -34,10 +34,11 @@ namespace XnaProject
         {
             base.HandleInput(input);
 
-            // Only player one's MenuOK leaves this screen, loading a fresh background screen.
+            // Only player one's MenuOK leaves this screen, loading a fresh background screen
+            // that player one controls.
             if (input.IsActionTriggered(Actions.MenuOK, PlayerIndex.One))
             {
-                LoadingScreen.Load(ScreenManager, false, null, new BackgroundScreen(true));
+                LoadingScreen.Load(ScreenManager, false, PlayerIndex.One, new BackgroundScreen(true));
             }
         }
 

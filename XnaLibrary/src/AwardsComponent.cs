@@ -7,8 +7,7 @@ namespace XnaLibrary
 {
     /// <summary>
     /// Holds the twelve awards, adds progress to them by name and unlocks each one when its
-    /// target is reached. While Display is on, an unlocked award is announced on screen for a few
-    /// seconds.
+    /// target is reached. Each award that unlocks is announced on screen for a few seconds.
     /// </summary>
     public class AwardsComponent : DrawableGameComponent
     {
@@ -42,9 +41,18 @@ namespace XnaLibrary
         }
 
         /// <summary>
-        /// Whether an award that unlocks is announced on screen.
+        /// True while an unlocked award is being announced on screen. Setting it false drops the
+        /// announcements still waiting, such as those of awards unlocked again when a save loads.
         /// </summary>
-        public bool Display { get; set; }
+        public bool Display
+        {
+            get { return notices.Count > 0; }
+            set
+            {
+                if (!value)
+                    notices.Clear();
+            }
+        }
 
         /// <summary>
         /// The player the awards belong to, shown in the announcement.
@@ -58,7 +66,6 @@ namespace XnaLibrary
         public AwardsComponent(Game game)
             : base(game)
         {
-            Display = true;
             // Drawn over the screens.
             DrawOrder = 1000;
 
@@ -106,7 +113,7 @@ namespace XnaLibrary
 
         public void UnlockAward(Award award, string gamertag)
         {
-            if (award.Unlock() && Display)
+            if (award.Unlock())
             {
                 GamerTag = gamertag;
                 notices.Enqueue(award);

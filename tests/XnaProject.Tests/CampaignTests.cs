@@ -275,6 +275,7 @@ namespace XnaProject.Tests
                 PlayerData data = Campaign(World.forest, 7, 4, 9);
                 data.Gold = 321;
                 data.Awards.AddAwardProgress("Alien Assassin", "Player1", 17);
+                data.Awards.AddAwardProgress("Indestructible", "Player1", 1);
                 Assert.Null(new PauseCampaignScreen().GetMenuEntry("Save Progress"));
 
                 PlayerSaveDevice device = new PlayerSaveDevice("CampaignTests", PlayerIndex.One);
@@ -294,6 +295,9 @@ namespace XnaProject.Tests
                 Assert.NotNull(game.Top<OneButtonScreen>());
                 Assert.True(File.Exists(file));
 
+                // the game makes the awards the load attaches when it starts with no session
+                if (XnaProjectGame.AwardsComponent == null)
+                    XnaProjectGame.AwardsComponent = new AwardsComponent(null);
                 Session.Data = new PlayerData();
                 Session.Data.Gamertag = "Player1";
                 new MainMenuScreen();
@@ -301,7 +305,13 @@ namespace XnaProject.Tests
                 Assert.Equal(321, Session.Data.Gold);
                 Assert.True(Session.Data.Level[4].completed);
                 Assert.Equal(17, Award("Alien Assassin"));
+                Assert.True(Session.Data.Awards.Awards.Single(a => a.Name == "Indestructible").IsUnlocked());
                 Assert.NotNull(new SinglePlayerMenuScreen().GetMenuEntry("Continue"));
+
+                // awards unlocked again by the load are not announced; the next one to unlock is
+                Assert.False(Session.Data.Awards.Display);
+                Session.Data.Awards.AddAwardProgress("Lazy Hog", "Player1", 1);
+                Assert.True(Session.Data.Awards.Display);
             }
             finally
             {

@@ -33,8 +33,11 @@ namespace XnaProject.Tests
         /// A new session whose data stands at stage with levels 0 to lastWon won, each by
         /// survived cavemen (the tutorial by 3).
         /// </summary>
-        static PlayerData Campaign(World stage, int accessibleLevel, int lastWon, int survived)
+        PlayerData Campaign(World stage, int accessibleLevel, int lastWon, int survived)
         {
+            // the battles take their zones from the list the map loads on its first visit
+            if (Session.Zones == null)
+                Session.Zones = game.Game.Content.Load<System.Collections.Generic.List<ZoneTemplate>>("Xml/Zones");
             Session.Instance = new Session();
             Session.Data = new PlayerData();
             PlayerData data = Session.Data;
@@ -235,6 +238,24 @@ namespace XnaProject.Tests
         }
 
         [Fact]
+        public void LosingColinBringsTheEldersLinesBeforeTryAgainReloadsTheLevel()
+        {
+            Campaign(World.forest, 7, 4, 8);
+            LevelScreen level = new LevelScreen("XmlLevels/05", 10);
+            FailureScreen failure = Show(new FailureScreen(new System.Collections.Generic.List<string> { "My only son!", "Why?" },
+                "Nooooooo! Colin has died!", Fonts.BigFont, level));
+
+            Speaker elder = Field<Speaker>(failure, "elder");
+            game.Press(failure, Buttons.A);
+            Assert.True(elder.IsActive);
+            game.Press(failure, Buttons.A);
+            Assert.False(elder.IsActive);
+
+            game.Select(failure, "Try Again?");
+            Assert.Same(level, Through<LevelScreen>());
+        }
+
+        [Fact]
         public void HutSellsWithinGoldAndLimitAtADoublingPrice()
         {
             PlayerData data = Campaign(World.beach, 3, 1, 5);
@@ -257,6 +278,9 @@ namespace XnaProject.Tests
             BuyItem(store, 1);
             Assert.Equal(680, data.Gold);
             Assert.Equal(3, data.Army.Ship[0].Speed);
+
+            game.Press(store, Buttons.B);
+            Assert.DoesNotContain(store, game.ScreenManager.GetScreens());
         }
 
         [Fact]

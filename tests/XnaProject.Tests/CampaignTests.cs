@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -37,7 +38,7 @@ namespace XnaProject.Tests
         {
             // the battles take their zones from the list the map loads on its first visit
             if (Session.Zones == null)
-                Session.Zones = game.Game.Content.Load<System.Collections.Generic.List<ZoneTemplate>>("Xml/Zones");
+                Session.Zones = game.Game.Content.Load<List<ZoneTemplate>>("Xml/Zones");
             Session.Instance = new Session();
             Session.Data = new PlayerData();
             PlayerData data = Session.Data;
@@ -242,7 +243,7 @@ namespace XnaProject.Tests
         {
             Campaign(World.forest, 7, 4, 8);
             LevelScreen level = new LevelScreen("XmlLevels/05", 10);
-            FailureScreen failure = Show(new FailureScreen(new System.Collections.Generic.List<string> { "My only son!", "Why?" },
+            FailureScreen failure = Show(new FailureScreen(new List<string> { "My only son!", "Why?" },
                 "Nooooooo! Colin has died!", Fonts.BigFont, level));
 
             Speaker elder = Field<Speaker>(failure, "elder");
@@ -443,13 +444,13 @@ namespace XnaProject.Tests
                 game.Press(map, Buttons.A);
                 game.Tick(1);
             }
-            Icon[] icons = Field<System.Collections.Generic.List<Icon>>(map, "icons").ToArray();
+            Icon[] icons = Field<List<Icon>>(map, "icons").ToArray();
             Assert.Equal(new[] { IconType.Money, IconType.Soldier }, icons.Select(i => i.type));
             Assert.Equal(30, icons[1].value);
 
             // the screen's content is unloaded between visits; the counters draw from the new load
             Show(Session.Instance);
-            Assert.All(Field<System.Collections.Generic.List<Icon>>(map, "icons"), i => Assert.False(i.sprite.Texture.IsDisposed));
+            Assert.All(Field<List<Icon>>(map, "icons"), i => Assert.False(i.sprite.Texture.IsDisposed));
         }
 
         [Fact]

@@ -171,8 +171,8 @@ namespace XnaProject.Tests
                 game.Tick(1);
             CutsceneScreen cutscene = game.Top<CutsceneScreen>();
             Assert.Equal(Play.Map, Peek.Field<Play>(cutscene, "nextState"));
-            Assert.Equal(10, Peek.Field<int>(cutscene, "minID"));
-            Assert.Equal(10, Peek.Field<int>(cutscene, "maxID"));
+            Assert.Equal(6, Peek.Field<int>(cutscene, "minID"));
+            Assert.Equal(6, Peek.Field<int>(cutscene, "maxID"));
             Assert.Null(game.Top<TutorialScreen>());
             game.Press(loading, Buttons.A);
             Assert.Same(cutscene, game.WaitFor<CutsceneScreen>());

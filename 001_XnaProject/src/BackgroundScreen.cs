@@ -512,7 +512,7 @@ namespace XnaProject
                     foreach (Character character in characters[j])
                     {
                         character.CurrentSprite.Depth = 1f / (character.Position.Y + (character.CurrentSprite.Texture.Height / 2));
-                        character.CurrentSprite.DrawFrame(spriteBatch, character.Position, character.Flip, new Color(Color.White, TransitionAlpha), TransitionAlpha, 1f);
+                        character.CurrentSprite.DrawFrame(spriteBatch, character.Position, character.Flip, Color.White * (TransitionAlpha / 255f), TransitionAlpha, 1f);
                     }
                 }
                 spriteBatch.End();

@@ -207,7 +207,7 @@ namespace XnaProject
             // length.
             Vector2 titleOrigin = font.MeasureString(menuTitle) / 2;
             // Alpha follows TransitionAlpha, so the title fades with the screen.
-            Color titleColor = new Color(192, 192, 192, (int)TransitionAlpha);
+            Color titleColor = new Color(192, 192, 192) * (TransitionAlpha / 255f);
             float titleScale = 1.25f;
 
 
@@ -294,7 +294,7 @@ namespace XnaProject
                     smallFont,
                     ScreenItems[selectedEntry].Name,
                     pos,
-                    new Color(Color.Yellow, TransitionAlpha),
+                    Color.Yellow * (TransitionAlpha / 255f),
                     0,
                     Vector2.Zero,
                     1,
@@ -306,7 +306,7 @@ namespace XnaProject
                     smallFont,
                     ScreenItems[selectedEntry].Description,
                     descPos,
-                    new Color(Color.White, TransitionAlpha),
+                    Color.White * (TransitionAlpha / 255f),
                     0,
                     Vector2.Zero,
                     1,
@@ -356,7 +356,7 @@ namespace XnaProject
                         barTexture,
                         barColor,
                         null,
-                        new Color(Microsoft.Xna.Framework.Color.Green, TransitionAlpha),
+                        Color.Green * (TransitionAlpha / 255f),
                         0,
                         Vector2.Zero,
                         SpriteEffects.None,
@@ -372,7 +372,7 @@ namespace XnaProject
                         smallFont,
                         progressString,
                         progressStringPos,
-                        new Color(Microsoft.Xna.Framework.Color.White, TransitionAlpha),
+                        Color.White * (TransitionAlpha / 255f),
                         0,
                         progressStringOrigin,
                         1,
@@ -389,7 +389,7 @@ namespace XnaProject
                 smallFont,
                 totalString,
                 awardTotalPos,
-                new Color(Color.Yellow, TransitionAlpha),
+                Color.Yellow * (TransitionAlpha / 255f),
                 0,
                 Vector2.Zero,
                 1,
@@ -496,7 +496,7 @@ namespace XnaProject
             // DRAW TITLE
             Vector2 titlePosition = new Vector2(426, 80);
             Vector2 titleOrigin = font.MeasureString(menuTitle) / 2;
-            Color titleColor = new Color(192, 192, 192, (int)TransitionAlpha);
+            Color titleColor = new Color(192, 192, 192) * (TransitionAlpha / 255f);
             float titleScale = 1.25f;
 
 

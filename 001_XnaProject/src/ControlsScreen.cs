@@ -142,12 +142,12 @@ namespace XnaProject
             {
                 Vector2 titlePosition = new Vector2(Hud.TopCenter.X, Hud.TopCenter.Y + 70);
                 Vector2 titleOrigin = font.MeasureString(menuTitle) / 2;
-                Color titleColor = new Color(255, 255, 255, (int)TransitionAlpha);
+                Color titleColor = new Color(255, 255, 255) * (TransitionAlpha / 255f);
                 float titleScale = 1.25f;
 
                 // The overlay fades with TransitionAlpha and is centred on the screen using its
                 // own origin.
-                spriteBatch.Draw(controlOverlay, Hud.Center, null, new Color(Color.White, TransitionAlpha), 0.0f, Hud.GetTextureOrigin(controlOverlay), 1.0f, SpriteEffects.None, 0.0f);
+                spriteBatch.Draw(controlOverlay, Hud.Center, null, Color.White * (TransitionAlpha / 255f), 0.0f, Hud.GetTextureOrigin(controlOverlay), 1.0f, SpriteEffects.None, 0.0f);
               
                 Hud.DrawShadowedString(spriteBatch, font, menuTitle, titlePosition, titleColor, 0, titleOrigin, titleScale, SpriteEffects.None, 0);
             }

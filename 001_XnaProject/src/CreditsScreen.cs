@@ -117,7 +117,7 @@ namespace XnaProject
             spriteBatch.Begin();
 
             spriteBatch.Draw(creditsTexture, position, null,
-                    new Color(Color.White, TransitionAlpha),
+                    Color.White * (TransitionAlpha / 255f),
                     0, origin, 1, SpriteEffects.None, 0);
 
             spriteBatch.End();

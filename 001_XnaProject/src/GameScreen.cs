@@ -571,7 +571,7 @@ namespace XnaProject
             spriteBatch.Begin();
 
             // Uses TransitionAlpha so the prompt fades together with the screen.
-            Color color = new Color(Color.White, TransitionAlpha);
+            Color color = Color.White * (TransitionAlpha / 255f);
 
             spriteBatch.Draw(buttonTexture, buttonPosition, null, color, 0.0f, buttonOrigin, scale, SpriteEffects.None, 0f);
 

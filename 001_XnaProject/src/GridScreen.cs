@@ -354,7 +354,7 @@ namespace XnaProject
                             // show the levels still open up to Limit.
                             if (GetCurrentLevel(entries[row, col]) <= i)
                             {
-                                spriteBatch.Draw(starTexture, starPosition, null, new Color(Color.White, 0.5f), 0, Vector2.Zero, starScale, 0, 0);
+                                spriteBatch.Draw(starTexture, starPosition, null, Color.White * 0.5f, 0, Vector2.Zero, starScale, 0, 0);
                             }
                             else
                                 spriteBatch.Draw(starTexture, starPosition, null, Color.White, 0, Vector2.Zero, starScale, 0, 0);

@@ -74,7 +74,7 @@ namespace XnaProject
             // Red marks an entry that must keep its colour, so the selection tint is skipped.
             if (color != Color.Red)
             {
-                color = isSelected ? Color.White : new Color(Color.White, 0.5f);
+                color = isSelected ? Color.White : Color.White * 0.5f;
             }
 
             // The layer depth is 0 when selected so the icon draws in front under depth sorting.
@@ -111,7 +111,7 @@ namespace XnaProject
 
             if (color != Color.Red)
             {
-                color = isSelected ? Color.White : new Color(Color.White, 0.8f);
+                color = isSelected ? Color.White : Color.White * 0.8f;
             }
 
             float iconScale = isSelected ? 0 : 1;

@@ -329,7 +329,7 @@ namespace XnaProject
 
             Vector2 titlePosition = new Vector2(Hud.TopCenter.X, Hud.TopCenter.Y + 70);
             Vector2 titleOrigin =ScreenManager.Font.MeasureString(menuTitle) /2f;
-            Color titleColor = new Color(255, 255, 255, (int)TransitionAlpha);
+            Color titleColor = new Color(255, 255, 255) * (TransitionAlpha / 255f);
             float titleScale = 1.25f;
 
             Hud.DrawShadowedString(spriteBatch, ScreenManager.Font, menuTitle, titlePosition, titleColor, 0f, titleOrigin, titleScale, SpriteEffects.None, 0);

@@ -308,10 +308,10 @@ namespace XnaProject
 
             // Colors start as the normal scheme, and a perfect win swaps them to white text on an
             // orange-tinted backing.
-            var Color1 = new Color(Color.White, TransitionAlpha);
+            var Color1 = Color.White * (TransitionAlpha / 255f);
             var Color2 = new Color(Color.Black, TransitionAlpha);
             var Color3 = new Color(Color.Black, TransitionAlpha);
-            var Color4 = new Color(Color.White, TransitionAlpha);
+            var Color4 = Color.White * (TransitionAlpha / 255f);
 
             SpriteBatch spriteBatch = ScreenManager.SpriteBatch;
             spriteBatch.Begin();
@@ -319,9 +319,9 @@ namespace XnaProject
             //perfect color
             if (perfect == true)
             {
-                Color2 = new Color(Color.White, TransitionAlpha);
-                Color3 = new Color(Color.White, TransitionAlpha);
-                Color4 = new Color(Color.Orange, TransitionAlpha);
+                Color2 = Color.White * (TransitionAlpha / 255f);
+                Color3 = Color.White * (TransitionAlpha / 255f);
+                Color4 = Color.Orange * (TransitionAlpha / 255f);
             }
 
             //background

@@ -272,7 +272,7 @@ namespace XnaProject
                 Vector2 viewportSize = new Vector2(viewport.Width, viewport.Height);
                 font.MeasureString(message);
 
-                Color color = new Color(255, 255, 255, (int)TransitionAlpha);
+                Color color = new Color(255, 255, 255) * (TransitionAlpha / 255f);
 
                 spriteBatch.Begin();
 

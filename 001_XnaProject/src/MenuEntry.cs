@@ -106,7 +106,7 @@ namespace XnaProject
             float scale = 1 + pulsate * 0.05f * selectionFade;
 
             // Modify the alpha to fade text out during transitions.
-            color = new Color(color.R, color.G, color.B, screen.TransitionAlpha);
+            color = color * (screen.TransitionAlpha / 255f);
 
             // This replaces the transition alpha, so a locked entry stays at half alpha even while
             // the screen fades.

@@ -334,7 +334,7 @@ namespace XnaProject
             // The title is centred horizontally in the title-safe area at a fixed y of 150.
             Vector2 titlePosition = new Vector2(titleSafePosition.X, 150.0f);
             Vector2 titleOrigin = Fonts.TitleFont.MeasureString(menuTitle) / 2;
-            Color titleColor = new Color(Color.White, TransitionAlpha);
+            Color titleColor = Color.White * (TransitionAlpha / 255f);
             // The shadow is the same text, 3 pixels down and right in black, drawn first so the
             // white text lands on top.
             Vector2 dropShadowPositionTitle = new Vector2(titlePosition.X + 3, titlePosition.Y + 3);

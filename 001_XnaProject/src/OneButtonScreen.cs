@@ -70,7 +70,7 @@ namespace XnaProject
                                 (int)textSize.X + 64,
                                 (int)textSize.Y + 32);
             
-            Color color = new Color(255, 255, 255, (int)TransitionAlpha);
+            Color color = new Color(255, 255, 255) * (TransitionAlpha / 255f);
 
             spriteBatch.Begin();
 
@@ -90,7 +90,7 @@ namespace XnaProject
                 0, center, 0.8f,
                 SpriteEffects.None, 0);
 
-            spriteBatch.DrawString(font, text, scoreTitlePosition, new Color(Microsoft.Xna.Framework.Color.DarkRed, color.A));
+            spriteBatch.DrawString(font, text, scoreTitlePosition, Color.DarkRed * (color.A / 255f));
 
             Vector2 continuePositionOrigin = font.MeasureString(continueText) / 2;
             continuePositionOrigin.X = 0;
@@ -98,7 +98,7 @@ namespace XnaProject
             spriteBatch.Draw(aButtonTexture, continuePosition, null, color, 0f, Hud.GetTextureOrigin(aButtonTexture), 1f, SpriteEffects.None, 0);
             spriteBatch.DrawString(font, continueText,
                 continuePosition + new Vector2(30, 0),
-                new Color(Microsoft.Xna.Framework.Color.Green, TransitionAlpha),
+                Color.Green * (TransitionAlpha / 255f),
                 0, continuePositionOrigin, 1, SpriteEffects.None, 0);         
             
             spriteBatch.End();

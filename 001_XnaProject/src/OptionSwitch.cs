@@ -407,7 +407,7 @@ namespace XnaProject
 
             // Sets the colour to be ghosted
             if (currentIndex == 0)
-                leftColor = new Color(leftColor, 0.2f);
+                leftColor = leftColor * 0.2f;
 
             spriteBatch.Draw(arrowTexture, arrowLeftPosition, null,
                 leftColor, 0.0f, arrowOrigin, 0.5f,
@@ -419,7 +419,7 @@ namespace XnaProject
 
             // Sets the colour to be ghosted
             if (currentIndex == options.Count - 1)
-                rightColor = new Color(rightColor, 0.2f);
+                rightColor = rightColor * 0.2f;
 
             spriteBatch.Draw(arrowTexture, arrowRightPosition, null,
                 rightColor, 0.0f, arrowOrigin, 0.5f,
@@ -439,7 +439,7 @@ namespace XnaProject
         public void DrawWithoutArrows(SpriteBatch spriteBatch)
         {
             // Colours of the arrows are ghosted white
-            Color color = new Color(Color.White, 0.2f);
+            Color color = Color.White * 0.2f;
 
             spriteBatch.Draw(backgroundTexture, position, null,
                 Color.White, 0.0f, backgroundTextureOrigin, 1.0f,

@@ -113,7 +113,7 @@ namespace XnaProject
         public override void Draw(GameTime gameTime)
         {
             SpriteBatch spriteBatch = ScreenManager.SpriteBatch;
-            Color textureColor = new Color(Color.White, TransitionAlpha);
+            Color textureColor = Color.White * (TransitionAlpha / 255f);
 
 
             spriteBatch.Begin();

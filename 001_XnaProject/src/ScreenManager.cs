@@ -251,7 +251,7 @@ namespace XnaProject
         void MotionBlur()
         {
             spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend);
-            spriteBatch.Draw(colorBuffer, Vector2.Zero, new Color(255, 255, 255, (int)MotionBlurAlpha));
+            spriteBatch.Draw(colorBuffer, Vector2.Zero, new Color(255, 255, 255) * (MotionBlurAlpha / 255f));
             spriteBatch.End();
 
             // The back buffer cannot be resolved into a texture, so its pixels are copied.

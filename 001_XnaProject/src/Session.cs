@@ -2276,7 +2276,7 @@ namespace XnaProject
                 pos.X += dist - 100;
             }
 
-            spriteBatch.Draw(blankTexture, tooltip, new Color(Color.White, 0.5f));
+            spriteBatch.Draw(blankTexture, tooltip, Color.White * 0.5f);
 
             // calculate distances for soldiers
             Vector2 leftPos = new Vector2(tooltip.X + 20, tooltip.Y);
@@ -2298,7 +2298,7 @@ namespace XnaProject
             // alpha and grows up to 10% (scale 1.0 to 1.1).
             float alpha = (float)Math.Sin(time * 2) + 1;
 
-            Color c = new Color(Color.White, alpha);
+            Color c = Color.White * (alpha / 255f);
 
             float t = (float)Math.Sin(time * 6) + 1;
             float scale = 1f + t * 0.05f;

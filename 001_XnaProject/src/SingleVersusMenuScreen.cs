@@ -136,7 +136,7 @@ namespace XnaProject
             // Dims whatever is underneath to two thirds of the transition alpha.
             ScreenManager.FadeBackBufferToBlack(TransitionAlpha * 2 / 3);
 
-            Color color = new Color(Color.White, TransitionAlpha);
+            Color color = Color.White * (TransitionAlpha / 255f);
 
             SpriteBatch spriteBatch = ScreenManager.SpriteBatch;
 

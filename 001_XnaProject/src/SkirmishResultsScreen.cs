@@ -210,7 +210,7 @@ namespace XnaProject
         {
             ScreenManager.FadeBackBufferToBlack(TransitionAlpha * 2 / 3);
 
-            fadeColor = new Color(Color.White, TransitionAlpha);
+            fadeColor = Color.White * (TransitionAlpha / 255f);
 
             SpriteBatch spriteBatch = ScreenManager.SpriteBatch;
             spriteBatch.Begin();
@@ -249,14 +249,14 @@ namespace XnaProject
         /// <param name="spriteBatch"></param>
         private void DrawResults(SpriteBatch spriteBatch)
         {
-            var Color1 = new Color(Color.White, TransitionAlpha);
-            var Color3 = new Color(Color.White, TransitionAlpha);
+            var Color1 = Color.White * (TransitionAlpha / 255f);
+            var Color3 = Color.White * (TransitionAlpha / 255f);
             var Color4 = new Color(Color.Black, TransitionAlpha);
             if ((enemiesDefeated[0] == 0 && cavemenWon == true) ||
                 (enemiesDefeated[1] == 0 && aliensWon == true)) 
             {
-                Color3 = new Color(Color.Orange, TransitionAlpha);
-                Color4 = new Color(Color.White, TransitionAlpha);
+                Color3 = Color.Orange * (TransitionAlpha / 255f);
+                Color4 = Color.White * (TransitionAlpha / 255f);
             }
 
             spriteBatch.Draw(backTexture, backPosition, null, Color3, 0f, backOrigin, 1f, SpriteEffects.None, 0f);
@@ -266,7 +266,7 @@ namespace XnaProject
             Vector2 resultPosition = new Vector2(Hud.Area.Center.X, topLocation.Y + 120);
             Vector2 resultOrigin = Hud.GetTextOrigin(resultFont, result);
             spriteBatch.DrawString(resultFont, result, resultPosition,
-                new Color(Color.DarkGreen, TransitionAlpha), 0f, resultOrigin, 1f, SpriteEffects.None, 0f);
+                Color.DarkGreen * (TransitionAlpha / 255f), 0f, resultOrigin, 1f, SpriteEffects.None, 0f);
 
             Vector2[] locations = new Vector2[3];
             locations[0] = new Vector2(100, 200) + topLocation;

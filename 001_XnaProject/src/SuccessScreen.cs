@@ -279,7 +279,7 @@ namespace XnaProject
             ScreenManager.FadeBackBufferToBlack(TransitionAlpha * 2 / 3);
 
             // Defines the colour of the background
-            fadeColor = new Color(Color.White, TransitionAlpha);
+            fadeColor = Color.White * (TransitionAlpha / 255f);
 
             SpriteBatch spriteBatch = ScreenManager.SpriteBatch;
             spriteBatch.Begin();
@@ -366,7 +366,7 @@ namespace XnaProject
                     rewardColor.A = 1;
                 }
 
-                rewardColor = new Color(Color.White, fade);
+                rewardColor = Color.White * (fade / 255f);
 
                 spriteBatch.DrawString(resultFont, "+" + goldReward, textRewardPosition, rewardColor);
             }
@@ -380,14 +380,14 @@ namespace XnaProject
         /// </summary>
         void DrawResults(SpriteBatch spriteBatch)
         {
-            Color color = new Color(Color.White, TransitionAlpha);
+            Color color = Color.White * (TransitionAlpha / 255f);
             Color resultColor = new Color(Color.Black, TransitionAlpha);
             
             // Slab texture is orange if no soldiers were lost
             if (soldiersLost == 0)
             {
-                color = new Color(Color.Orange, TransitionAlpha);
-                resultColor = new Color(Color.White, TransitionAlpha);
+                color = Color.Orange * (TransitionAlpha / 255f);
+                resultColor = Color.White * (TransitionAlpha / 255f);
             }
 
             // Draws the backTexture and the result message
@@ -402,7 +402,7 @@ namespace XnaProject
 
             // Slab message of the results
             Vector2 messageOrigin = Hud.GetTextOrigin(resultFont, result);
-            spriteBatch.DrawString(resultFont, result, messageOffset, new Color(Color.DarkGreen, TransitionAlpha),
+            spriteBatch.DrawString(resultFont, result, messageOffset, Color.DarkGreen * (TransitionAlpha / 255f),
                 0, messageOrigin, 1, SpriteEffects.None, 0);
 
             // Sets up the positions of the caption text

@@ -195,7 +195,7 @@ namespace XnaProject
         {
             ScreenManager.FadeBackBufferToBlack(TransitionAlpha * 2 / 3);
 
-            Color colorFade = new Color(Color.White, TransitionAlpha);
+            Color colorFade = Color.White * (TransitionAlpha / 255f);
 
             SpriteBatch spriteBatch = ScreenManager.SpriteBatch;
             spriteBatch.Begin();

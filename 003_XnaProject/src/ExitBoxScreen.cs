@@ -135,7 +135,7 @@ namespace XnaProject
                                                           (int)textSize.Y + 32);
 
             // Fade the popup alpha during transitions.
-            Color color = new Color(255, 255, 255, (int)TransitionAlpha);
+            Color color = new Color(255, 255, 255) * (TransitionAlpha / 255f);
             // Draw the background rectangle.
 
 
@@ -151,7 +151,7 @@ namespace XnaProject
             batch.Draw(backgroundTexture, viewportSize, null, color, 0.0f, origin, 0.8f, SpriteEffects.None, 0.0f);
 
             // Keeps the text's alpha in step with the background's fade.
-            batch.DrawString(font, message, textPosition, new Color(Color.DarkRed, color.A));
+            batch.DrawString(font, message, textPosition, Color.DarkRed * (color.A / 255f));
 
             if (aButtonText != "") { SetButtonA(batch, font, aButtonText, buttonAPos); }
 
@@ -178,11 +178,11 @@ namespace XnaProject
 
             Vector2 origin = new Vector2(buttonATexture.Width / 2, buttonATexture.Height / 2);
             spriteBatch.Draw(buttonATexture, position,
-                     new Color(Color.White, TransitionAlpha));
+                     Color.White * (TransitionAlpha / 255f));
 
             DrawShadowedString(spriteBatch, font,
             message, new Vector2(position.X - textWidth - horizontalPadding, position.Y + verticalPadding),
-            new Color(Color.Orange, TransitionAlpha));
+            Color.Orange * (TransitionAlpha / 255f));
         }
 
         /// <summary>
@@ -206,11 +206,11 @@ namespace XnaProject
 
 
             spriteBatch.Draw(buttonBTexture, position,
-                     new Color(Color.White, TransitionAlpha));
+                     Color.White * (TransitionAlpha / 255f));
 
             DrawShadowedString(spriteBatch, font,
             message, new Vector2(position.X + horizontalPadding, position.Y + verticalPadding),
-            new Color(Color.Orange, TransitionAlpha));
+            Color.Orange * (TransitionAlpha / 255f));
         }
         /// <summary>
         /// Draws a black copy offset by one pixel first so the coloured text sits on a shadow with

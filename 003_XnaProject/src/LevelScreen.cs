@@ -2323,7 +2323,7 @@ namespace XnaProject
                 }
                 else
                 {
-                    spriteBatch.Draw(overlayButtons[i], position, new Color(Color.White, 0.3f));
+                    spriteBatch.Draw(overlayButtons[i], position, Color.White * 0.3f);
                 }
                 showButtons[i] = false;
             }

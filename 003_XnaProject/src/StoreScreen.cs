@@ -537,7 +537,7 @@ namespace XnaProject
                     // The X position is absolute: 150 plus 50 per star. Only Y comes from
                     // GetPosition.
                     starPosition.X = index * 50 + 150;
-                    spriteBatch.Draw(starTexture, starPosition, null, new Color(Color.White, (0.5f)), 0, Vector2.Zero, scale, SpriteEffects.None, 0);
+                    spriteBatch.Draw(starTexture, starPosition, null, Color.White * (0.5f), 0, Vector2.Zero, scale, SpriteEffects.None, 0);
                 }
 
                 if (selectedEntry < count)

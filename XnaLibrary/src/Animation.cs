@@ -211,14 +211,14 @@ namespace XnaLibrary
         }
 
         /// <summary>
-        /// Draws the current frame tinted with color at scale. alpha replaces the colour's own
-        /// alpha: 0 is invisible, 1 and above opaque (so a byte alpha such as Color.A draws
-        /// opaque unless it is 0).
+        /// Draws the current frame tinted with color at scale, faded further by alpha: 0 is
+        /// invisible, 1 and above leave the colour as it is (so a byte alpha such as Color.A keeps
+        /// it unless it is 0).
         /// </summary>
         public void DrawFrame(SpriteBatch batch, Vector2 position, SpriteEffects effects, Color color,
                               float alpha, float scale)
         {
-            Color tint = new Color(color.R, color.G, color.B) * MathHelper.Clamp(alpha, 0f, 1f);
+            Color tint = color * MathHelper.Clamp(alpha, 0f, 1f);
             Draw(batch, position, Origin, effects, tint, scale);
         }
 

@@ -37,24 +37,10 @@ namespace XnaProject.Tests
 
         #region Helpers
 
-        static object Member(object o, string name)
-        {
-            for (Type t = o.GetType(); t != null; t = t.BaseType)
-            {
-                FieldInfo field = t.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
-                if (field != null)
-                    return field.GetValue(o);
-                PropertyInfo property = t.GetProperty(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
-                if (property != null)
-                    return property.GetValue(o);
-            }
-            throw new MissingMemberException(o.GetType().Name, name);
-        }
-
-        static Level LevelOf(GameScreen s) { return (Level)Member(s, "level"); }
-        static Commander PlayerOf(GameScreen s) { return (Commander)Member(s, "player"); }
-        static CommanderAI EnemyOf(GameScreen s) { return (CommanderAI)Member(s, "enemy"); }
-        static GameState StateOf(GameScreen s) { return (GameState)Member(s, "gameState"); }
+        static Level LevelOf(GameScreen s) { return Peek.Field<Level>(s, "level"); }
+        static Commander PlayerOf(GameScreen s) { return Peek.Field<Commander>(s, "player"); }
+        static CommanderAI EnemyOf(GameScreen s) { return Peek.Field<CommanderAI>(s, "enemy"); }
+        static GameState StateOf(GameScreen s) { return Peek.Field<GameState>(s, "gameState"); }
 
         static List<Soldier> Aliens(GameScreen s)
         {
@@ -180,8 +166,7 @@ namespace XnaProject.Tests
             LevelScreen timed = Open(new LevelScreen("XmlLevels/03", 10));
             Assert.Equal("Time", LevelOf(timed).Rules);
             Start(timed);
-            typeof(LevelScreen).GetField("timeRemaining", BindingFlags.Instance | BindingFlags.NonPublic)
-                .SetValue(timed, TimeSpan.FromSeconds(0.05));
+            Peek.Set(timed, "timeRemaining", TimeSpan.FromSeconds(0.05));
             Assert.True(StepUntil(timed, () => Won, 30) >= 0);
         }
 

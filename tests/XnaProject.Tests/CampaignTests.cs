@@ -76,14 +76,9 @@ namespace XnaProject.Tests
             return Show(Session.Instance);
         }
 
-        static T Field<T>(object owner, string name)
-        {
-            return (T)owner.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(owner);
-        }
-
         static Marker MarkerOf(Session map, int id)
         {
-            return Field<Marker[]>(map, "markers")[id];
+            return Peek.Field<Marker[]>(map, "markers")[id];
         }
 
         /// <summary>
@@ -91,7 +86,7 @@ namespace XnaProject.Tests
         /// </summary>
         LevelDisplayScreen OpenMarker(Session map, int id)
         {
-            Field<MapCommander>(map, "player").CursorPosition = MarkerOf(map, id).Position;
+            Peek.Field<MapCommander>(map, "player").CursorPosition = MarkerOf(map, id).Position;
             game.Press(map, Buttons.A);
             return game.Top<LevelDisplayScreen>();
         }
@@ -206,7 +201,7 @@ namespace XnaProject.Tests
 
             foreach (int id in new[] { 5, 6, 7 })
             {
-                Field<MapCommander>(map, "player").CursorPosition = MarkerOf(map, id).Position;
+                Peek.Field<MapCommander>(map, "player").CursorPosition = MarkerOf(map, id).Position;
                 for (int i = 0; i < 10; i++)
                     game.Press(map, Buttons.X);
             }
@@ -246,7 +241,7 @@ namespace XnaProject.Tests
             FailureScreen failure = Show(new FailureScreen(new List<string> { "My only son!", "Why?" },
                 "Nooooooo! Colin has died!", Fonts.BigFont, level));
 
-            Speaker elder = Field<Speaker>(failure, "elder");
+            Speaker elder = Peek.Field<Speaker>(failure, "elder");
             game.Press(failure, Buttons.A);
             Assert.True(elder.IsActive);
             game.Press(failure, Buttons.A);
@@ -402,7 +397,7 @@ namespace XnaProject.Tests
             // the shoulder buttons stop at the accessible level
             for (int i = 0; i < 4; i++)
                 game.Press(map, Buttons.RightShoulder);
-            Assert.Equal(MarkerOf(map, 3).Position, Field<MapCommander>(map, "player").CursorPosition);
+            Assert.Equal(MarkerOf(map, 3).Position, Peek.Field<MapCommander>(map, "player").CursorPosition);
         }
 
         [Fact]
@@ -444,13 +439,13 @@ namespace XnaProject.Tests
                 game.Press(map, Buttons.A);
                 game.Tick(1);
             }
-            Icon[] icons = Field<List<Icon>>(map, "icons").ToArray();
+            Icon[] icons = Peek.Field<List<Icon>>(map, "icons").ToArray();
             Assert.Equal(new[] { IconType.Money, IconType.Soldier }, icons.Select(i => i.type));
             Assert.Equal(30, icons[1].value);
 
             // the screen's content is unloaded between visits; the counters draw from the new load
             Show(Session.Instance);
-            Assert.All(Field<List<Icon>>(map, "icons"), i => Assert.False(i.sprite.Texture.IsDisposed));
+            Assert.All(Peek.Field<List<Icon>>(map, "icons"), i => Assert.False(i.sprite.Texture.IsDisposed));
         }
 
         [Fact]
@@ -510,13 +505,13 @@ namespace XnaProject.Tests
             Func<int, LevelDisplayScreen> brief = id => new LevelDisplayScreen(
                 new Marker(id, "Name", "Description", "XmlLevels/" + id.ToString("00"), Vector2.Zero, Vector2.Zero), 6, 2);
 
-            Assert.True(Field<bool>(brief(5), "perfect"));
-            Assert.False(Field<bool>(brief(6), "perfect"));
-            Assert.Equal("8/10", Field<string>(brief(6), "total"));
-            Assert.False(Field<bool>(brief(7), "perfect"));
-            Assert.True(Field<bool>(brief(7), "colinActive"));
-            Assert.False(Field<bool>(brief(9), "colinActive"));
-            Assert.Equal(20, Field<int>(brief(19), "enemyCount"));
+            Assert.True(Peek.Field<bool>(brief(5), "perfect"));
+            Assert.False(Peek.Field<bool>(brief(6), "perfect"));
+            Assert.Equal("8/10", Peek.Field<string>(brief(6), "total"));
+            Assert.False(Peek.Field<bool>(brief(7), "perfect"));
+            Assert.True(Peek.Field<bool>(brief(7), "colinActive"));
+            Assert.False(Peek.Field<bool>(brief(9), "colinActive"));
+            Assert.Equal(20, Peek.Field<int>(brief(19), "enemyCount"));
         }
 
         #endregion

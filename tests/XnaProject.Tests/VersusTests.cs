@@ -67,7 +67,7 @@ namespace XnaProject.Tests
                 SkirmishAIScreen battle = Continue<SkirmishAIScreen>();
                 game.Press(battle, Buttons.A);
                 SkirmishResultsScreen results = RunClock(battle);
-                Assert.NotEqual("", Field<string>(results, "result"));
+                Assert.NotEqual("", Peek.Field<string>(results, "result"));
 
                 game.Press(results, Buttons.A);
                 game.Press(results, Buttons.B);
@@ -105,7 +105,7 @@ namespace XnaProject.Tests
                 game.Press(store, Buttons.Start);
 
                 SkirmishHumanScreen match = Continue<SkirmishHumanScreen>();
-                Assert.Equal(1, Field<Commander>(match, "p2").ControllingPlayer);
+                Assert.Equal(1, Peek.Field<Commander>(match, "p2").ControllingPlayer);
                 game.Press(match, Buttons.A);
                 SkirmishResultsScreen results = RunClock(match);
 
@@ -125,7 +125,7 @@ namespace XnaProject.Tests
             game.Press(Show(new SingleVersusMenuScreen()), Buttons.Start);
             game.Press(game.WaitFor<VersusStageMenuScreen>(), Buttons.Start);
             VersusStoreScreen store = game.WaitFor<VersusStoreScreen>();
-            GridScreen cavemen = Field<GridScreen>(store, "storeCave");
+            GridScreen cavemen = Peek.Field<GridScreen>(store, "storeCave");
 
             PointAt(store, cavemen.GetPosition(0, 0));
             game.Press(store, Buttons.A);
@@ -136,7 +136,7 @@ namespace XnaProject.Tests
             game.Press(store, Buttons.X);
             game.Press(store, Buttons.Start);
             SkirmishAIScreen battle = Continue<SkirmishAIScreen>();
-            Assert.Same(cavemen.Army, Field<ArmyData>(battle, "p1Army"));
+            Assert.Same(cavemen.Army, Peek.Field<ArmyData>(battle, "p1Army"));
         }
 
         [Fact]
@@ -264,7 +264,7 @@ namespace XnaProject.Tests
             game.Press(lobby, Buttons.Start);
             game.Press(game.WaitFor<VersusStageMenuScreen>(), Buttons.Start);
             VersusStoreScreen store = game.WaitFor<VersusStoreScreen>();
-            GridScreen cavemen = Field<GridScreen>(store, "storeCave");
+            GridScreen cavemen = Peek.Field<GridScreen>(store, "storeCave");
 
             game.Press(store, Buttons.X);
             PointAt(store, cavemen.GetPosition(0, 0));
@@ -344,7 +344,7 @@ namespace XnaProject.Tests
             battle.Decide(false);
             Assert.Equal(GameState.P2Won, battle.State);
             Assert.Equal("The Aliens Have Full Zone Control", Result());
-            Assert.Equal("The Aliens Win!", Field<string>(game.Top<SkirmishResultsScreen>(), "menuTitle"));
+            Assert.Equal("The Aliens Win!", Peek.Field<string>(game.Top<SkirmishResultsScreen>(), "menuTitle"));
 
             // With nothing decided and time left the battle goes on.
             battle = LoadBattle(new ArmyData());
@@ -390,23 +390,23 @@ namespace XnaProject.Tests
             Assert.Equal(3, battle.Player.EnemiesDefeated);
             Assert.Equal(1, battle.Computer.EnemiesDefeated);
             SkirmishResultsScreen results = game.Top<SkirmishResultsScreen>();
-            Assert.Equal(new[] { 3, 1 }, Field<int[]>(results, "enemiesDefeated"));
-            Assert.Equal(new[] { 37.5f, 25f }, Field<float[]>(results, "zonePercent"));
+            Assert.Equal(new[] { 3, 1 }, Peek.Field<int[]>(results, "enemiesDefeated"));
+            Assert.Equal(new[] { 37.5f, 25f }, Peek.Field<float[]>(results, "zonePercent"));
         }
 
         [Fact]
         public void VersusMatchNamesTheWinnerOrADraw()
         {
             Match match = LoadMatch();
-            Field<Commander>(match, "p2").Soldiers.Clear();
+            Peek.Field<Commander>(match, "p2").Soldiers.Clear();
             match.Decide(false);
             Assert.Equal("The Cavemen Have Defeated All Aliens!", Result());
-            Assert.Equal("The Cavemen Win!", Field<string>(game.Top<SkirmishResultsScreen>(), "menuTitle"));
+            Assert.Equal("The Cavemen Win!", Peek.Field<string>(game.Top<SkirmishResultsScreen>(), "menuTitle"));
 
             match = LoadMatch();
             match.Decide(true);
             Assert.Equal("Same soldier count and same zone percentage captured!", Result());
-            Assert.Equal("DRAW", Field<string>(game.Top<SkirmishResultsScreen>(), "menuTitle"));
+            Assert.Equal("DRAW", Peek.Field<string>(game.Top<SkirmishResultsScreen>(), "menuTitle"));
         }
 
         #endregion
@@ -523,7 +523,7 @@ namespace XnaProject.Tests
         /// </summary>
         string Result()
         {
-            return Field<string>(game.Top<SkirmishResultsScreen>(), "result");
+            return Peek.Field<string>(game.Top<SkirmishResultsScreen>(), "result");
         }
 
         /// <summary>
@@ -535,7 +535,7 @@ namespace XnaProject.Tests
                 new Commander(), new CommanderAI(), new float[2]);
             game.ScreenManager.AddScreen(results, PlayerIndex.One);
             game.ScreenManager.RemoveScreen(results);
-            return new[] { Field<bool>(results, "cavemenWon"), Field<bool>(results, "aliensWon") };
+            return new[] { Peek.Field<bool>(results, "cavemenWon"), Peek.Field<bool>(results, "aliensWon") };
         }
 
         /// <summary>
@@ -545,7 +545,7 @@ namespace XnaProject.Tests
         T Continue<T>() where T : GameScreen
         {
             LoadingScreen loading = game.WaitFor<LoadingScreen>();
-            for (int frame = 0; frame < 900 && !Field<bool>(loading, "canContinue"); frame++)
+            for (int frame = 0; frame < 900 && !Peek.Field<bool>(loading, "canContinue"); frame++)
                 game.Tick(1);
             game.Press(loading, Buttons.A);
             T screen = game.Top<T>();
@@ -592,21 +592,6 @@ namespace XnaProject.Tests
             input.LastGamePadStates[0] = new GamePadState(Vector2.Zero, Vector2.Zero, 0, 0, new Buttons[0]);
             input.CurrentGamePadStates[0] = new GamePadState(Vector2.Zero, Vector2.Zero, 0, 0, button);
             grid.HandleInput(input, cursor);
-        }
-
-        /// <summary>
-        /// A field the screens keep to themselves, read as the player would read it off the
-        /// screen.
-        /// </summary>
-        static T Field<T>(object target, string name)
-        {
-            for (Type type = target.GetType(); type != null; type = type.BaseType)
-            {
-                FieldInfo field = type.GetField(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
-                if (field != null)
-                    return (T)field.GetValue(target);
-            }
-            throw new MissingFieldException(target.GetType().Name, name);
         }
 
         #endregion

@@ -486,12 +486,7 @@ namespace XnaLibrary
         /// </summary>
         public void HandleInput(InputManager input, Level level, int countdownSeconds)
         {
-            this.level = level;
-            MoveCursor(input);
-            HandleView(input);
-            UpdateHoveredZone(level.Zones);
-
-            if (countdownSeconds > 0)
+            if (!MoveAndCountDown(input, level, countdownSeconds))
             {
                 return;
             }
@@ -525,6 +520,20 @@ namespace XnaLibrary
             }
 
             HandleWheel(input, level.Zones, new bool[] { true, true, true, true });
+        }
+
+        /// <summary>
+        /// Moves the cursor and the view over level; true once the countdown is over and orders
+        /// may be given.
+        /// </summary>
+        bool MoveAndCountDown(InputManager input, Level level, int countdownSeconds)
+        {
+            this.level = level;
+            MoveCursor(input);
+            HandleView(input);
+            UpdateHoveredZone(level.Zones);
+
+            return countdownSeconds <= 0;
         }
 
         /// <summary>
@@ -574,12 +583,7 @@ namespace XnaLibrary
         /// </summary>
         public void HandleInputCavemen(InputManager input, Level level, int countdownSeconds)
         {
-            this.level = level;
-            MoveCursor(input);
-            HandleView(input);
-            UpdateHoveredZone(level.Zones);
-
-            if (countdownSeconds > 0)
+            if (!MoveAndCountDown(input, level, countdownSeconds))
             {
                 return;
             }

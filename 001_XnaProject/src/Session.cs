@@ -2298,7 +2298,7 @@ namespace XnaProject
             // alpha and grows up to 10% (scale 1.0 to 1.1).
             float alpha = (float)Math.Sin(time * 2) + 1;
 
-            Color c = Color.White * (alpha / 255f);
+            Color c = Color.White * alpha;
 
             float t = (float)Math.Sin(time * 6) + 1;
             float scale = 1f + t * 0.05f;

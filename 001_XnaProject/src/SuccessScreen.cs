@@ -366,7 +366,7 @@ namespace XnaProject
                     rewardColor.A = 1;
                 }
 
-                rewardColor = Color.White * (fade / 255f);
+                rewardColor = Color.White * fade;
 
                 spriteBatch.DrawString(resultFont, "+" + goldReward, textRewardPosition, rewardColor);
             }

@@ -300,11 +300,13 @@ namespace XnaProject
                 {
                     this.gameState = GameState.P1Won;
                     this.completionText = "The Cavemen Have More Control";
+                    this.resultText = "The Cavemen Win!";
                 }
                 else if (this.alienPoints > this.cavemenPoints)
                 {
                     this.gameState = GameState.P2Won;
                     this.completionText = "The Aliens Have More Control";
+                    this.resultText = "The Aliens Win!";
                 }
                 else
                 {
@@ -313,16 +315,19 @@ namespace XnaProject
                     {
                         this.gameState = GameState.P1Won;
                         this.completionText = "There Are More Cavemen Left Standing";
+                        this.resultText = "The Cavemen Win!";
                     }
                     else if (this.ActiveAliens().Count > this.ActiveCavemen().Count)
                     {
                         this.gameState = GameState.P2Won;
                         this.completionText = "There Are More Aliens Left Standing";
+                        this.resultText = "The Aliens Win!";
                     }
                     else
                     {
                         this.gameState = GameState.Tie;
                         this.completionText = "Same soldier count and same zone percentage captured!";
+                        this.resultText = "Looks like no one won";
                     }
 
                 }
@@ -364,8 +369,8 @@ namespace XnaProject
             // turn off glow
             this.ScreenManager.bloom.Visible = false;
 
-            // When only the time-out decided the match, resultText was never set, so both texts
-            // are turned into empty strings before they reach the results screen.
+            // A text that no ending has set is turned into an empty string before it reaches the
+            // results screen.
             if (this.completionText == null)
             {
                 this.completionText = "";

@@ -363,6 +363,8 @@ namespace XnaProject.Tests
             battle.Decide(true);
             Assert.Equal(GameState.P1Won, battle.State);
             Assert.Equal("The Cavemen Have More Control", Result());
+            Assert.Equal("The Cavemen Win!", Peek.Field<string>(game.Top<SkirmishResultsScreen>(), "menuTitle"));
+            Assert.True(Peek.Field<bool>(game.Top<SkirmishResultsScreen>(), "cavemenWon"));
 
             battle.Level.Zones[1].ScorePoints[1] = 60;
             battle.Computer.Soldiers.RemoveAt(0);
@@ -370,10 +372,13 @@ namespace XnaProject.Tests
             Assert.Equal(GameState.P1Won, battle.State);
             Assert.Equal("There Are More Cavemen Left Standing", Result());
 
+            // A later ending of the same battle shows its own headline, not the last one's.
             battle.Player.Soldiers.RemoveAt(0);
             battle.Decide(true);
             Assert.Equal(GameState.Tie, battle.State);
             Assert.Equal("Same soldier count and same zone percentage captured!", Result());
+            Assert.Equal("Looks like no one won", Peek.Field<string>(game.Top<SkirmishResultsScreen>(), "menuTitle"));
+            Assert.False(Peek.Field<bool>(game.Top<SkirmishResultsScreen>(), "cavemenWon"));
         }
 
         [Fact]

@@ -1,6 +1,6 @@
 // Stands in for Microsoft.Xna.Framework.GamerServices.Guide (the Xbox Live guide), which MonoGame
-// lacks: the game stays a trial, sign-in gives local profiles, message boxes close at once and the
-// storage device selector gives the one local device.
+// lacks: the game stays a trial, sign-in gives local profiles, message boxes are printed to the
+// standard output and close at once, and the storage device selector gives the one local device.
 using System;
 using System.Collections.Generic;
 using Microsoft.Xna.Framework.Input;
@@ -83,13 +83,15 @@ namespace Microsoft.Xna.Framework.GamerServices
         #region Message box
 
         /// <summary>
-        /// There is no guide to show the box in: it closes at once with no button chosen, and the
-        /// callback runs before this returns.
+        /// There is no guide to show the box in: its title and text are written to the standard
+        /// output, then it closes at once with no button chosen, and the callback runs before this
+        /// returns.
         /// </summary>
         public static IAsyncResult BeginShowMessageBox(PlayerIndex player, string title, string text,
             IEnumerable<string> buttons, int focusButton, MessageBoxIcon icon, AsyncCallback callback,
             object state)
         {
+            Console.WriteLine(title + ": " + text);
             return Complete(null, callback, state);
         }
 

@@ -169,10 +169,10 @@ namespace XnaLibrary
             Texture2D icon = award.Texture;
             float iconScale = textSize.Y * 2 / icon.Height;
 
-            Vector2 position = new Vector2(Hud.TopCenter.X - textSize.X / 2, Hud.TopCenter.Y + 20);
+            Vector2 position = new Vector2(Hud.TopCenter.X, Hud.TopCenter.Y + 20);
 
             spriteBatch.Begin();
-            spriteBatch.Draw(icon, position - new Vector2(icon.Width * iconScale + 10, textSize.Y / 2), null,
+            spriteBatch.Draw(icon, position - new Vector2(textSize.X / 2 + icon.Width * iconScale + 10, textSize.Y / 2), null,
                              Color.White, 0, Vector2.Zero, iconScale, SpriteEffects.None, 0);
             Hud.DrawShadowedString(spriteBatch, font, Color.Gold, text, position);
             spriteBatch.End();

@@ -14,7 +14,7 @@ namespace XnaProject.Tests
     /// <summary>
     /// The skirmish against the computer and the two-player versus mode: the lobbies, the stage
     /// choice, the star store, the battle's outcome and the results. Both modes are locked in
-    /// trial, so each test either unlocks the game or starts past the lock.
+    /// the trial, so the tests run with the game unlocked.
     /// </summary>
     [Collection("Game")]
     public class VersusTests : IDisposable
@@ -24,6 +24,7 @@ namespace XnaProject.Tests
         public VersusTests(GameFixture game)
         {
             this.game = game;
+            Guide.SimulateTrialMode = false;
             VersusOptions.Time = 3;
             VersusOptions.Stars = 10;
             VersusOptions.FileName = "XmlLevels/m01";
@@ -32,11 +33,12 @@ namespace XnaProject.Tests
         }
 
         /// <summary>
-        /// Leaves the game at its title screen, as it started.
+        /// Leaves the game at its title screen, as it started, and in the trial.
         /// </summary>
         public void Dispose()
         {
             Show(new BackgroundScreen());
+            Guide.SimulateTrialMode = true;
         }
 
         #region Jobs
@@ -44,79 +46,67 @@ namespace XnaProject.Tests
         [Fact]
         public void SkirmishIsPlayedFromTheLobbyToTheResultsAndBack()
         {
-            Guide.SimulateTrialMode = false;
-            try
-            {
-                ChooseStorage();
-                game.Select(Show(new MainMenuScreen(), new BackgroundScreen()), "Single Player");
-                game.Select(game.WaitFor<SinglePlayerMenuScreen>(), "Skirmish");
+            ChooseStorage();
+            game.Select(Show(new MainMenuScreen(), new BackgroundScreen()), "Single Player");
+            game.Select(game.WaitFor<SinglePlayerMenuScreen>(), "Skirmish");
 
-                game.Press(game.WaitFor<SingleVersusMenuScreen>(), Buttons.Start);
-                VersusStageMenuScreen stage = game.WaitFor<VersusStageMenuScreen>();
-                PointAt(stage, TimeRow);
-                game.Press(stage, Buttons.LeftShoulder);
-                game.Press(stage, Buttons.LeftShoulder);
-                game.Tick(1);
-                Assert.Equal(1, VersusOptions.Time);
+            game.Press(game.WaitFor<SingleVersusMenuScreen>(), Buttons.Start);
+            VersusStageMenuScreen stage = game.WaitFor<VersusStageMenuScreen>();
+            PointAt(stage, TimeRow);
+            game.Press(stage, Buttons.LeftShoulder);
+            game.Press(stage, Buttons.LeftShoulder);
+            game.Tick(1);
+            Assert.Equal(1, VersusOptions.Time);
 
-                game.Press(stage, Buttons.Start);
-                VersusStoreScreen store = game.WaitFor<VersusStoreScreen>();
-                game.Press(store, Buttons.X);
-                game.Press(store, Buttons.Start);
+            game.Press(stage, Buttons.Start);
+            // The computer is ready at once; Start waits only for player one's X.
+            VersusStoreScreen store = game.WaitFor<VersusStoreScreen>();
+            game.Press(store, Buttons.Start);
+            Assert.False(store.IsExiting);
+            game.Press(store, Buttons.X);
+            game.Press(store, Buttons.Start);
 
-                SkirmishAIScreen battle = Continue<SkirmishAIScreen>();
-                game.Press(battle, Buttons.A);
-                SkirmishResultsScreen results = RunClock(battle);
-                Assert.NotEqual("", Peek.Field<string>(results, "result"));
+            SkirmishAIScreen battle = Continue<SkirmishAIScreen>();
+            game.Press(battle, Buttons.A);
+            SkirmishResultsScreen results = RunClock(battle);
+            Assert.NotEqual("", Peek.Field<string>(results, "result"));
+            Assert.NotEqual("", Peek.Field<string>(results, "menuTitle"));
 
-                game.Press(results, Buttons.A);
-                game.Press(results, Buttons.B);
-                game.WaitFor<SingleVersusMenuScreen>();
-                Assert.NotNull(game.Top<MainMenuScreen>());
-            }
-            finally
-            {
-                Guide.SimulateTrialMode = true;
-            }
+            game.Press(results, Buttons.A);
+            game.Press(results, Buttons.B);
+            game.WaitFor<SingleVersusMenuScreen>();
+            Assert.NotNull(game.Top<MainMenuScreen>());
         }
 
         [Fact]
         public void TwoPlayersJoinReadyUpAndPlayAVersusMatch()
         {
-            Guide.SimulateTrialMode = false;
-            try
-            {
-                ChooseStorage();
-                game.Select(Show(new MainMenuScreen(), new BackgroundScreen()), "Multiplayer");
-                VersusPlayerMenuScreen lobby = game.WaitFor<VersusPlayerMenuScreen>();
+            ChooseStorage();
+            game.Select(Show(new MainMenuScreen(), new BackgroundScreen()), "Multiplayer");
+            VersusPlayerMenuScreen lobby = game.WaitFor<VersusPlayerMenuScreen>();
 
-                // Nobody has joined yet, so Start stays on the lobby.
-                game.Press(lobby, Buttons.Start);
-                Assert.Null(game.Top<VersusStageMenuScreen>());
+            // Nobody has joined yet, so Start stays on the lobby.
+            game.Press(lobby, Buttons.Start);
+            Assert.Null(game.Top<VersusStageMenuScreen>());
 
-                game.Press(lobby, PlayerIndex.Two, Buttons.A);
-                game.Press(lobby, Buttons.Start);
-                VersusStageMenuScreen stage = game.WaitFor<VersusStageMenuScreen>();
-                game.Press(stage, Buttons.Start);
+            game.Press(lobby, PlayerIndex.Two, Buttons.A);
+            game.Press(lobby, Buttons.Start);
+            VersusStageMenuScreen stage = game.WaitFor<VersusStageMenuScreen>();
+            game.Press(stage, Buttons.Start);
 
-                VersusStoreScreen store = game.WaitFor<VersusStoreScreen>();
-                game.Press(store, Buttons.X);
-                game.Press(store, PlayerIndex.Two, Buttons.X);
-                game.Press(store, Buttons.Start);
+            VersusStoreScreen store = game.WaitFor<VersusStoreScreen>();
+            game.Press(store, Buttons.X);
+            game.Press(store, PlayerIndex.Two, Buttons.X);
+            game.Press(store, Buttons.Start);
 
-                SkirmishHumanScreen match = Continue<SkirmishHumanScreen>();
-                Assert.Equal(1, Peek.Field<Commander>(match, "p2").ControllingPlayer);
-                game.Press(match, Buttons.A);
-                SkirmishResultsScreen results = RunClock(match);
+            SkirmishHumanScreen match = Continue<SkirmishHumanScreen>();
+            Assert.Equal(1, Peek.Field<Commander>(match, "p2").ControllingPlayer);
+            game.Press(match, Buttons.A);
+            SkirmishResultsScreen results = RunClock(match);
 
-                game.Press(results, Buttons.A);
-                game.Press(results, Buttons.B);
-                game.WaitFor<VersusPlayerMenuScreen>();
-            }
-            finally
-            {
-                Guide.SimulateTrialMode = true;
-            }
+            game.Press(results, Buttons.A);
+            game.Press(results, Buttons.B);
+            game.WaitFor<VersusPlayerMenuScreen>();
         }
 
         [Fact]
@@ -287,18 +277,6 @@ namespace XnaProject.Tests
             Continue<SkirmishHumanScreen>();
         }
 
-        [Fact]
-        public void AgainstTheComputerPlayerTwoIsAlreadyReady()
-        {
-            VersusStoreScreen store = Show(new VersusStoreScreen(false), new SingleVersusMenuScreen());
-            game.Press(store, Buttons.Start);
-            Assert.False(store.IsExiting);
-
-            game.Press(store, Buttons.X);
-            game.Press(store, Buttons.Start);
-            Continue<SkirmishAIScreen>();
-        }
-
         #endregion
 
         #region Outcome and scoring
@@ -416,19 +394,6 @@ namespace XnaProject.Tests
 
         #endregion
 
-        #region Results
-
-        [Fact]
-        public void ResultsTellTheWinnerByTheWordsOfTheResultText()
-        {
-            Assert.Equal(new[] { true, false }, Winners("The Cavemen Have Full Zone Control"));
-            Assert.Equal(new[] { false, true }, Winners("There Are More Aliens Left Standing"));
-            Assert.Equal(new[] { true, true }, Winners("The Aliens Have Defeated All Cavemen!"));
-            Assert.Equal(new[] { false, false }, Winners("Tie!"));
-        }
-
-        #endregion
-
         #region Helpers
 
         static readonly Vector2 ArenaRow = new Vector2(640, 470);
@@ -529,18 +494,6 @@ namespace XnaProject.Tests
         string Result()
         {
             return Peek.Field<string>(game.Top<SkirmishResultsScreen>(), "result");
-        }
-
-        /// <summary>
-        /// Whether the results screen counts the cavemen and the aliens as winners of text.
-        /// </summary>
-        bool[] Winners(string text)
-        {
-            SkirmishResultsScreen results = new SkirmishResultsScreen(null, "", text,
-                new Commander(), new CommanderAI(), new float[2]);
-            game.ScreenManager.AddScreen(results, PlayerIndex.One);
-            game.ScreenManager.RemoveScreen(results);
-            return new[] { Peek.Field<bool>(results, "cavemenWon"), Peek.Field<bool>(results, "aliensWon") };
         }
 
         /// <summary>

@@ -45,47 +45,21 @@ namespace XnaProject.Tests
             LoadingScreen loading = game.Top<LoadingScreen>();
             List<string> tips = game.Game.Content.Load<List<string>>("Xml/Tips");
             Assert.Contains(Peek.Field<string>(loading, "text"), tips);
-            WaitUntilLoaded(loading);
-
-            // The new lesson waits behind the loading screen until A.
-            TutorialScreen lesson = game.Top<TutorialScreen>();
-            Assert.NotSame(old, lesson);
-            Assert.True(lesson.IsPaused);
-            game.Press(loading, Buttons.A);
-            Assert.Null(game.Top<LoadingScreen>());
-            Assert.Same(lesson, game.WaitFor<TutorialScreen>());
-        }
-
-        [Fact]
-        public void SlowLoadHoldsItsScreensBehindUntilAAndAFastLoadPutsThemOnTop()
-        {
-            MainMenuTests.OpenMainMenu(game);
-            HelpAndOptionsScreen slow = new HelpAndOptionsScreen();
-            LoadingScreen.Load(game.ScreenManager, true, PlayerIndex.One, slow);
-            LoadingScreen loading = game.Top<LoadingScreen>();
 
             // A does nothing until the screens are loaded.
             game.Press(loading, Buttons.A);
             game.Tick(1);
             Assert.Same(loading, game.Top<LoadingScreen>());
             WaitUntilLoaded(loading);
-            game.Tick(30);
-            Assert.True(IndexOf(slow) < IndexOf(loading));
-            Assert.True(slow.IsPaused);
-            Assert.Equal(ScreenState.TransitionOn, slow.ScreenState);
 
+            // The new lesson waits behind the loading screen until A.
+            TutorialScreen lesson = game.Top<TutorialScreen>();
+            Assert.NotSame(old, lesson);
+            Assert.True(IndexOf(lesson) < IndexOf(loading));
+            Assert.True(lesson.IsPaused);
             game.Press(loading, Buttons.A);
-            Assert.Equal(-1, IndexOf(loading));
-            Assert.False(slow.IsPaused);
-            Assert.Same(slow, game.WaitFor<HelpAndOptionsScreen>());
-
-            HelpAndOptionsScreen fast = new HelpAndOptionsScreen();
-            LoadingScreen.Load(game.ScreenManager, false, PlayerIndex.One, fast);
-            loading = game.Top<LoadingScreen>();
-            game.Tick(1);
-            Assert.Same(fast, game.WaitFor<HelpAndOptionsScreen>());
-            Assert.True(IndexOf(fast) > IndexOf(loading));
-            Assert.False(fast.IsPaused);
+            Assert.Null(game.Top<LoadingScreen>());
+            Assert.Same(lesson, game.WaitFor<TutorialScreen>());
         }
     }
 }

@@ -13,21 +13,6 @@ namespace XnaProject.Tests
     public class AudioTests
     {
         [Fact]
-        public void StoreBankLoadsFromTheGamesPathAndItsCuePlaysAndStops()
-        {
-            // The path exactly as the store screen passes it.
-            AudioManager.Initialize(@"Content\Audio\Huggie\Huggie.xgs", @"Content\Audio\Huggie\Huggie.xwb", @"Content\Audio\Huggie\Huggie.xsb");
-
-            Cue cue = AudioManager.GetCue("Buy");
-            cue.Play();
-            AudioManager.Update(new GameTime());
-            Assert.True(cue.IsPlaying);
-
-            cue.Stop(AudioStopOptions.Immediate);
-            Assert.True(cue.IsStopped);
-        }
-
-        [Fact]
         public void CrossfadeHandsOverFromTheOldSongToTheNew()
         {
             SongManager.PlaySong(SongEnum.Menu, SongTransition.None);

@@ -390,6 +390,12 @@ namespace XnaProject.Tests
             Session map = Map();
             Assert.Null(OpenMarker(map, 4));
 
+            // the cursor has to touch the marker's area
+            Marker three = MarkerOf(map, 3);
+            Peek.Field<MapCommander>(map, "player").CursorPosition = three.Position + Peek.Field<Vector2>(three, "offset") + new Vector2(6, 0);
+            game.Press(map, Buttons.A);
+            Assert.Null(game.Top<LevelDisplayScreen>());
+
             LevelDisplayScreen popup = OpenMarker(map, 3);
             Assert.True(popup.CanProceed);
             game.ScreenManager.RemoveScreen(popup);
@@ -426,6 +432,22 @@ namespace XnaProject.Tests
             Session.RestartStage();
             Assert.Equal(0, data.Gold);
             Assert.False(data.Level[0].completed);
+
+            // a later stage's own restart puts back the army and gold it began with, and its bank
+            data = Campaign(World.desert, 12, 11, 10);
+            data.ArmyRecords[(int)World.desert].Soldier.Health = 2;
+            data.GoldAmounts[(int)World.desert] = 40;
+            data.Army.Soldier.Health = 5;
+            data.Gold = 300;
+            game.Select(Show(new PauseCampaignScreen()), "Restart Stage");
+            game.Press(game.Top<ExitBoxScreen>(), Buttons.A);
+            game.WaitFor<Session>();
+            Assert.Equal(2, data.Army.Soldier.Health);
+            Assert.Equal(40, data.Gold);
+            Assert.Equal(11, data.AccessibleLevel);
+            Assert.Equal(30, data.BankedSoldiers);
+            Assert.True(data.Level[8].completed);
+            Assert.DoesNotContain(data.Level.Skip(9), l => l.completed);
         }
 
         [Fact]
@@ -575,7 +597,7 @@ namespace XnaProject.Tests
             AudioManager.Initialize(@"Content\Audio\Cavemen and Aliens\Cavemen_and_ Aliens.xgs",
                 @"Content\Audio\Cavemen and Aliens\Cavemen_and_ Aliens.xwb", @"Content\Audio\Cavemen and Aliens\Cavemen_and_ Aliens.xsb");
             Show(new CutsceneScreen(Play.Map, boss.Cutscene, boss.CutsceneMusicClip));
-            Through<Session>();
+            Assert.Same(Session.Instance, Through<Session>());
         }
 
         #endregion

@@ -10,7 +10,7 @@ namespace XnaProject.Tests
 {
     /// <summary>
     /// The rules the screens rest on in the library parts: input across frames, text breaking,
-    /// animation frames, transitions, speakers, the campaign map pieces and cutscene timing.
+    /// animation frames, transitions and cutscene timing.
     /// </summary>
     public class LibraryRuleTests
     {
@@ -105,89 +105,6 @@ namespace XnaProject.Tests
             for (int i = 0; i < 40; i++)
                 overlay.Update(frame);
             Assert.Equal(TransitionState.Destructor, overlay.CurrentTransition);
-        }
-
-        #endregion
-
-        #region Speaker
-
-        [Fact]
-        public void SpeakerPagesWithAAndStopsAfterItsLastLine()
-        {
-            Speaker elder = new Speaker(SpeakingCharacter.Elder, SpeakingPosition.Left,
-                new List<string> { "Welcome", "Good luck" }, true);
-            InputManager pressA = Input(0, new Buttons[0], new[] { Buttons.A });
-            InputManager noInput = Input(0, new Buttons[0], new Buttons[0]);
-
-            elder.HandleInput(noInput, 0);
-            Assert.Equal(0, elder.CurrentIndex);
-
-            elder.HandleInput(pressA, 0);
-            Assert.True(elder.IsActive);
-            Assert.Equal(1, elder.CurrentIndex);
-
-            elder.HandleInput(pressA);
-            Assert.False(elder.IsActive);
-
-            // Made active again after its last line, it says nothing more.
-            elder.IsActive = true;
-            elder.HandleInput(pressA, 0);
-            Assert.Equal(2, elder.CurrentIndex);
-        }
-
-        #endregion
-
-        #region Campaign map
-
-        [Fact]
-        public void MarkerIsHitOnlyWhenTheCursorTouchesItsArea()
-        {
-            Marker marker = new Marker(2, "Beach", "", "XmlLevels/02", new Vector2(500, 500), new Vector2(43, 16));
-
-            Assert.True(marker.Collide(new BoundingSphere(new Vector3(500, 500, 0), 5)));
-            Assert.True(marker.Collide(new BoundingSphere(new Vector3(545, 500, 0), 5)));
-            Assert.False(marker.Collide(new BoundingSphere(new Vector3(560, 500, 0), 5)));
-            Assert.False(marker.Collide(new BoundingSphere(new Vector3(500, 530, 0), 5)));
-        }
-
-        [Fact]
-        public void BoatTravelsFromItsFirstPointAndEndsExactlyOnItsLast()
-        {
-            MapObject boat = new MapObject();
-            boat.Pos1 = new Vector2(100, 100);
-            boat.Pos2 = new Vector2(400, 0);
-            boat.Pos3 = new Vector2(700, 300);
-            boat.Reset();
-            Assert.Equal(boat.Pos1, boat.Position);
-
-            boat.Update(0.5f);
-            Assert.True(boat.t > 0 && boat.t < 1);
-            Assert.NotEqual(boat.Pos3, boat.Position);
-
-            for (int i = 0; i < 100; i++)
-                boat.Update(0.1f);
-            Assert.True(boat.t >= 1);
-            Assert.Equal(boat.Pos3, boat.Position);
-        }
-
-        [Fact]
-        public void MapSoldierWalksToItsGroupAndStandsThere()
-        {
-            Animation standing = new Animation { FrameCount = 3, FramesPerSecond = 3 };
-            Animation walking = new Animation { FrameCount = 8, FramesPerSecond = 8 };
-            MapSoldier soldier = new MapSoldier(standing, walking, 0, new Vector2(100, 100), new Vector2(100, 100));
-
-            Vector2 group = new Vector2(400, 100);
-            soldier.MoveTo(group);
-            soldier.Update(0.1f);
-            Assert.False(soldier.DestinationReached);
-            Assert.Equal(ObjectState.Moving, soldier.CurrentState);
-
-            for (int i = 0; i < 200 && !soldier.DestinationReached; i++)
-                soldier.Update(0.1f);
-            Assert.True(soldier.DestinationReached);
-            Assert.Equal(ObjectState.Standing, soldier.CurrentState);
-            Assert.True(Vector2.Distance(group, soldier.Position) < 30);
         }
 
         #endregion

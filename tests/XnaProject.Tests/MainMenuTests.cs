@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
@@ -110,7 +111,7 @@ namespace XnaProject.Tests
         }
 
         [Fact]
-        public void TrialMenuOffersUnlockWhichBuysNothingAndTheFullGameDropsIt()
+        public void TrialMenuOffersUnlockWhichAsksToBuyAndTheFullGameDropsIt()
         {
             try
             {
@@ -119,15 +120,25 @@ namespace XnaProject.Tests
                 Assert.Equal(new[] { "Single Player", "Multiplayer", "Help and Options", "Unlock", "Return To Dashboard" },
                              entries.Select(e => e.Text));
 
-                // Multiplayer is locked; Unlock and X go to the marketplace, which buys nothing.
+                // Multiplayer is locked. Unlock and X ask to buy; a profile that may not buy is
+                // told so in a message box, and the menu stays.
                 game.Select(menu, "Multiplayer");
-                game.Select(menu, "Unlock");
-                game.Press(menu, Buttons.X);
+                TextWriter console = Console.Out;
+                StringWriter messages = new StringWriter();
+                Console.SetOut(messages);
+                try
+                {
+                    game.Select(menu, "Unlock");
+                    game.Press(menu, Buttons.X);
+                }
+                finally
+                {
+                    Console.SetOut(console);
+                }
+                Assert.Equal(2, messages.ToString().Split("Purchase Game").Length - 1);
                 game.Tick(30);
                 Assert.True(menu.IsActive);
                 Assert.Null(game.Top<VersusPlayerMenuScreen>());
-                Assert.True(Guide.IsTrialMode);
-                Assert.NotNull(menu.GetMenuEntry("Unlock"));
 
                 // Once the game is bought the Unlock entry goes and Multiplayer opens.
                 Guide.SimulateTrialMode = false;

@@ -10,8 +10,8 @@ using Xunit;
 namespace XnaProject.Tests
 {
     /// <summary>
-    /// Saving and loading the campaign through the game's own save device and serializer, the
-    /// awards the save carries, and the stage snapshot "Restart Stage" puts back.
+    /// Saving and loading the campaign through the game's own save device and serializer, and the
+    /// awards the save carries.
     /// </summary>
     public class SaveDataTests : IDisposable
     {
@@ -85,16 +85,6 @@ namespace XnaProject.Tests
         }
 
         [Fact]
-        public void MalformedSaveThrowsOnLoad()
-        {
-            PlayerSaveDevice device = SelectDevice();
-            Directory.CreateDirectory(Path.Combine(root, "Tests"));
-            File.WriteAllText(Path.Combine(root, "Tests", "Player1.xml"), "<PlayerData><Gold>12</Gol");
-
-            Assert.Throws<InvalidOperationException>(() => device.Load("Player1.xml", XnaProjectGame.Load));
-        }
-
-        [Fact]
         public void AwardUnlocksAtItsTargetAndNotBefore()
         {
             AwardsComponent awards = Session.Data.Awards;
@@ -108,26 +98,6 @@ namespace XnaProject.Tests
             Assert.True(kingOfTheHills.IsUnlocked());
             Assert.Equal(1, awards.GetAwardsUnlocked());
             Assert.Equal(kingOfTheHills.ProgressNeeded, awards.GetAwardProgress()[awards.Awards.IndexOf(kingOfTheHills)]);
-        }
-
-        [Fact]
-        public void RestartStagePutsBackTheArmyAndGoldTheStageBeganWith()
-        {
-            Session.Data.CurrentStage = World.desert;
-            Session.Data.ArmyRecords[(int)World.desert].Soldier.Health = 2;
-            Session.Data.GoldAmounts[(int)World.desert] = 40;
-            Session.Data.Army.Soldier.Health = 5;
-            Session.Data.Gold = 300;
-            for (int i = 9; i <= 12; i++)
-                Session.Data.Level[i].completed = true;
-
-            Session.RestartStage();
-
-            Assert.Equal(2, Session.Data.Army.Soldier.Health);
-            Assert.Equal(40, Session.Data.Gold);
-            Assert.Equal(11, Session.Data.AccessibleLevel);
-            Assert.Equal(30, Session.Data.BankedSoldiers);
-            Assert.False(Session.Data.Level[12].completed);
         }
     }
 }

@@ -61,54 +61,6 @@ namespace XnaLibrary
 
         #region Properties
         /// <summary>
-        /// The song playing, or None.
-        /// </summary>
-        internal static SongEnum CurrentSong
-        {
-            get { return currentSong; }
-        }
-
-        /// <summary>
-        /// The song fading out, or None.
-        /// </summary>
-        internal static SongEnum FadingSong
-        {
-            get { return fadingSong; }
-        }
-
-        /// <summary>
-        /// Fade level of the current song, 0 to 1.
-        /// </summary>
-        internal static float CurrentVolume
-        {
-            get { return currentVolume; }
-        }
-
-        /// <summary>
-        /// Fade level of the song fading out, 0 to 1.
-        /// </summary>
-        internal static float FadingVolume
-        {
-            get { return fadingVolume; }
-        }
-
-        /// <summary>
-        /// The playback mode last set.
-        /// </summary>
-        internal static PlaybackMode Mode
-        {
-            get { return playbackMode; }
-        }
-
-        /// <summary>
-        /// Whether TogglePause has paused the music.
-        /// </summary>
-        internal static bool IsPaused
-        {
-            get { return paused; }
-        }
-
-        /// <summary>
         /// Whether the music is held still, by TogglePause or by a holding mode.
         /// </summary>
         internal static bool IsHolding
@@ -118,14 +70,6 @@ namespace XnaLibrary
                 return paused || playbackMode == PlaybackMode.Pause ||
                        playbackMode == PlaybackMode.Hold || playbackMode == PlaybackMode.Invalid;
             }
-        }
-
-        /// <summary>
-        /// The excitement level last set.
-        /// </summary>
-        internal static int GameExcitement
-        {
-            get { return gameExcitement; }
         }
         #endregion
 

@@ -33,21 +33,21 @@ namespace XnaProject.Tests
             SongManager.PlaySong(SongEnum.Menu, SongTransition.None);
             SongManager.PlaySong(SongEnum.MAP, SongTransition.CROSSFADE);
 
-            Assert.Equal(SongEnum.MAP, SongManager.CurrentSong);
-            Assert.Equal(SongEnum.Menu, SongManager.FadingSong);
-            Assert.Equal(0f, SongManager.CurrentVolume);
+            Assert.Equal(SongEnum.MAP, Peek.Static<SongEnum>(typeof(SongManager), "currentSong"));
+            Assert.Equal(SongEnum.Menu, Peek.Static<SongEnum>(typeof(SongManager), "fadingSong"));
+            Assert.Equal(0f, Peek.Static<float>(typeof(SongManager), "currentVolume"));
 
             SongManager.Fade(1f);
-            Assert.True(SongManager.CurrentVolume > 0f && SongManager.FadingVolume < 1f);
+            Assert.True(Peek.Static<float>(typeof(SongManager), "currentVolume") > 0f && Peek.Static<float>(typeof(SongManager), "fadingVolume") < 1f);
 
             SongManager.Fade(5f);
-            Assert.Equal(1f, SongManager.CurrentVolume);
-            Assert.Equal(SongEnum.None, SongManager.FadingSong);
+            Assert.Equal(1f, Peek.Static<float>(typeof(SongManager), "currentVolume"));
+            Assert.Equal(SongEnum.None, Peek.Static<SongEnum>(typeof(SongManager), "fadingSong"));
 
             // A cut leaves nothing fading.
             SongManager.PlaySong(SongEnum.LoseTheme, SongTransition.Cut);
-            Assert.Equal(SongEnum.None, SongManager.FadingSong);
-            Assert.Equal(1f, SongManager.CurrentVolume);
+            Assert.Equal(SongEnum.None, Peek.Static<SongEnum>(typeof(SongManager), "fadingSong"));
+            Assert.Equal(1f, Peek.Static<float>(typeof(SongManager), "currentVolume"));
         }
 
         [Fact]
@@ -56,13 +56,13 @@ namespace XnaProject.Tests
             SongManager.PlaySong(SongEnum.ST3p);
 
             SongManager.TogglePause();
-            Assert.True(SongManager.IsPaused);
+            Assert.True(Peek.Static<bool>(typeof(SongManager), "paused"));
             SongManager.TogglePause();
-            Assert.False(SongManager.IsPaused);
+            Assert.False(Peek.Static<bool>(typeof(SongManager), "paused"));
 
             SongManager.TogglePause();
             SongManager.PlaySong(SongEnum.MAP, SongTransition.CROSSFADE);
-            Assert.False(SongManager.IsPaused);
+            Assert.False(Peek.Static<bool>(typeof(SongManager), "paused"));
         }
     }
 }

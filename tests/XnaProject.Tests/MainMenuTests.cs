@@ -188,7 +188,7 @@ namespace XnaProject.Tests
             Assert.Equal(Play.Menu, Peek.Field<Play>(intro, "nextState"));
             Assert.Single(game.ScreenManager.GetScreens().OfType<LoadingScreen>());
             Assert.Null(game.Top<MainMenuScreen>());
-            Assert.True(SongManager.IsPaused);
+            Assert.True(Peek.Static<bool>(typeof(SongManager), "paused"));
 
             game.Press(intro, Buttons.A);
             MainMenuScreen back = game.WaitFor<MainMenuScreen>();

@@ -28,5 +28,13 @@ namespace XnaProject.Tests
         {
             Find(owner, name).SetValue(owner, value);
         }
+
+        /// <summary>
+        /// Reads a static class's private field.
+        /// </summary>
+        public static T Static<T>(Type type, string name)
+        {
+            return (T)type.GetField(name, BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+        }
     }
 }

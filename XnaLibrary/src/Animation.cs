@@ -93,14 +93,6 @@ namespace XnaLibrary
             get { return Texture.Height; }
         }
 
-        /// <summary>
-        /// Index of the frame that is drawn, from 0 to FrameCount - 1.
-        /// </summary>
-        public int Frame
-        {
-            get { return frame; }
-        }
-
         #endregion
 
         #region Initialization

@@ -80,14 +80,14 @@ namespace XnaProject.Tests
             animation.FramesPerSecond = 4;
 
             animation.UpdateFrame(0.2f);
-            Assert.Equal(0, animation.Frame);
+            Assert.Equal(0, Peek.Field<int>(animation, "frame"));
             animation.UpdateFrame(0.1f);
-            Assert.Equal(1, animation.Frame);
+            Assert.Equal(1, Peek.Field<int>(animation, "frame"));
 
             Animation copy = new Animation(animation);
             animation.UpdateFrame(0.5f);
-            Assert.Equal(0, animation.Frame);
-            Assert.Equal(1, copy.Frame);
+            Assert.Equal(0, Peek.Field<int>(animation, "frame"));
+            Assert.Equal(1, Peek.Field<int>(copy, "frame"));
         }
 
         [Fact]

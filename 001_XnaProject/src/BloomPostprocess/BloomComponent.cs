@@ -52,7 +52,6 @@ namespace XnaProject.BloomPostprocess
         /// </summary>
         public BloomSettings Settings
         {
-            get { return settings; }
             set { settings = value; }
         }
 

@@ -9,11 +9,6 @@ namespace XnaProject.BloomPostprocess
         #region Fields
 
         /// <summary>
-        /// Name of a preset, for display only.
-        /// </summary>
-        public readonly string Name;
-
-        /// <summary>
         /// Brightness from 0 to 1 above which a pixel starts to glow.
         /// </summary>
         public readonly float BloomThreshold;
@@ -33,27 +28,15 @@ namespace XnaProject.BloomPostprocess
         /// </summary>
         public readonly float BaseIntensity;
 
-        /// <summary>
-        /// Colour saturation of the glow and of the scene. Without an effect to change saturation
-        /// per pixel, the bloom component keeps the colours as they are and these only describe
-        /// the preset.
-        /// </summary>
-        public readonly float BloomSaturation;
-        public readonly float BaseSaturation;
-
         #endregion
 
-        public BloomSettings(string name, float bloomThreshold, float blurAmount,
-                             float bloomIntensity, float baseIntensity,
-                             float bloomSaturation, float baseSaturation)
+        public BloomSettings(float bloomThreshold, float blurAmount,
+                             float bloomIntensity, float baseIntensity)
         {
-            Name = name;
             BloomThreshold = bloomThreshold;
             BlurAmount = blurAmount;
             BloomIntensity = bloomIntensity;
             BaseIntensity = baseIntensity;
-            BloomSaturation = bloomSaturation;
-            BaseSaturation = baseSaturation;
         }
 
         /// <summary>
@@ -62,15 +45,15 @@ namespace XnaProject.BloomPostprocess
         /// </summary>
         public static BloomSettings[] PresetSettings =
         {
-            //                Name           Thresh  Blur Bloom  Base  BloomSat BaseSat
-            new BloomSettings("Default",     0.25f,  4,   1.25f, 1,    1,       1),
-            new BloomSettings("Soft",        0,      3,   1,     1,    1,       1),
-            new BloomSettings("Desaturated", 0.5f,   8,   2,     1,    0,       1),
-            new BloomSettings("Saturated",   0.25f,  4,   2,     1,    2,       0),
-            new BloomSettings("Blurry",      0,      2,   1,     0.1f, 1,       1),
-            new BloomSettings("Subtle",      0.5f,   2,   1,     1,    1,       1),
-            new BloomSettings("Red-Out",     0,      8,   2,     0.6f, 2,       1),
-            new BloomSettings("Tutorial",    0.6f,   3,   0.75f, 1,    1,       1),
+            //                Thresh  Blur Bloom  Base
+            new BloomSettings(0.25f,  4,   1.25f, 1),
+            new BloomSettings(0,      3,   1,     1),
+            new BloomSettings(0.5f,   8,   2,     1),
+            new BloomSettings(0.25f,  4,   2,     1),
+            new BloomSettings(0,      2,   1,     0.1f),
+            new BloomSettings(0.5f,   2,   1,     1),
+            new BloomSettings(0,      8,   2,     0.6f),
+            new BloomSettings(0.6f,   3,   0.75f, 1),
         };
     }
 }

@@ -1,25 +1,14 @@
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.Graphics;
 
 namespace XnaLibrary
 {
     /// <summary>
-    /// One of the tutorial's message windows: a line of text and the window it is shown in. The
-    /// tutorial keeps one per script line and marks the one on show with IsActive.
+    /// One of the tutorial's message windows. The tutorial keeps one per script line, marks the
+    /// one on show with IsActive and has its elder speak that line.
     /// </summary>
     public class Popup
     {
         #region Properties
-
-        /// <summary>
-        /// The message; may hold line breaks.
-        /// </summary>
-        public string Text { get; set; }
-
-        /// <summary>
-        /// The window behind the text, set by Load.
-        /// </summary>
-        public Texture2D Texture { get; set; }
 
         /// <summary>
         /// Whether this is the message on show.
@@ -30,17 +19,18 @@ namespace XnaLibrary
 
         #region Initialization
 
+        /// <summary>
+        /// The tutorial draws the line through its elder, so the text is not kept.
+        /// </summary>
         public Popup(string text)
         {
-            Text = text;
         }
 
         /// <summary>
-        /// Loads the window texture, the same one a Speaker's words are shown in.
+        /// Nothing to load: the elder's window shows the line.
         /// </summary>
         public void Load(ContentManager content)
         {
-            Texture = content.Load<Texture2D>("Textures/Hud/MessageWindow");
         }
 
         #endregion

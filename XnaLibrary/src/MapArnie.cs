@@ -33,14 +33,6 @@ namespace XnaLibrary
         /// </summary>
         public Vector2 Pos2 { get; set; }
 
-        /// <summary>
-        /// Where Arnie stands.
-        /// </summary>
-        public Vector2 Position
-        {
-            get { return position; }
-        }
-
         #endregion
 
         #region Initialization

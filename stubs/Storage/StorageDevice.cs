@@ -10,21 +10,15 @@ namespace Microsoft.Xna.Framework.Storage
     /// </summary>
     public sealed class StorageDevice
     {
+        /// <summary>
+        /// The folder that holds one folder per container: the user's local application data
+        /// folder, which on Linux is XDG_DATA_HOME where that is set.
+        /// </summary>
         static string rootDirectory = Environment.GetFolderPath(
             Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.DoNotVerify);
 
         internal StorageDevice()
         {
-        }
-
-        /// <summary>
-        /// The folder that holds one folder per container. Defaults to the user's local
-        /// application data folder; tests point it at a temporary folder.
-        /// </summary>
-        public static string RootDirectory
-        {
-            get { return rootDirectory; }
-            set { rootDirectory = value; }
         }
 
         /// <summary>

@@ -7,7 +7,6 @@ using EasyStorage;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Input;
-using Microsoft.Xna.Framework.Storage;
 using XnaLibrary;
 using XnaProject.Components;
 using Xunit;
@@ -282,9 +281,7 @@ namespace XnaProject.Tests
         [Fact]
         public void SavedProgressFromThePauseMenuIsLoadedByTheNextMainMenu()
         {
-            string root = StorageDevice.RootDirectory;
-            StorageDevice.RootDirectory = Path.Combine(Path.GetTempPath(), "CampaignTests-" + Guid.NewGuid().ToString("N"));
-            string file = Path.Combine(StorageDevice.RootDirectory, "CampaignTests", "Player1.xml");
+            string file = Path.Combine(GameFixture.SaveRoot, "PauseMenuSave", "Player1.xml");
             // the tests' frames connect no controller, so nobody signs in; the profile that the
             // title screen signs in on pad one is put in place here
             SignedInGamer[] gamers = (SignedInGamer[])typeof(SignedInGamerCollection)
@@ -298,7 +295,7 @@ namespace XnaProject.Tests
                 data.Awards.AddAwardProgress("Indestructible", "Player1", 1);
                 Assert.Null(new PauseCampaignScreen().GetMenuEntry("Save Progress"));
 
-                PlayerSaveDevice device = new PlayerSaveDevice("CampaignTests", PlayerIndex.One);
+                PlayerSaveDevice device = new PlayerSaveDevice("PauseMenuSave", PlayerIndex.One);
                 device.PromptForDevice();
                 device.Update(new GameTime());
                 Session.Instance.SaveDevice = device;
@@ -337,9 +334,8 @@ namespace XnaProject.Tests
             {
                 Guide.SimulateTrialMode = true;
                 gamers[0] = gamerBefore;
-                if (Directory.Exists(StorageDevice.RootDirectory))
-                    Directory.Delete(StorageDevice.RootDirectory, true);
-                StorageDevice.RootDirectory = root;
+                if (Directory.Exists(Path.GetDirectoryName(file)))
+                    Directory.Delete(Path.GetDirectoryName(file), true);
             }
         }
 

@@ -3,7 +3,6 @@ using System.IO;
 using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
-using Microsoft.Xna.Framework.Storage;
 using XnaLibrary;
 using Xunit;
 
@@ -28,12 +27,19 @@ namespace XnaProject.Tests
         /// </summary>
         internal BackgroundScreen Title { get; private set; }
 
-        readonly string saveRoot = Path.Combine(Path.GetTempPath(), "XnaProjectTests-" + Guid.NewGuid().ToString("N"));
+        /// <summary>
+        /// The folder the storage stand-in keeps its containers in: XDG_DATA_HOME, set before the
+        /// first storage use.
+        /// </summary>
+        internal static readonly string SaveRoot = Path.Combine(Path.GetTempPath(), "XnaProjectTests-" + Guid.NewGuid().ToString("N"));
+
+        static GameFixture()
+        {
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", SaveRoot);
+        }
 
         public GameFixture()
         {
-            StorageDevice.RootDirectory = saveRoot;
-
             Game = new XnaProjectGame();
             Game.RunOneFrame();
             ScreenManager = Game.Components.OfType<ScreenManager>().Single();
@@ -49,8 +55,8 @@ namespace XnaProject.Tests
         public void Dispose()
         {
             Game.Dispose();
-            if (Directory.Exists(saveRoot))
-                Directory.Delete(saveRoot, true);
+            if (Directory.Exists(SaveRoot))
+                Directory.Delete(SaveRoot, true);
         }
 
         public void Tick(int frames)

@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using EasyStorage;
 using Microsoft.Xna.Framework;
-using Microsoft.Xna.Framework.Storage;
 using XnaLibrary;
 using XnaProject;
 using Xunit;
@@ -15,12 +14,10 @@ namespace XnaProject.Tests
     /// </summary>
     public class SaveDataTests : IDisposable
     {
-        readonly string root = Path.Combine(Path.GetTempPath(), "XnaProjectTests-" + Guid.NewGuid().ToString("N"));
+        readonly string root = GameFixture.SaveRoot;
 
         public SaveDataTests()
         {
-            StorageDevice.RootDirectory = root;
-
             Session.Instance = new Session();
             Session.Data = new PlayerData();
             Session.Data.Gamertag = "Player1";
@@ -33,8 +30,8 @@ namespace XnaProject.Tests
 
         public void Dispose()
         {
-            if (Directory.Exists(root))
-                Directory.Delete(root, true);
+            if (Directory.Exists(Path.Combine(root, "Tests")))
+                Directory.Delete(Path.Combine(root, "Tests"), true);
         }
 
         static PlayerSaveDevice SelectDevice()

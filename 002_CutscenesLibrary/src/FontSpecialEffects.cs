@@ -39,7 +39,6 @@ namespace CutscenesLibrary
     private GraphicsDevice _graphics;
     private SpriteBatch _spriteBatch;
     private RenderTarget2D _renderTarget;
-    private DepthFormat _depthStencilBuffer;
 
     /// <summary>
     /// Colour Array
@@ -112,7 +111,6 @@ namespace CutscenesLibrary
       _spriteBatch = new SpriteBatch(_graphics);
       // The 1280 by 720 request is replaced inside CreateRenderTarget by the back buffer size.
       _renderTarget = CreateRenderTarget(_graphics, 1280, 720, 1, SurfaceFormat.Color);
-      _depthStencilBuffer = CreateDepthStencil(_renderTarget);
 
       LoadFonts();
 
@@ -166,8 +164,8 @@ namespace CutscenesLibrary
         height = (int)Math.Pow(2.0, num);
       }
 
-      // The clamp runs last, so a power-of-two or square size can still be cut below what those
-      // rules require.
+      // The clamp runs last, so a power-of-two size can still be cut below what that rule
+      // requires.
       newwidth = Math.Min(maxTextureSize, width);
       newheight = Math.Min(maxTextureSize, height);
       return resize;
@@ -178,8 +176,8 @@ namespace CutscenesLibrary
       return target.DepthStencilFormat;
     }
     /// <summary>
-    /// Falls back to the device's current depth format when the requested one cannot pair with the
-    /// target.
+    /// Falls back to the target's own depth format when the target was not made with the requested
+    /// one.
     /// </summary>
     public static DepthFormat CreateDepthStencil(RenderTarget2D target, DepthFormat depth)
     {

@@ -34,8 +34,7 @@ namespace XnaProject
         {
             base.HandleInput(input);
 
-            // Only player one's MenuOK leaves this screen, loading a fresh background screen
-            // that player one controls.
+            // Only player one's MenuOK leaves this screen, loading a fresh background screen.
             if (input.IsActionTriggered(Actions.MenuOK, PlayerIndex.One))
             {
                 LoadingScreen.Load(ScreenManager, false, PlayerIndex.One, new BackgroundScreen(true));

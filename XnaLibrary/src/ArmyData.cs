@@ -10,7 +10,7 @@ namespace XnaLibrary
         /// <summary>
         /// The number of ships an army has.
         /// </summary>
-        public const int ShipCount = 4;
+        public const int shipCount = 4;
 
         public int Seeker { get; set; }
         public SoldierData Soldier { get; set; }
@@ -19,8 +19,8 @@ namespace XnaLibrary
         public ArmyData()
         {
             Soldier = new SoldierData();
-            Ship = new ShipData[ShipCount];
-            for (int i = 0; i < ShipCount; i++)
+            Ship = new ShipData[shipCount];
+            for (int i = 0; i < shipCount; i++)
             {
                 Ship[i] = new ShipData();
             }
@@ -37,7 +37,7 @@ namespace XnaLibrary
             Soldier.Ammo = other.Soldier.Ammo;
             Soldier.Meat = other.Soldier.Meat;
 
-            for (int i = 0; i < ShipCount; i++)
+            for (int i = 0; i < shipCount; i++)
             {
                 Ship[i].Speed = other.Ship[i].Speed;
                 Ship[i].Capacity = other.Ship[i].Capacity;

@@ -14,7 +14,7 @@ namespace XnaLibrary
         /// <summary>
         /// The XACT category that holds music cues; StopMusic stops it.
         /// </summary>
-        const string MusicCategory = "Music";
+        const string musicCategory = "Music";
 
         static AudioEngine audioEngine;
         static WaveBank waveBank;
@@ -73,7 +73,7 @@ namespace XnaLibrary
         public static void StopMusic()
         {
             if (audioEngine != null)
-                audioEngine.GetCategory(MusicCategory).Stop(AudioStopOptions.Immediate);
+                audioEngine.GetCategory(musicCategory).Stop(AudioStopOptions.Immediate);
             SongManager.Stop();
         }
         #endregion

@@ -47,16 +47,16 @@ namespace XnaLibrary
             public Soldier Target;
         }
 
-        const float TurretRange = 420f;
-        const float TurretInterval = 2.5f;
-        const float BoltSpeed = 500f;
-        const int BoltDamage = 8;
-        const float StunTime = 1.5f;
+        const float turretRange = 420f;
+        const float turretInterval = 2.5f;
+        const float boltSpeed = 500f;
+        const int boltDamage = 8;
+        const float stunTime = 1.5f;
 
-        const float MineTrigger = 60f;
-        const float MineBlast = 130f;
-        const int MineDamage = 35;
-        const float MineRearm = 5f;
+        const float mineTrigger = 60f;
+        const float mineBlast = 130f;
+        const int mineDamage = 35;
+        const float mineRearm = 5f;
 
         #endregion
 
@@ -150,7 +150,7 @@ namespace XnaLibrary
                     if (active && turretTimer <= 0)
                     {
                         Soldier target = null;
-                        float nearest = TurretRange;
+                        float nearest = turretRange;
                         foreach (Soldier soldier in cavemen)
                         {
                             float distance = Vector2.Distance(soldier.Position, Position);
@@ -168,7 +168,7 @@ namespace XnaLibrary
                             bolt.Position = new Vector2(Position.X, Position.Y - 40);
                             bolt.Target = target;
                             bolts.Add(bolt);
-                            turretTimer = TurretInterval;
+                            turretTimer = turretInterval;
                         }
                     }
                     break;
@@ -192,7 +192,7 @@ namespace XnaLibrary
                         foreach (Soldier soldier in cavemen)
                         {
                             if (soldier.State != SoldierState.Dead && soldier.State != SoldierState.Hidden &&
-                                Vector2.Distance(soldier.Position, Position) <= MineTrigger)
+                                Vector2.Distance(soldier.Position, Position) <= mineTrigger)
                             {
                                 triggered = true;
                                 break;
@@ -202,13 +202,13 @@ namespace XnaLibrary
                         {
                             foreach (Soldier soldier in cavemen)
                             {
-                                if (Vector2.Distance(soldier.Position, Position) <= MineBlast)
+                                if (Vector2.Distance(soldier.Position, Position) <= mineBlast)
                                 {
-                                    soldier.TakeDamage(MineDamage, null);
+                                    soldier.TakeDamage(mineDamage, null);
                                 }
                             }
                             armed = false;
-                            mineTimer = MineRearm;
+                            mineTimer = mineRearm;
                             explosionTimer = 0.5f;
                         }
                     }
@@ -224,12 +224,12 @@ namespace XnaLibrary
                 Vector2 aim = new Vector2(bolt.Target.Position.X, bolt.Target.Position.Y - bolt.Target.FrameSize / 2);
                 Vector2 offset = aim - bolt.Position;
                 float distance = offset.Length();
-                float step = BoltSpeed * elapsed;
+                float step = boltSpeed * elapsed;
 
                 if (distance <= step)
                 {
-                    bolt.Target.TakeDamage(BoltDamage, null);
-                    bolt.Target.Stun(StunTime);
+                    bolt.Target.TakeDamage(boltDamage, null);
+                    bolt.Target.Stun(stunTime);
                     bolts.RemoveAt(i);
                 }
                 else

@@ -16,7 +16,7 @@ namespace XnaLibrary
         /// <summary>
         /// The sky band the clouds fly in, from the top of the screen.
         /// </summary>
-        const int SkyHeight = 250;
+        const int skyHeight = 250;
 
         Texture2D texture;
         Vector2 position;
@@ -40,7 +40,7 @@ namespace XnaLibrary
         {
             Random random = Helper.Random;
 
-            position = new Vector2(random.Next(0, Hud.Viewport.Width), random.Next(0, SkyHeight));
+            position = new Vector2(random.Next(0, Hud.Viewport.Width), random.Next(0, skyHeight));
             speed = MathHelper.Lerp(0.1f, 0.5f, (float)random.NextDouble());
             scale = MathHelper.Lerp(0.6f, 1.2f, (float)random.NextDouble());
             depth = MathHelper.Lerp(0.55f, 0.85f, (float)random.NextDouble());
@@ -66,7 +66,7 @@ namespace XnaLibrary
             if (position.X > Hud.Viewport.Width)
             {
                 position.X = -texture.Width * scale;
-                position.Y = Helper.Random.Next(0, SkyHeight);
+                position.Y = Helper.Random.Next(0, skyHeight);
             }
         }
 

@@ -65,14 +65,14 @@ namespace XnaLibrary
         /// <summary>
         /// Seconds the medic stays over a zone healing.
         /// </summary>
-        const float MedicTime = 1.5f;
-        const float SupplyTime = 0.5f;
+        const float medicTime = 1.5f;
+        const float supplyTime = 0.5f;
 
         /// <summary>
         /// Frames a button must be held before it repeats, and frames between repeats.
         /// </summary>
-        const int RepeatDelay = 20;
-        const int RepeatRate = 6;
+        const int repeatDelay = 20;
+        const int repeatRate = 6;
 
         #endregion
 
@@ -614,7 +614,7 @@ namespace XnaLibrary
             if (input.CurrentGamePadStates[ControllingPlayer].IsButtonDown(button))
             {
                 held++;
-                return held > RepeatDelay && held % RepeatRate == 0;
+                return held > repeatDelay && held % repeatRate == 0;
             }
             held = 0;
             return false;
@@ -1040,7 +1040,7 @@ namespace XnaLibrary
                         soldier.IsRefreshing = soldier.Health < soldier.MaxHealth;
                         soldier.Health += Math.Max(1, soldier.MaxHealth / 60);
                     }
-                    if (ship.HoldTime >= MedicTime)
+                    if (ship.HoldTime >= medicTime)
                     {
                         healing.Remove(ship);
                         foreach (Soldier soldier in zone.Soldiers[side])
@@ -1059,7 +1059,7 @@ namespace XnaLibrary
                             soldier.Ammo = soldier.MaxAmmo;
                         }
                     }
-                    return ship.HoldTime >= SupplyTime;
+                    return ship.HoldTime >= supplyTime;
 
                 default:
                     Soldier soldierToCollect = zone.Soldiers[side].Find(s => s.ID == destination.SoldierID);

@@ -16,7 +16,7 @@ namespace XnaLibrary
         /// <summary>
         /// The default cursor texture.
         /// </summary>
-        const string DefaultTexture = "Textures/caveman_cursor";
+        const string defaultTexture = "Textures/caveman_cursor";
 
         /// <summary>
         /// Pixels moved per update with the stick fully over, on each axis.
@@ -57,7 +57,7 @@ namespace XnaLibrary
         /// A visible cursor with the default texture at position.
         /// </summary>
         public Cursor(ContentManager content, Vector2 position)
-            : this(content, position, DefaultTexture, Color.White)
+            : this(content, position, defaultTexture, Color.White)
         {
         }
 

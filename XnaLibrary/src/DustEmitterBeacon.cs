@@ -35,14 +35,14 @@ namespace XnaLibrary
             public float FadeSize;
         }
 
-        const float MinLife = 1.5f;
-        const float MaxLife = 2.5f;
-        const float FadeShrinkTime = 0.5f;
+        const float minLife = 1.5f;
+        const float maxLife = 2.5f;
+        const float fadeShrinkTime = 0.5f;
 
         /// <summary>
         /// How much a puff's size grows per second.
         /// </summary>
-        const float Growth = 0.4f;
+        const float growth = 0.4f;
 
         Texture2D texture;
         Vector2 textureOrigin;
@@ -80,7 +80,7 @@ namespace XnaLibrary
             this.maxPuffs = maxPuffs;
             area = new Rectangle((int)topLeft.X, (int)topLeft.Y, width, height);
 
-            spawnInterval = (MinLife + MaxLife) / 2f / maxPuffs;
+            spawnInterval = (minLife + maxLife) / 2f / maxPuffs;
         }
 
         #endregion
@@ -107,7 +107,7 @@ namespace XnaLibrary
                 {
                     puff.FadeAlpha = Alpha(puff);
                     puff.FadeSize = puff.Size;
-                    puff.FadeLeft = FadeShrinkTime;
+                    puff.FadeLeft = fadeShrinkTime;
                 }
             }
         }
@@ -119,7 +119,7 @@ namespace XnaLibrary
         {
             if (puff.FadeLeft > 0f)
             {
-                return puff.FadeAlpha * puff.FadeLeft / FadeShrinkTime;
+                return puff.FadeAlpha * puff.FadeLeft / fadeShrinkTime;
             }
 
             float progress = puff.Age / puff.Life;
@@ -143,7 +143,7 @@ namespace XnaLibrary
                 if (puff.FadeLeft > 0f)
                 {
                     puff.FadeLeft -= elapsed;
-                    puff.Size = puff.FadeSize * Math.Max(puff.FadeLeft, 0f) / FadeShrinkTime;
+                    puff.Size = puff.FadeSize * Math.Max(puff.FadeLeft, 0f) / fadeShrinkTime;
 
                     if (puff.FadeLeft <= 0f)
                     {
@@ -153,7 +153,7 @@ namespace XnaLibrary
                 else
                 {
                     puff.Age += elapsed;
-                    puff.Size += Growth * elapsed;
+                    puff.Size += growth * elapsed;
 
                     if (puff.Age >= puff.Life)
                     {
@@ -189,8 +189,8 @@ namespace XnaLibrary
             puff.Position = new Vector2(area.X + (float)random.NextDouble() * area.Width,
                                         area.Y + area.Height * (0.5f + (float)random.NextDouble() * 0.5f));
             puff.Velocity = new Vector2((float)(random.NextDouble() - 0.5) * 20f,
-                                        -area.Height / 2f / MaxLife - (float)random.NextDouble() * 10f);
-            puff.Life = MathHelper.Lerp(MinLife, MaxLife, (float)random.NextDouble());
+                                        -area.Height / 2f / maxLife - (float)random.NextDouble() * 10f);
+            puff.Life = MathHelper.Lerp(minLife, maxLife, (float)random.NextDouble());
             puff.Size = MathHelper.Lerp(0.4f, 0.8f, (float)random.NextDouble());
             puff.Rotation = (float)random.NextDouble() * MathHelper.TwoPi;
 

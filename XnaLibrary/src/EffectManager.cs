@@ -49,26 +49,26 @@ namespace XnaLibrary
         /// <summary>
         /// One dust patch per square of this many pixels of level.
         /// </summary>
-        const int DustSpacing = 256;
+        const int dustSpacing = 256;
 
         /// <summary>
         /// How near a patch the cursor must pass to sweep it away.
         /// </summary>
-        const float DustRadius = 80f;
+        const float dustRadius = 80f;
 
         /// <summary>
         /// Seconds a swept patch takes to fade out.
         /// </summary>
-        const float DustFadeTime = 0.5f;
+        const float dustFadeTime = 0.5f;
 
         /// <summary>
         /// Seconds between two smoke puffs from a held base.
         /// </summary>
-        const float SmokeInterval = 0.25f;
+        const float smokeInterval = 0.25f;
 
-        const int SparksPerBurst = 12;
+        const int sparksPerBurst = 12;
 
-        const int WaveRows = 2;
+        const int waveRows = 2;
 
         /// <summary>
         /// Top-left corner of the visible part of the level.
@@ -173,13 +173,13 @@ namespace XnaLibrary
             Random random = new Random(levelId);
             dust = new List<Dust>();
 
-            for (int y = 0; y + DustSpacing <= levelSize.Y; y += DustSpacing)
+            for (int y = 0; y + dustSpacing <= levelSize.Y; y += dustSpacing)
             {
-                for (int x = 0; x + DustSpacing <= levelSize.X; x += DustSpacing)
+                for (int x = 0; x + dustSpacing <= levelSize.X; x += dustSpacing)
                 {
                     Dust patch = new Dust();
-                    patch.Position = new Vector2(x + (float)random.NextDouble() * DustSpacing,
-                                                 y + (float)random.NextDouble() * DustSpacing);
+                    patch.Position = new Vector2(x + (float)random.NextDouble() * dustSpacing,
+                                                 y + (float)random.NextDouble() * dustSpacing);
                     patch.Size = MathHelper.Lerp(1.5f, 2.5f, (float)random.NextDouble());
                     patch.Rotation = (float)random.NextDouble() * MathHelper.TwoPi;
                     patch.Alpha = 0.7f;
@@ -204,7 +204,7 @@ namespace XnaLibrary
 
             foreach (Dust patch in dust)
             {
-                if (Vector2.Distance(patch.Position, position) < DustRadius)
+                if (Vector2.Distance(patch.Position, position) < dustRadius)
                 {
                     patch.Removed = true;
                 }
@@ -270,9 +270,9 @@ namespace XnaLibrary
                 {
                     smokeTimers[i] += elapsed;
 
-                    while (smokeTimers[i] >= SmokeInterval)
+                    while (smokeTimers[i] >= smokeInterval)
                     {
-                        smokeTimers[i] -= SmokeInterval;
+                        smokeTimers[i] -= smokeInterval;
                         AddSmoke(basePositions[i]);
                     }
                 }
@@ -286,7 +286,7 @@ namespace XnaLibrary
                 {
                     if (patch.Removed && patch.Alpha > 0f)
                     {
-                        patch.Alpha = Math.Max(patch.Alpha - elapsed / DustFadeTime, 0f);
+                        patch.Alpha = Math.Max(patch.Alpha - elapsed / dustFadeTime, 0f);
                     }
                 }
             }
@@ -352,9 +352,9 @@ namespace XnaLibrary
 
         void AddBurst(Vector2 position, Color color)
         {
-            for (int i = 0; i < SparksPerBurst; i++)
+            for (int i = 0; i < sparksPerBurst; i++)
             {
-                float angle = MathHelper.TwoPi * i / SparksPerBurst;
+                float angle = MathHelper.TwoPi * i / sparksPerBurst;
 
                 Particle particle = new Particle();
                 particle.Position = position;
@@ -377,7 +377,7 @@ namespace XnaLibrary
         /// </summary>
         public void DrawWaves(SpriteBatch spriteBatch)
         {
-            for (int row = 0; row < WaveRows; row++)
+            for (int row = 0; row < waveRows; row++)
             {
                 // Each row rolls in and out, the second half a swell behind the first.
                 float swell = (float)Math.Sin(time * 1.5f + row * MathHelper.Pi);

@@ -19,7 +19,7 @@ namespace XnaLibrary
         /// The anchors sit this fraction of the area's size inside its edges, so text and icons
         /// centred on them stay on screen when the area is the whole viewport.
         /// </summary>
-        const float AnchorInset = 0.05f;
+        const float anchorInset = 0.05f;
 
         /// <summary>
         /// Title-safe area of the screen. Set by the title screen.
@@ -68,22 +68,22 @@ namespace XnaLibrary
 
         static float Left
         {
-            get { return Area.Left + Area.Width * AnchorInset; }
+            get { return Area.Left + Area.Width * anchorInset; }
         }
 
         static float Right
         {
-            get { return Area.Right - Area.Width * AnchorInset; }
+            get { return Area.Right - Area.Width * anchorInset; }
         }
 
         static float Top
         {
-            get { return Area.Top + Area.Height * AnchorInset; }
+            get { return Area.Top + Area.Height * anchorInset; }
         }
 
         static float Bottom
         {
-            get { return Area.Bottom - Area.Height * AnchorInset; }
+            get { return Area.Bottom - Area.Height * anchorInset; }
         }
         #endregion
 
@@ -91,12 +91,12 @@ namespace XnaLibrary
         /// <summary>
         /// Height, in pixels, that the zone and head icons are scaled to.
         /// </summary>
-        const float IconSize = 32;
+        const float iconSize = 32;
 
         /// <summary>
         /// Frames a zone icon flashes, and its message shows, after the zone changes hands.
         /// </summary>
-        const int FlashFrames = 120;
+        const int flashFrames = 120;
 
         static readonly Color CavemenColor = Color.Orange;
         static readonly Color AliensColor = Color.DodgerBlue;
@@ -128,7 +128,7 @@ namespace XnaLibrary
         /// <summary>
         /// Frames left to flash each zone's icon.
         /// </summary>
-        int[] flashFrames;
+        int[] flashFramesLeft;
 
         /// <summary>
         /// Frames left to show the message about zone DrawString.
@@ -166,7 +166,7 @@ namespace XnaLibrary
             barTexture = content.Load<Texture2D>("Textures/Icons/HealthBarWhite");
 
             holders = null;
-            flashFrames = new int[zoneCount];
+            flashFramesLeft = new int[zoneCount];
             messageFrames = 0;
             DrawString = -1;
         }
@@ -179,11 +179,11 @@ namespace XnaLibrary
         /// </summary>
         public void Update(List<Zone> zones)
         {
-            for (int i = 0; i < flashFrames.Length; i++)
+            for (int i = 0; i < flashFramesLeft.Length; i++)
             {
-                if (flashFrames[i] > 0)
+                if (flashFramesLeft[i] > 0)
                 {
-                    flashFrames[i]--;
+                    flashFramesLeft[i]--;
                 }
             }
 
@@ -210,8 +210,8 @@ namespace XnaLibrary
 
                 if (!firstUpdate && holder != holders[i] && holder >= 0)
                 {
-                    flashFrames[i] = FlashFrames;
-                    messageFrames = FlashFrames;
+                    flashFramesLeft[i] = flashFrames;
+                    messageFrames = flashFrames;
                     DrawString = i;
                 }
 
@@ -243,9 +243,9 @@ namespace XnaLibrary
         {
             SpriteFont font = Fonts.HudFont;
 
-            float zoneScale = IconSize / zoneTexture.Height;
+            float zoneScale = iconSize / zoneTexture.Height;
             float slotWidth = zoneTexture.Width * zoneScale + 16;
-            Vector2 rowCenter = new Vector2(BottomCenter.X, BottomCenter.Y - IconSize / 2);
+            Vector2 rowCenter = new Vector2(BottomCenter.X, BottomCenter.Y - iconSize / 2);
             float rowLeft = rowCenter.X - slotWidth * zones.Count / 2;
 
             int nearest = GetNearestZone(zones, position);
@@ -263,7 +263,7 @@ namespace XnaLibrary
                     color = AliensColor;
 
                 // A zone that has just changed hands blinks four times a second.
-                if (flashFrames[i] > 0 && (flashFrames[i] / 8) % 2 == 0)
+                if (flashFramesLeft[i] > 0 && (flashFramesLeft[i] / 8) % 2 == 0)
                 {
                     color = Color.White;
                 }
@@ -271,18 +271,18 @@ namespace XnaLibrary
                 float scale = i == nearest ? zoneScale * 1.25f : zoneScale;
                 spriteBatch.Draw(zoneTexture, slotCenter, null, color, 0, GetTextureOrigin(zoneTexture), scale, SpriteEffects.None, 0);
 
-                DrawControlBar(spriteBatch, zone, new Vector2(slotCenter.X, slotCenter.Y + IconSize / 2 + 6), slotWidth - 8);
+                DrawControlBar(spriteBatch, zone, new Vector2(slotCenter.X, slotCenter.Y + iconSize / 2 + 6), slotWidth - 8);
             }
 
             // Soldier counts either side of the row.
-            float headScale = IconSize / cavemanHeadTexture.Height;
+            float headScale = iconSize / cavemanHeadTexture.Height;
             Vector2 headPosition = new Vector2(rowLeft - 8 - cavemanHeadTexture.Width * headScale, rowCenter.Y);
             spriteBatch.Draw(cavemanHeadTexture, headPosition, null, Color.White, 0, new Vector2(0, cavemanHeadTexture.Height / 2f), headScale, SpriteEffects.None, 0);
             Vector2 countOrigin = font.MeasureString(cavemenCount);
             countOrigin.Y /= 2;
             DrawShadowedString(spriteBatch, font, cavemenCount, new Vector2(headPosition.X - 6, rowCenter.Y), Color.White, countOrigin);
 
-            headScale = IconSize / alienHeadTexture.Height;
+            headScale = iconSize / alienHeadTexture.Height;
             headPosition = new Vector2(rowLeft + slotWidth * zones.Count + 8, rowCenter.Y);
             spriteBatch.Draw(alienHeadTexture, headPosition, null, Color.White, 0, new Vector2(0, alienHeadTexture.Height / 2f), headScale, SpriteEffects.None, 0);
             countOrigin = new Vector2(0, font.MeasureString(alienCount).Y / 2);
@@ -292,7 +292,7 @@ namespace XnaLibrary
             {
                 string side = holders[DrawString] == 0 ? "Cavemen" : "Aliens";
                 string message = side + " hold zone " + (DrawString + 1);
-                DrawShadowedString(spriteBatch, font, message, new Vector2(rowCenter.X, rowCenter.Y - IconSize), Color.White, GetTextOrigin(font, message));
+                DrawShadowedString(spriteBatch, font, message, new Vector2(rowCenter.X, rowCenter.Y - iconSize), Color.White, GetTextOrigin(font, message));
             }
         }
 

@@ -13,7 +13,7 @@ namespace XnaLibrary
     public class InputManager
     {
         #region Variables
-        const int MaxInputs = 4;
+        const int maxInputs = 4;
 
         /// <summary>
         /// The pad buttons of each action; any one of them does the action.
@@ -52,20 +52,20 @@ namespace XnaLibrary
         /// <summary>
         /// This frame's and the last frame's state of each pad, indexed by player.
         /// </summary>
-        public GamePadState[] CurrentGamePadStates { get; } = new GamePadState[MaxInputs];
-        public GamePadState[] LastGamePadStates { get; } = new GamePadState[MaxInputs];
+        public GamePadState[] CurrentGamePadStates { get; } = new GamePadState[maxInputs];
+        public GamePadState[] LastGamePadStates { get; } = new GamePadState[maxInputs];
 
         /// <summary>
         /// The keyboard, once per player index. A desktop machine has one keyboard, so all four
         /// hold the same state.
         /// </summary>
-        public KeyboardState[] CurrentKeyboardStates { get; } = new KeyboardState[MaxInputs];
+        public KeyboardState[] CurrentKeyboardStates { get; } = new KeyboardState[maxInputs];
 
         /// <summary>
         /// Whether each pad was connected on the last frame. A pad that is not connected now but
         /// was a frame ago has just been unplugged.
         /// </summary>
-        public bool[] GamePadWasConnected { get; } = new bool[MaxInputs];
+        public bool[] GamePadWasConnected { get; } = new bool[maxInputs];
 
         /// <summary>
         /// The mouse. ScreenManager sets the current state before Update and the last state after
@@ -83,7 +83,7 @@ namespace XnaLibrary
         {
             KeyboardState keyboardState = Keyboard.GetState();
 
-            for (int i = 0; i < MaxInputs; i++)
+            for (int i = 0; i < maxInputs; i++)
             {
                 LastGamePadStates[i] = CurrentGamePadStates[i];
                 CurrentGamePadStates[i] = GamePad.GetState((PlayerIndex)i);
@@ -176,7 +176,7 @@ namespace XnaLibrary
                        LastGamePadStates[i].IsButtonUp(button);
             }
 
-            for (int i = 0; i < MaxInputs; i++)
+            for (int i = 0; i < maxInputs; i++)
             {
                 if (IsNewButtonPress(button, (PlayerIndex)i, out pressedBy))
                     return true;
@@ -284,7 +284,7 @@ namespace XnaLibrary
                        state.Triggers.Right > 0;
             }
 
-            for (int i = 0; i < MaxInputs; i++)
+            for (int i = 0; i < maxInputs; i++)
             {
                 if (IsActiveController((PlayerIndex)i))
                     return true;
@@ -307,7 +307,7 @@ namespace XnaLibrary
                        !IsHeld(LastGamePadStates[i], cheatButtons);
             }
 
-            for (int i = 0; i < MaxInputs; i++)
+            for (int i = 0; i < maxInputs; i++)
             {
                 if (IsCheating((PlayerIndex)i))
                     return true;

@@ -24,13 +24,13 @@ namespace XnaLibrary
         /// Distance of the parts from the wheel's centre, and how far the cursor must move from
         /// the centre to select one.
         /// </summary>
-        const float Radius = 56f;
-        const float DeadZone = 20f;
+        const float radius = 56f;
+        const float deadZone = 20f;
 
         /// <summary>
         /// Frames the blue part must stay selected for the counter to climb by one.
         /// </summary>
-        const int CountFrames = 30;
+        const int countFrames = 30;
 
         static readonly Vector2[] Directions =
         {
@@ -88,7 +88,7 @@ namespace XnaLibrary
         {
             Vector2 offset = cursor - Position;
             int segment = -1;
-            if (offset.Length() >= DeadZone)
+            if (offset.Length() >= deadZone)
             {
                 if (Math.Abs(offset.X) > Math.Abs(offset.Y))
                 {
@@ -109,7 +109,7 @@ namespace XnaLibrary
             else if (segment == 0)
             {
                 holdFrames++;
-                if (holdFrames % CountFrames == 0 && Count < limit)
+                if (holdFrames % countFrames == 0 && Count < limit)
                 {
                     Count++;
                 }
@@ -136,14 +136,14 @@ namespace XnaLibrary
             for (int i = 0; i < Directions.Length; i++)
             {
                 float alpha = i == Segment ? 1f : 0.45f;
-                spriteBatch.Draw(segmentTexture, Position + Directions[i] * Radius, null, Colors[i] * alpha, 0f, origin,
+                spriteBatch.Draw(segmentTexture, Position + Directions[i] * radius, null, Colors[i] * alpha, 0f, origin,
                                  i == Segment ? 1.2f : 1f, SpriteEffects.None, 0f);
             }
 
             if (Segment == 0)
             {
                 string count = Count.ToString();
-                Vector2 position = Position + Directions[0] * Radius;
+                Vector2 position = Position + Directions[0] * radius;
                 Vector2 textOrigin = Fonts.HudFont.MeasureString(count) / 2;
                 spriteBatch.DrawString(Fonts.HudFont, count, position, Color.White, 0f, textOrigin, 1f, SpriteEffects.None, 0f);
             }

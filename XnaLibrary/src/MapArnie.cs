@@ -14,7 +14,7 @@ namespace XnaLibrary
         /// <summary>
         /// Walking speed, in map pixels per second.
         /// </summary>
-        const float Speed = 80f;
+        const float speed = 80f;
 
         Rectangle area;
         Animation standingSprite;
@@ -64,7 +64,7 @@ namespace XnaLibrary
 
             Vector2 direction = goal - position;
             float distance = direction.Length();
-            float step = Speed * elapsed;
+            float step = speed * elapsed;
 
             isWalking = distance > 0;
 

@@ -16,12 +16,12 @@ namespace XnaLibrary
         /// <summary>
         /// Sailing speed along the curve, in map pixels per second.
         /// </summary>
-        const float Speed = 150f;
+        const float speed = 150f;
 
         /// <summary>
         /// Straight pieces used to measure the curve's length.
         /// </summary>
-        const int LengthSteps = 16;
+        const int lengthSteps = 16;
 
         Texture2D texture;
         SpriteEffects flip = SpriteEffects.None;
@@ -86,7 +86,7 @@ namespace XnaLibrary
         /// </summary>
         public void Update(float elapsed)
         {
-            t += elapsed * Speed / GetLength();
+            t += elapsed * speed / GetLength();
 
             Vector2 previous = Position;
             Position = GetPoint(MathHelper.Min(t, 1f));
@@ -128,9 +128,9 @@ namespace XnaLibrary
             float length = 0f;
             Vector2 from = Pos1;
 
-            for (int i = 1; i <= LengthSteps; i++)
+            for (int i = 1; i <= lengthSteps; i++)
             {
-                Vector2 to = GetPoint(i / (float)LengthSteps);
+                Vector2 to = GetPoint(i / (float)lengthSteps);
                 length += Vector2.Distance(from, to);
                 from = to;
             }

@@ -17,7 +17,7 @@ namespace XnaLibrary
         /// <summary>
         /// Walking speed, in map pixels per second.
         /// </summary>
-        const float Speed = 60f;
+        const float speed = 60f;
 
         /// <summary>
         /// How far a caveman's own place lies from the gathering point, at most.
@@ -127,7 +127,7 @@ namespace XnaLibrary
             {
                 Vector2 direction = destination - position;
                 float distance = direction.Length();
-                float step = Speed * elapsed;
+                float step = speed * elapsed;
 
                 if (direction.X < 0)
                     flip = SpriteEffects.FlipHorizontally;

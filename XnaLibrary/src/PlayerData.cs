@@ -15,17 +15,17 @@ namespace XnaLibrary
         /// <summary>
         /// The soldiers a stage hands out over its three battles.
         /// </summary>
-        public const int SoldiersPerStage = 30;
+        public const int soldiersPerStage = 30;
 
         /// <summary>
         /// Battles per stage before its boss, each with its own group.
         /// </summary>
-        public const int GroupCount = 3;
+        public const int groupCount = 3;
 
         /// <summary>
         /// One army and gold snapshot per stage, indexed by the stage's value.
         /// </summary>
-        public const int StageCount = (int)World.World6 + 1;
+        public const int stageCount = (int)World.World6 + 1;
 
         #endregion
 
@@ -96,7 +96,7 @@ namespace XnaLibrary
         {
             Level = new List<LevelStatistics>();
             AwardProgress = new List<int>();
-            Group = new int[GroupCount];
+            Group = new int[groupCount];
             ResetProgress();
         }
 
@@ -140,9 +140,9 @@ namespace XnaLibrary
             EmptyGroups();
 
             Army = new ArmyData();
-            ArmyRecords = new ArmyData[StageCount];
-            GoldAmounts = new int[StageCount];
-            for (int i = 0; i < StageCount; i++)
+            ArmyRecords = new ArmyData[stageCount];
+            GoldAmounts = new int[stageCount];
+            for (int i = 0; i < stageCount; i++)
             {
                 ArmyRecords[i] = new ArmyData();
             }
@@ -163,7 +163,7 @@ namespace XnaLibrary
         {
             for (int i = 0; i < Group.Length; i++)
             {
-                Group[i] = SoldiersPerStage;
+                Group[i] = soldiersPerStage;
             }
         }
 
@@ -172,7 +172,7 @@ namespace XnaLibrary
         /// </summary>
         public void FillUpBank()
         {
-            BankedSoldiers = SoldiersPerStage;
+            BankedSoldiers = soldiersPerStage;
         }
 
         public void EmptyBank()

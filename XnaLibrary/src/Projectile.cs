@@ -8,7 +8,7 @@ namespace XnaLibrary
     /// </summary>
     internal class Projectile
     {
-        const float Speed = 600f;
+        const float speed = 600f;
 
         public Projectile(Soldier shooter, Soldier target, Texture2D texture)
         {
@@ -41,7 +41,7 @@ namespace XnaLibrary
         {
             Vector2 offset = Aim - Position;
             float distance = offset.Length();
-            float step = Speed * elapsed;
+            float step = speed * elapsed;
 
             if (distance <= step)
             {

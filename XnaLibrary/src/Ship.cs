@@ -30,7 +30,7 @@ namespace XnaLibrary
         /// Seconds the ship waits after an order for more orders before it leaves.
         /// </summary>
         float orderTimer;
-        const float OrderWait = 0.6f;
+        const float orderWait = 0.6f;
 
         /// <summary>
         /// Medic and supplies: loads carried, one used per order.
@@ -231,7 +231,7 @@ namespace XnaLibrary
         internal void AddDestination(Destination destination)
         {
             Destinations.Add(destination);
-            orderTimer = OrderWait;
+            orderTimer = orderWait;
         }
 
         /// <summary>

@@ -33,7 +33,7 @@ namespace XnaLibrary
         /// <summary>
         /// Time the death animation plays before the soldier is removed.
         /// </summary>
-        const float DeathTime = 1f;
+        const float deathTime = 1f;
 
         #endregion
 
@@ -494,7 +494,7 @@ namespace XnaLibrary
         internal void Die()
         {
             State = SoldierState.Dead;
-            deathTimer = DeathTime;
+            deathTimer = deathTime;
             IsMoving = false;
             IsRefreshing = false;
             IsGettingPickedUp = false;

@@ -14,29 +14,29 @@ namespace XnaLibrary
     public static class SongManager
     {
         #region Fields
-        const string SettingsFile = "Content\\Audio\\Music\\Music.xgs";
-        const string WaveBankFile = "Content\\Audio\\Music\\Music.xwb";
-        const string SoundBankFile = "Content\\Audio\\Music\\Music.xsb";
+        const string settingsFile = "Content\\Audio\\Music\\Music.xgs";
+        const string waveBankFile = "Content\\Audio\\Music\\Music.xwb";
+        const string soundBankFile = "Content\\Audio\\Music\\Music.xsb";
 
         /// <summary>
         /// Cue variable (0 to 1) that the music project turns into the song's volume.
         /// </summary>
-        const string VolumeVariable = "MusicVolume";
+        const string volumeVariable = "MusicVolume";
 
         /// <summary>
         /// Global variable (0 to 4) that the music project turns into the songs' pitch.
         /// </summary>
-        const string ExcitementVariable = "Excitement";
+        const string excitementVariable = "Excitement";
 
         /// <summary>
         /// Seconds a cross-fade takes.
         /// </summary>
-        const float CrossfadeTime = 2f;
+        const float crossfadeTime = 2f;
 
         /// <summary>
         /// Volume of the song in Background mode.
         /// </summary>
-        const float BackgroundVolume = 0.25f;
+        const float backgroundVolume = 0.25f;
 
         static AudioEngine audioEngine;
         static WaveBank waveBank;
@@ -79,10 +79,10 @@ namespace XnaLibrary
         /// </summary>
         public static void Initialise()
         {
-            audioEngine = new AudioEngine(SettingsFile);
-            waveBank = new WaveBank(audioEngine, WaveBankFile);
-            soundBank = new SoundBank(audioEngine, SoundBankFile);
-            audioEngine.SetGlobalVariable(ExcitementVariable, gameExcitement);
+            audioEngine = new AudioEngine(settingsFile);
+            waveBank = new WaveBank(audioEngine, waveBankFile);
+            soundBank = new SoundBank(audioEngine, soundBankFile);
+            audioEngine.SetGlobalVariable(excitementVariable, gameExcitement);
         }
         #endregion
 
@@ -146,7 +146,7 @@ namespace XnaLibrary
         {
             gameExcitement = excitement;
             if (audioEngine != null)
-                audioEngine.SetGlobalVariable(ExcitementVariable, excitement);
+                audioEngine.SetGlobalVariable(excitementVariable, excitement);
         }
 
         /// <summary>
@@ -206,7 +206,7 @@ namespace XnaLibrary
         /// <param name="elapsed">seconds since the last update</param>
         internal static void Fade(float elapsed)
         {
-            float step = elapsed / CrossfadeTime;
+            float step = elapsed / crossfadeTime;
             currentVolume = Math.Min(1f, currentVolume + step);
             if (fadingSong != SongEnum.None)
             {
@@ -251,7 +251,7 @@ namespace XnaLibrary
             if (soundBank == null || currentSong == SongEnum.None)
                 return;
             currentCue = soundBank.GetCue(currentSong.ToString());
-            currentCue.SetVariable(VolumeVariable, AudibleVolume(currentVolume));
+            currentCue.SetVariable(volumeVariable, AudibleVolume(currentVolume));
             currentCue.Play();
         }
 
@@ -269,7 +269,7 @@ namespace XnaLibrary
         {
             if (cue == null)
                 return;
-            cue.SetVariable(VolumeVariable, AudibleVolume(volume));
+            cue.SetVariable(volumeVariable, AudibleVolume(volume));
             if (hold && !cue.IsPaused)
                 cue.Pause();
             else if (!hold && cue.IsPaused)
@@ -279,7 +279,7 @@ namespace XnaLibrary
         static float AudibleVolume(float volume)
         {
             if (playbackMode == PlaybackMode.Background)
-                return volume * BackgroundVolume;
+                return volume * backgroundVolume;
             return volume;
         }
 

@@ -29,10 +29,10 @@ namespace XnaLibrary
             public float Spin;
         }
 
-        const float MinLife = 1f;
-        const float MaxLife = 2f;
-        const float MinSpeed = 20f;
-        const float MaxSpeed = 60f;
+        const float minLife = 1f;
+        const float maxLife = 2f;
+        const float minSpeed = 20f;
+        const float maxSpeed = 60f;
 
         Texture2D texture;
         Vector2 textureOrigin;
@@ -76,7 +76,7 @@ namespace XnaLibrary
             this.width = width;
             this.height = height;
 
-            spawnInterval = (MinLife + MaxLife) / 2f / maxSparkles;
+            spawnInterval = (minLife + maxLife) / 2f / maxSparkles;
 
             Position = topLeft + new Vector2(width / 2f, height / 2f);
         }
@@ -127,8 +127,8 @@ namespace XnaLibrary
 
             sparkle.Offset = new Vector2((float)(random.NextDouble() - 0.5) * width,
                                          (float)(random.NextDouble() - 0.5) * height);
-            sparkle.Speed = MathHelper.Lerp(MinSpeed, MaxSpeed, (float)random.NextDouble());
-            sparkle.Life = MathHelper.Lerp(MinLife, MaxLife, (float)random.NextDouble());
+            sparkle.Speed = MathHelper.Lerp(minSpeed, maxSpeed, (float)random.NextDouble());
+            sparkle.Life = MathHelper.Lerp(minLife, maxLife, (float)random.NextDouble());
             sparkle.Size = MathHelper.Lerp(0.5f, 1.2f, (float)random.NextDouble());
             sparkle.Rotation = (float)random.NextDouble() * MathHelper.TwoPi;
             sparkle.Spin = MathHelper.Lerp(-MathHelper.Pi, MathHelper.Pi, (float)random.NextDouble());

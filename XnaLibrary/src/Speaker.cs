@@ -20,22 +20,22 @@ namespace XnaLibrary
         /// <summary>
         /// Updates the mouth stays open, and then shut, in one move.
         /// </summary>
-        const int UpdatesPerMouthHalfMove = 6;
+        const int updatesPerMouthHalfMove = 6;
 
         /// <summary>
         /// Mouth moves for each line.
         /// </summary>
-        const int MouthMovesPerLine = 10;
+        const int mouthMovesPerLine = 10;
 
         /// <summary>
         /// Space between the screen edge, the portrait and the window.
         /// </summary>
-        const int Margin = 20;
+        const int margin = 20;
 
         /// <summary>
         /// Space between the window's edge and its text.
         /// </summary>
-        const int Padding = 20;
+        const int padding = 20;
 
         SpeakingCharacter character;
         SpeakingPosition position;
@@ -129,7 +129,7 @@ namespace XnaLibrary
         /// </summary>
         public void Update()
         {
-            if (!IsActive || AmountOfMouthMoves >= MouthMovesPerLine)
+            if (!IsActive || AmountOfMouthMoves >= mouthMovesPerLine)
             {
                 mouthOpen = false;
                 mouthTimer = 0;
@@ -138,7 +138,7 @@ namespace XnaLibrary
 
             mouthTimer++;
 
-            if (mouthTimer >= UpdatesPerMouthHalfMove)
+            if (mouthTimer >= updatesPerMouthHalfMove)
             {
                 mouthTimer = 0;
                 mouthOpen = !mouthOpen;
@@ -229,7 +229,7 @@ namespace XnaLibrary
             float scale = 1 + pulsate * 0.05f;
 
             Vector2 origin = new Vector2(buttonTexture.Width / 2f, buttonTexture.Height / 2f);
-            Vector2 position = new Vector2(window.Right - Padding - origin.X, window.Bottom - Padding - origin.Y);
+            Vector2 position = new Vector2(window.Right - padding - origin.X, window.Bottom - padding - origin.Y);
 
             spriteBatch.Draw(buttonTexture, position, null, Color.White, 0f, origin, scale, SpriteEffects.None, 0f);
         }
@@ -247,8 +247,8 @@ namespace XnaLibrary
 
             // The window keeps room on its right for the A button.
             Vector2 textSize = font.MeasureString(text);
-            int windowWidth = (int)textSize.X + Padding * 3 + buttonTexture.Width;
-            int windowHeight = Math.Max((int)textSize.Y, buttonTexture.Height) + Padding * 2;
+            int windowWidth = (int)textSize.X + padding * 3 + buttonTexture.Width;
+            int windowHeight = Math.Max((int)textSize.Y, buttonTexture.Height) + padding * 2;
 
             Rectangle portrait;
             SpriteEffects flip = SpriteEffects.None;
@@ -256,29 +256,29 @@ namespace XnaLibrary
             switch (position)
             {
                 case SpeakingPosition.Left:
-                    portrait = new Rectangle(area.Left + Margin, area.Bottom - Margin - portraitHeight,
+                    portrait = new Rectangle(area.Left + margin, area.Bottom - margin - portraitHeight,
                                              portraitWidth, portraitHeight);
-                    window = new Rectangle(portrait.Right + Margin, area.Bottom - Margin - windowHeight,
+                    window = new Rectangle(portrait.Right + margin, area.Bottom - margin - windowHeight,
                                            windowWidth, windowHeight);
                     break;
 
                 case SpeakingPosition.Right:
-                    portrait = new Rectangle(area.Right - Margin - portraitWidth, area.Bottom - Margin - portraitHeight,
+                    portrait = new Rectangle(area.Right - margin - portraitWidth, area.Bottom - margin - portraitHeight,
                                              portraitWidth, portraitHeight);
-                    window = new Rectangle(portrait.Left - Margin - windowWidth, area.Bottom - Margin - windowHeight,
+                    window = new Rectangle(portrait.Left - margin - windowWidth, area.Bottom - margin - windowHeight,
                                            windowWidth, windowHeight);
                     flip = SpriteEffects.FlipHorizontally;
                     break;
 
                 case SpeakingPosition.TopLeft:
-                    portrait = new Rectangle(area.Left + Margin, area.Top + Margin, portraitWidth, portraitHeight);
-                    window = new Rectangle(portrait.Right + Margin, area.Top + Margin, windowWidth, windowHeight);
+                    portrait = new Rectangle(area.Left + margin, area.Top + margin, portraitWidth, portraitHeight);
+                    window = new Rectangle(portrait.Right + margin, area.Top + margin, windowWidth, windowHeight);
                     break;
 
                 default:
-                    portrait = new Rectangle(area.Center.X - portraitWidth / 2, area.Bottom - Margin - portraitHeight,
+                    portrait = new Rectangle(area.Center.X - portraitWidth / 2, area.Bottom - margin - portraitHeight,
                                              portraitWidth, portraitHeight);
-                    window = new Rectangle(area.Center.X - windowWidth / 2, portrait.Top - Margin - windowHeight,
+                    window = new Rectangle(area.Center.X - windowWidth / 2, portrait.Top - margin - windowHeight,
                                            windowWidth, windowHeight);
                     break;
             }
@@ -287,7 +287,7 @@ namespace XnaLibrary
 
             spriteBatch.Draw(portraitTexture, portrait, frame, Color.White, 0f, Vector2.Zero, flip, 0f);
             spriteBatch.Draw(windowTexture, window, Color.White);
-            spriteBatch.DrawString(font, text, new Vector2(window.X + Padding, window.Y + Padding), Color.Black);
+            spriteBatch.DrawString(font, text, new Vector2(window.X + padding, window.Y + padding), Color.Black);
         }
 
         #endregion

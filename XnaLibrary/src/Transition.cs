@@ -17,12 +17,12 @@ namespace XnaLibrary
         /// Opacity change per update for transitions made with the parameterless constructor.
         /// For example 0.05 fades in over 20 updates.
         /// </summary>
-        const float DefaultSpeed = 0.05f;
+        const float defaultSpeed = 0.05f;
 
         /// <summary>
         /// Pixels below its place that a hidden transition sits; it rises this far as it fades in.
         /// </summary>
-        const float Rise = 20;
+        const float rise = 20;
 
         float speed;
         float alpha;
@@ -68,7 +68,7 @@ namespace XnaLibrary
         /// </summary>
         Vector2 DrawPosition
         {
-            get { return new Vector2(position.X, position.Y + Rise * (1 - alpha)); }
+            get { return new Vector2(position.X, position.Y + rise * (1 - alpha)); }
         }
         #endregion
 
@@ -98,7 +98,7 @@ namespace XnaLibrary
         /// </summary>
         public Transition()
         {
-            speed = DefaultSpeed;
+            speed = defaultSpeed;
         }
 
         /// <summary>

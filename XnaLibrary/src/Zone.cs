@@ -36,9 +36,9 @@ namespace XnaLibrary
         /// Control points a side adds each second, for one soldier and for each soldier more, and
         /// the most it adds however many soldiers stand in the zone.
         /// </summary>
-        const float CaptureRate = 4f;
-        const float CaptureRatePerSoldier = 2f;
-        const float MaxCaptureRate = 14f;
+        const float captureRate = 4f;
+        const float captureRatePerSoldier = 2f;
+        const float maxCaptureRate = 14f;
 
         #endregion
 
@@ -554,7 +554,7 @@ namespace XnaLibrary
 
         static float GetCaptureRate(int soldiers)
         {
-            return Math.Min(CaptureRate + CaptureRatePerSoldier * (soldiers - 1), MaxCaptureRate);
+            return Math.Min(captureRate + captureRatePerSoldier * (soldiers - 1), maxCaptureRate);
         }
 
         void UpdateControl()

@@ -16,7 +16,7 @@ namespace Microsoft.Xna.Framework.GamerServices
         /// <summary>
         /// SDL_JOYSTICK_TYPE_GAMECONTROLLER.
         /// </summary>
-        public const int TypeGameController = 1;
+        public const int typeGameController = 1;
 
         /// <summary>
         /// The file names MonoGame loads SDL2 by (Windows, Linux, macOS).

@@ -26,12 +26,12 @@ namespace Microsoft.Xna.Framework.GamerServices
         /// SDL_CONTROLLER_BUTTON_MAX: every standard button, so SDL maps the joystick as a game
         /// controller with all of them.
         /// </summary>
-        const int ButtonCount = 21;
+        const int buttonCount = 21;
 
         /// <summary>
         /// SDL_CONTROLLER_AXIS_MAX: left x, left y, right x, right y, left trigger, right trigger.
         /// </summary>
-        const int AxisCount = 6;
+        const int axisCount = 6;
 
         readonly Dictionary<Keys, Buttons> keys;
         readonly IntPtr joystick;
@@ -44,7 +44,7 @@ namespace Microsoft.Xna.Framework.GamerServices
         {
             this.keys = keys;
 
-            int deviceIndex = SdlJoystick.AttachVirtual(SdlJoystick.TypeGameController, AxisCount, ButtonCount, 0);
+            int deviceIndex = SdlJoystick.AttachVirtual(SdlJoystick.typeGameController, axisCount, buttonCount, 0);
             if (deviceIndex < 0)
                 throw new InvalidOperationException("SDL could not attach a virtual game controller: " +
                     SdlJoystick.GetError());

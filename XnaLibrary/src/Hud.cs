@@ -101,12 +101,17 @@ namespace XnaLibrary
         static readonly Color CavemenColor = Color.Orange;
         static readonly Color AliensColor = Color.DodgerBlue;
 
+        static int drawString = -1;
+
         /// <summary>
         /// Index of the zone whose change of hands the HUD is announcing, or -1 while it shows no
         /// message. The message sits at the bottom centre, where the pause screen lists the
         /// missions, so that screen lists them only while this is -1.
         /// </summary>
-        public static int DrawString { get; private set; } = -1;
+        public static int DrawString
+        {
+            get { return drawString; }
+        }
 
         Texture2D buttonATexture;
         Texture2D zoneTexture;
@@ -168,7 +173,7 @@ namespace XnaLibrary
             holders = null;
             flashFramesLeft = new int[zoneCount];
             messageFrames = 0;
-            DrawString = -1;
+            drawString = -1;
         }
         #endregion
 
@@ -193,7 +198,7 @@ namespace XnaLibrary
 
                 if (messageFrames == 0)
                 {
-                    DrawString = -1;
+                    drawString = -1;
                 }
             }
 
@@ -212,7 +217,7 @@ namespace XnaLibrary
                 {
                     flashFramesLeft[i] = flashFrames;
                     messageFrames = flashFrames;
-                    DrawString = i;
+                    drawString = i;
                 }
 
                 holders[i] = holder;

@@ -52,20 +52,20 @@ namespace XnaLibrary
         /// <summary>
         /// This frame's and the last frame's state of each pad, indexed by player.
         /// </summary>
-        public GamePadState[] CurrentGamePadStates { get; } = new GamePadState[maxInputs];
-        public GamePadState[] LastGamePadStates { get; } = new GamePadState[maxInputs];
+        public GamePadState[] CurrentGamePadStates { get; private set; }
+        public GamePadState[] LastGamePadStates { get; private set; }
 
         /// <summary>
         /// The keyboard, once per player index. A desktop machine has one keyboard, so all four
         /// hold the same state.
         /// </summary>
-        public KeyboardState[] CurrentKeyboardStates { get; } = new KeyboardState[maxInputs];
+        public KeyboardState[] CurrentKeyboardStates { get; private set; }
 
         /// <summary>
         /// Whether each pad was connected on the last frame. A pad that is not connected now but
         /// was a frame ago has just been unplugged.
         /// </summary>
-        public bool[] GamePadWasConnected { get; } = new bool[maxInputs];
+        public bool[] GamePadWasConnected { get; private set; }
 
         /// <summary>
         /// The mouse. ScreenManager sets the current state before Update and the last state after
@@ -73,6 +73,16 @@ namespace XnaLibrary
         /// </summary>
         public MouseState CurrentMouseState { get; set; }
         public MouseState LastMouseState { get; set; }
+        #endregion
+
+        #region Initialization
+        public InputManager()
+        {
+            CurrentGamePadStates = new GamePadState[maxInputs];
+            LastGamePadStates = new GamePadState[maxInputs];
+            CurrentKeyboardStates = new KeyboardState[maxInputs];
+            GamePadWasConnected = new bool[maxInputs];
+        }
         #endregion
 
         #region Update

@@ -30,8 +30,8 @@ namespace XnaProject.Tests
 
         public void Dispose()
         {
-            if (Directory.Exists(Path.Combine(root, "Tests")))
-                Directory.Delete(Path.Combine(root, "Tests"), true);
+            if (Directory.Exists(root))
+                Directory.Delete(root, true);
         }
 
         static PlayerSaveDevice SelectDevice()

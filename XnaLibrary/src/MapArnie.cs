@@ -14,7 +14,7 @@ namespace XnaLibrary
         /// <summary>
         /// Walking speed, in map pixels per second.
         /// </summary>
-        const float Speed = 80f;
+        const float speed = 80f;
 
         Rectangle area;
         Animation standingSprite;
@@ -32,14 +32,6 @@ namespace XnaLibrary
         /// The point Arnie heads for.
         /// </summary>
         public Vector2 Pos2 { get; set; }
-
-        /// <summary>
-        /// Where Arnie stands.
-        /// </summary>
-        public Vector2 Position
-        {
-            get { return position; }
-        }
 
         #endregion
 
@@ -72,7 +64,7 @@ namespace XnaLibrary
 
             Vector2 direction = goal - position;
             float distance = direction.Length();
-            float step = Speed * elapsed;
+            float step = speed * elapsed;
 
             isWalking = distance > 0;
 

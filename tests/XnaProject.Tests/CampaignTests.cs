@@ -291,6 +291,8 @@ namespace XnaProject.Tests
             {
                 PlayerData data = Campaign(World.forest, 7, 4, 9);
                 data.Gold = 321;
+                data.Group[1] = 9;
+                data.Army.Ship[2].Loading = 3;
                 data.Awards.AddAwardProgress("Alien Assassin", "Player1", 17);
                 data.Awards.AddAwardProgress("Indestructible", "Player1", 1);
                 Assert.Null(new PauseCampaignScreen().GetMenuEntry("Save Progress"));
@@ -318,9 +320,19 @@ namespace XnaProject.Tests
                 Session.Data = new PlayerData();
                 Session.Data.Gamertag = "Player1";
                 new MainMenuScreen();
-                Assert.Equal(World.forest, Session.Data.CurrentStage);
-                Assert.Equal(321, Session.Data.Gold);
-                Assert.True(Session.Data.Level[4].completed);
+                PlayerData loaded = Session.Data;
+                Assert.Equal("Player1", loaded.Gamertag);
+                Assert.Equal(World.forest, loaded.CurrentStage);
+                Assert.True(loaded.AccessedMap);
+                Assert.Equal(7, loaded.AccessibleLevel);
+                Assert.Equal(321, loaded.Gold);
+                Assert.Equal(9, loaded.Group[1]);
+                Assert.Equal(3, loaded.Army.Ship[2].Loading);
+                Assert.Equal(20, loaded.Level.Count);
+                Assert.True(loaded.Level[4].completed);
+                Assert.Equal(9, loaded.Level[4].survived);
+                Assert.Equal("XmlLevels/04", loaded.Level[4].fileName);
+                Assert.Equal(12, loaded.AwardProgress.Count);
                 Assert.Equal(17, Award("Alien Assassin"));
                 Assert.True(Session.Data.Awards.Awards.Single(a => a.Name == "Indestructible").IsUnlocked());
                 Assert.NotNull(new SinglePlayerMenuScreen().GetMenuEntry("Continue"));

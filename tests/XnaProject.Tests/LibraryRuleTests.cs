@@ -10,7 +10,7 @@ namespace XnaProject.Tests
 {
     /// <summary>
     /// The rules the screens rest on in the library parts: input across frames, text breaking,
-    /// animation frames, transitions and cutscene timing.
+    /// animation frames, transitions, awards and cutscene timing.
     /// </summary>
     public class LibraryRuleTests
     {
@@ -105,6 +105,26 @@ namespace XnaProject.Tests
             for (int i = 0; i < 40; i++)
                 overlay.Update(frame);
             Assert.Equal(TransitionState.Destructor, overlay.CurrentTransition);
+        }
+
+        #endregion
+
+        #region Awards
+
+        [Fact]
+        public void AwardUnlocksAtItsTargetAndNotBefore()
+        {
+            AwardsComponent awards = new AwardsComponent(null);
+            Award kingOfTheHills = awards.Awards.Find(a => a.Name == "King of the Hills");
+
+            awards.AddAwardProgress("King of the Hills", "Player1", kingOfTheHills.ProgressNeeded - 1);
+            Assert.False(kingOfTheHills.IsUnlocked());
+            Assert.Equal(0, awards.GetAwardsUnlocked());
+
+            awards.AddAwardProgress("King of the Hills", "Player1", 1);
+            Assert.True(kingOfTheHills.IsUnlocked());
+            Assert.Equal(1, awards.GetAwardsUnlocked());
+            Assert.Equal(kingOfTheHills.ProgressNeeded, awards.GetAwardProgress()[awards.Awards.IndexOf(kingOfTheHills)]);
         }
 
         #endregion

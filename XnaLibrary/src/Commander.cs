@@ -1097,8 +1097,8 @@ namespace XnaLibrary
         }
 
         /// <summary>
-        /// Soldiers at home walk to their places, then wait there; they regain health each frame
-        /// and one ammo every half second.
+        /// Soldiers at home walk to their places, then wait there; they regain at least a point of
+        /// health each frame, however slowly a held zone heals them, and one ammo every half second.
         /// </summary>
         void UpdateHome(float elapsed)
         {
@@ -1129,7 +1129,7 @@ namespace XnaLibrary
                 }
 
                 soldier.IsRefreshing = soldier.Health < soldier.MaxHealth;
-                soldier.Health += soldier.RefuelHealthRate;
+                soldier.Health += Math.Max(1, soldier.RefuelHealthRate);
                 if (addAmmo)
                 {
                     soldier.Ammo++;

@@ -24,6 +24,13 @@ namespace XnaLibrary
         Animation walkSprite;
         Animation deathSprite;
 
+        /// <summary>
+        /// Health regained a second while healing at a held zone, and the part of a point not yet
+        /// handed out.
+        /// </summary>
+        float refuelRate;
+        float refuelHealth;
+
         float fireTimer;
         float deathTimer;
         float stunTimer;
@@ -90,7 +97,8 @@ namespace XnaLibrary
         public int KillCount { get; private set; }
 
         /// <summary>
-        /// Health regained each frame while healing at a held zone.
+        /// Whole health regained this update while healing at a held zone: the soldier's rate a
+        /// second, the part of a point left over carried to the next update.
         /// </summary>
         [ContentSerializerIgnore]
         public int RefuelHealthRate { get; private set; }
@@ -288,7 +296,7 @@ namespace XnaLibrary
             Damage = soldier.Damage;
             FireInterval = soldier.FireInterval;
             Speed = soldier.Speed;
-            RefuelHealthRate = soldier.RefuelHealthRate;
+            refuelRate = soldier.refuelRate;
             Health = MaxHealth;
             Ammo = MaxAmmo;
             KillCount = 0;
@@ -324,28 +332,28 @@ namespace XnaLibrary
             {
                 case SoldierType.Alien:
                     MaxHealth = 80; MaxAmmo = 12; Damage = 10; FireInterval = 1.2f; Speed = 80f;
-                    RefuelHealthRate = 1;
+                    refuelRate = 5f;
                     stand = "Textures/Characters/alien_standing"; standFrames = 5;
                     walk = "Textures/Characters/alien_walk"; walkFrames = 8;
                     death = "Textures/Characters/alien_death";
                     break;
                 case SoldierType.Arnie:
                     MaxHealth = 250; MaxAmmo = 20; Damage = 25; FireInterval = 0.8f; Speed = 100f;
-                    RefuelHealthRate = 2;
+                    refuelRate = 120f;
                     stand = "Textures/Characters/arnie_stand"; standFrames = 6;
                     walk = "Textures/Characters/arnie_walk"; walkFrames = 12;
                     death = "Textures/Characters/arnie_death";
                     break;
                 case SoldierType.Cornelious:
                     MaxHealth = 150; MaxAmmo = 10; Damage = 15; FireInterval = 1f; Speed = 70f;
-                    RefuelHealthRate = 1;
+                    refuelRate = 60f;
                     stand = "Textures/Characters/cornelius_raise_staff"; standFrames = 4;
                     walk = "Textures/Characters/cornelius_raise_staff"; walkFrames = 4;
                     death = "Textures/Characters/cornelius_death";
                     break;
                 default:
                     MaxHealth = 100; MaxAmmo = 10; Damage = 10; FireInterval = 1f; Speed = 90f;
-                    RefuelHealthRate = 1;
+                    refuelRate = 60f;
                     stand = "Textures/Characters/caveman_standing"; standFrames = 3;
                     walk = "Textures/Characters/caveman_walk"; walkFrames = 8;
                     death = "Textures/Characters/caveman_death";
@@ -388,10 +396,14 @@ namespace XnaLibrary
         #region Update
 
         /// <summary>
-        /// Advances the timers and the sprite of the current state.
+        /// Advances the timers, the health due this update and the sprite of the current state.
         /// </summary>
         internal void Update(float elapsed)
         {
+            refuelHealth += refuelRate * elapsed;
+            RefuelHealthRate = (int)refuelHealth;
+            refuelHealth -= RefuelHealthRate;
+
             if (fireTimer > 0)
             {
                 fireTimer -= elapsed;

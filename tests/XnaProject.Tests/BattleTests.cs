@@ -269,6 +269,31 @@ namespace XnaProject.Tests
         }
 
         [Fact]
+        public void LastLevelZoneHeldByAliensStillHealsThemButFallsToALargerGroup()
+        {
+            LevelCavemenLastScreen screen = Open(new LevelCavemenLastScreen("XmlLevels/19", 30));
+            Zone zone = LevelOf(screen).Zones[0];
+            Commander player = PlayerOf(screen);
+            Start(screen);
+
+            // The zone's three aliens take it, and it heals them while they hold it.
+            Assert.True(StepUntil(screen, () => zone.HasControl[1], 60 * 30) >= 0);
+            Soldier alien = zone.Soldiers[1][0];
+            alien.Health -= 30;
+            int wounded = alien.Health;
+            Step(screen, 60);
+            Assert.True(alien.Health > wounded);
+
+            // Eight cavemen walk in from the first node, beat the aliens and take the zone.
+            player.SetPosition(zone.Position);
+            Step(screen, 1);
+            for (int i = 0; i < 8; i++)
+                Step(screen, 1, Buttons.X);
+            Assert.True(StepUntil(screen, () => zone.HasControl[0], 60 * 90) >= 0);
+            Assert.True(screen.shake);
+        }
+
+        [Fact]
         public void CavemenWalkingOffTheEndOfTheSpacePathWinOnce()
         {
             LevelCavemenScreen screen = Open(new LevelCavemenScreen("XmlLevels/17", 30));

@@ -1102,9 +1102,9 @@ namespace XnaProject
                 case World.MountainPeak2:
 
                     // the number equals the soldiers left after that level
-                    markers[17].NumSoldiers = instance.data.Group[0] - instance.data.Level[13].died;
-                    markers[18].NumSoldiers = instance.data.Group[0] - instance.data.Level[14].died;
-                    markers[19].NumSoldiers = instance.data.Group[0] - instance.data.Level[15].died;
+                    markers[17].NumSoldiers = instance.data.Group[0] - instance.data.Level[17].died;
+                    markers[18].NumSoldiers = instance.data.Group[0] - instance.data.Level[18].died;
+                    markers[19].NumSoldiers = instance.data.Group[0] - instance.data.Level[19].died;
 
                     // set the positions of the groups
                     if (instance.data.Level[16].completed)

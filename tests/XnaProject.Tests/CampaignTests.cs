@@ -389,6 +389,14 @@ namespace XnaProject.Tests
             Assert.Equal(World.MountainPeak2, data.CurrentStage);
             Assert.Equal(17, data.AccessibleLevel);
             Assert.Equal(18, data.Group[0]);
+
+            // cavemen lost on the first peak are not taken off the upper peak's groups again
+            data = Campaign(World.MountainPeak2, 18, 17, 15);
+            data.Level[14].died = 4;
+            Session map = Map();
+            Assert.Equal(18, data.AccessibleLevel);
+            Assert.Equal(15, MarkerOf(map, 18).NumSoldiers);
+            Assert.Equal(15, Peek.Field<List<MapSoldier>>(map, "soldiers").Count);
         }
 
         [Fact]

@@ -135,7 +135,8 @@ namespace XnaProject
             if (gamer != null)
             {
 
-                // A failed save sends the player to pick a storage device.
+                // A failed save sends the player to pick a storage device, and no saved message
+                // is shown.
                 try
                 {
                     Session.Instance.SaveDevice.Save(Session.Instance.FileName, XnaProjectGame.Save);
@@ -143,6 +144,7 @@ namespace XnaProject
                 catch
                 {
                     Catch();
+                    return;
                 }
 
                 OneButtonScreen message = new OneButtonScreen("Progress Saved!");

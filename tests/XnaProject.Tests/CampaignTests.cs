@@ -298,8 +298,6 @@ namespace XnaProject.Tests
                 Assert.Null(new PauseCampaignScreen().GetMenuEntry("Save Progress"));
 
                 PlayerSaveDevice device = new PlayerSaveDevice("PauseMenuSave", PlayerIndex.One);
-                device.PromptForDevice();
-                device.Update(new GameTime());
                 Session.Instance.SaveDevice = device;
 
                 Guide.SimulateTrialMode = false;
@@ -310,6 +308,13 @@ namespace XnaProject.Tests
 
                 gamers[0] = (SignedInGamer)Activator.CreateInstance(typeof(SignedInGamer),
                     BindingFlags.NonPublic | BindingFlags.Instance, null, new object[] { PlayerIndex.One }, null);
+                // with no storage device chosen the save fails: nothing is said to be saved, and
+                // the device is asked for
+                game.Select(pause, "Save Progress");
+                Assert.Null(game.Top<OneButtonScreen>());
+                Assert.False(File.Exists(file));
+                device.Update(new GameTime());
+
                 game.Select(pause, "Save Progress");
                 Assert.NotNull(game.Top<OneButtonScreen>());
                 Assert.True(File.Exists(file));

@@ -30,6 +30,14 @@ namespace XnaProject
         /// built, and used in the entry text and the confirmation message.
         /// </summary>
         string previousStage;
+
+        /// <summary>
+        /// Answers a disconnected save device with Force, so the player has to choose a device.
+        /// </summary>
+        static readonly EventHandler<SaveDeviceEventArgs> forceReselection = delegate(Object s, SaveDeviceEventArgs e)
+        {
+            e.Response = SaveDeviceEventResponse.Force;
+        };
         #endregion
 
         #region Initialization
@@ -159,10 +167,10 @@ namespace XnaProject
         /// </summary>
         private void Catch()
         {
-            Session.Instance.SaveDevice.DeviceDisconnected += delegate(Object s, SaveDeviceEventArgs e)
-            {
-                e.Response = SaveDeviceEventResponse.Force;
-            };
+            // The save device outlives this screen; taking the handler off first keeps a single
+            // copy of it however many saves fail.
+            Session.Instance.SaveDevice.DeviceDisconnected -= forceReselection;
+            Session.Instance.SaveDevice.DeviceDisconnected += forceReselection;
 
             Session.Instance.SaveDevice.PromptForDevice();
         }

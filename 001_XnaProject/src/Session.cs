@@ -2239,7 +2239,8 @@ namespace XnaProject
             {
                 if (marker.Id <= instance.data.AccessibleLevel && !cornelius.IsActive)
                 {
-                    marker.Collide(player.BoundingCircle);
+                    if (marker.Collide(player.BoundingCircle))
+                        DrawHoveredMarker(gameTime, spriteBatch, marker);
                 }
             }
         }

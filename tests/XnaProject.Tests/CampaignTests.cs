@@ -450,6 +450,21 @@ namespace XnaProject.Tests
         }
 
         [Fact]
+        public void LeftShoulderSwitchesTheWholeMapViewOnAndOff()
+        {
+            Campaign(World.beach, 3, 2, 5);
+            Session map = Map();
+            MapCommander player = Peek.Field<MapCommander>(map, "player");
+            bool before = player.ShowEntireLevel;
+
+            game.Press(map, Buttons.LeftShoulder);
+            game.Press(map);
+            Assert.Equal(!before, player.ShowEntireLevel);
+            game.Press(map, Buttons.LeftShoulder);
+            Assert.Equal(before, player.ShowEntireLevel);
+        }
+
+        [Fact]
         public void RestartingThePreviousStageRewindsBothStages()
         {
             PlayerData data = Campaign(World.forest, 7, 6, 9);

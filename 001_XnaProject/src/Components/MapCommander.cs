@@ -167,9 +167,9 @@ namespace XnaProject.Components
 
         public virtual void HandleZoomMode(InputManager input)
         {
-            // This is overwritten on every call, so it is true only on calls where LeftShoulder
-            // triggers.
-            ShowEntireLevel = input.IsActionTriggered(Actions.LeftShoulder, controllingPlayer);
+            // Each press of LeftShoulder switches the whole-level view on or off.
+            if (input.IsActionTriggered(Actions.LeftShoulder, controllingPlayer))
+                ShowEntireLevel = !ShowEntireLevel;
         }
 
 

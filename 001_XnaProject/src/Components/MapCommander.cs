@@ -196,6 +196,20 @@ namespace XnaProject.Components
             cursorPosition.Y -=
                 input.GetLeftThumbstick(controllingPlayer).Y * cursorVelocity.Y;
 
+            // Cursor
+            if (input.CurrentMouseState != input.LastMouseState)
+            {
+                // The mouse delta is added before the clamp below. A button change with no
+                // movement also enters here, with zero deltas.
+                float deltaX = input.CurrentMouseState.X - input.LastMouseState.X;
+                float deltaY = input.CurrentMouseState.Y - input.LastMouseState.Y;
+
+                cursorPosition.X += deltaX;
+                cursorPosition.Y += deltaY;
+
+
+            }
+
             // Constrain the cursor inside the world
             cursorPosition.X = MathHelper.Clamp(
                     cursorPosition.X,
@@ -209,21 +223,6 @@ namespace XnaProject.Components
                     cursorPosition.Y,
                     worldBounds.Y,
                     worldBounds.Height - cursorTexture.Height);
-
-            // Cursor
-            if (input.CurrentMouseState != input.LastMouseState)
-            {
-                // The mouse delta is added after the clamp, so this call can leave the position
-                // outside the bounds until the next call clamps it. A button change with no
-                // movement also enters here, with zero deltas.
-                float deltaX = input.CurrentMouseState.X - input.LastMouseState.X;
-                float deltaY = input.CurrentMouseState.Y - input.LastMouseState.Y;
-
-                cursorPosition.X += deltaX;
-                cursorPosition.Y += deltaY;
-
-
-            }
 
         }
 

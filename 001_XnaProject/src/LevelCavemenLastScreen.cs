@@ -592,10 +592,13 @@ namespace XnaProject
                 }
             }
 
-            // This pass draws every scenery again, whatever its layer.
+            // This pass draws the sceneries above layer 1, which the passes before leave out.
             foreach (Scenery scenery in level.Sceneries)
             {
-                scenery.Draw(spriteBatch);
+                if (scenery.Layer > 1)
+                {
+                    scenery.Draw(spriteBatch);
+                }
             }
             #endregion
 

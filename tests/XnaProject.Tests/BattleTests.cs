@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using XnaLibrary;
 using Xunit;
@@ -291,6 +292,28 @@ namespace XnaProject.Tests
                 Step(screen, 1, Buttons.X);
             Assert.True(StepUntil(screen, () => zone.HasControl[0], 60 * 90) >= 0);
             Assert.True(screen.shake);
+        }
+
+        [Fact]
+        public void LastLevelDrawsEachSceneryOnce()
+        {
+            LevelCavemenLastScreen screen = Open(new LevelCavemenLastScreen("XmlLevels/19", 30));
+            List<Scenery> sceneries = LevelOf(screen).Sceneries;
+            GraphicsDevice device = game.Game.GraphicsDevice;
+            Func<long> spritesDrawn = () =>
+            {
+                long before = device.Metrics.SpriteCount;
+                screen.Draw(new GameTime(total, Frame));
+                return device.Metrics.SpriteCount - before;
+            };
+            Step(screen, 1);
+
+            long withSceneries = spritesDrawn();
+            List<Scenery> craters = sceneries.ToList();
+            sceneries.Clear();
+            long withoutSceneries = spritesDrawn();
+            sceneries.AddRange(craters);
+            Assert.Equal(craters.Count, withSceneries - withoutSceneries);
         }
 
         [Fact]

@@ -730,7 +730,6 @@ namespace XnaProject
                 #region Draw Time Seconds
                 timeBoard = timeRemaining.Minutes.ToString("0") + ":" +
                             timeRemaining.Seconds.ToString("00");
-                // The colour is computed but the time is always drawn in white.
                 Color color = timeRemaining > WarningTime ||
                               timeRemaining.TotalSeconds % 2 == 0
                             ? Color.White : Color.Red;
@@ -739,7 +738,7 @@ namespace XnaProject
                 if (timeRemaining.Seconds >= 0 && timeRemaining.Minutes >= 0)
                 {
                     Hud.DrawShadowedString(spriteBatch, Fonts.HudFont, timeBoard,
-                        Hud.TopCenter, Color.White, Hud.GetTextOrigin(Fonts.HudFont, timeBoard)); 
+                        Hud.TopCenter, color, Hud.GetTextOrigin(Fonts.HudFont, timeBoard)); 
                 }
                 #endregion
             }

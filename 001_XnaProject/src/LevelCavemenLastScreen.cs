@@ -188,7 +188,7 @@ namespace XnaProject
         {
             // Time left only starts counting down once the opening countdown reaches zero; until
             // then only the countdown is reduced.
-            if (timeCountdown.Seconds <= 0)
+            if (timeCountdown.TotalSeconds < 1)
             {
                 timeRemaining -= gameTime.ElapsedGameTime;
             }
@@ -212,10 +212,10 @@ namespace XnaProject
             // Paths are recomputed every frame before units move, so units follow the current
             // graph and zone state.
             player.FindPath(level, pathNodes, pathConnections);
-            player.UpdateCavemen(gameTime, level, timeCountdown.Seconds <= 0);
+            player.UpdateCavemen(gameTime, level, timeCountdown.TotalSeconds < 1);
 
             ((Commander)enemy).FindPath(level, pathNodes, pathConnections);
-            enemy.UpdateAliens(gameTime, level, timeCountdown.Seconds <= 0, ActiveAliens().Count);
+            enemy.UpdateAliens(gameTime, level, timeCountdown.TotalSeconds < 1, ActiveAliens().Count);
 
             foreach (Soldier soldier in player.Soldiers)
             {
@@ -494,7 +494,7 @@ namespace XnaProject
                 return;
             }
 
-            player.HandleInputCavemen(input, level, timeCountdown.Seconds);
+            player.HandleInputCavemen(input, level, (int)timeCountdown.TotalSeconds);
             HandleInputCamera(input, playerIndex);
             ToggleDebug(input);                 
 

@@ -65,11 +65,14 @@ namespace XnaProject
         public override void LoadContent()
         {
             base.LoadContent();
-            // Saving runs as soon as the screen loads, with no player input. The single-button
-            // confirmation then opens on top.
-            SaveDataWindows();
-            ExitBoxScreen exitBox = new ExitBoxScreen("Progress Saved!", "Return", "");
-            ScreenManager.AddScreen(exitBox, ControllingPlayer);
+            // In Save mode saving runs as soon as the screen loads, with no player input. The
+            // single-button confirmation then opens on top.
+            if (mode == SaveLoadMode.Save)
+            {
+                SaveDataWindows();
+                ExitBoxScreen exitBox = new ExitBoxScreen("Progress Saved!", "Return", "");
+                ScreenManager.AddScreen(exitBox, ControllingPlayer);
+            }
         }
 
         #endregion

@@ -357,6 +357,17 @@ namespace XnaProject.Tests
             }
         }
 
+        [Fact]
+        public void OlderSaveScreenSaysSavedOnlyInSaveMode()
+        {
+            Campaign(World.beach, 3, 1, 5);
+            Show(new SaveLoadScreen(SaveLoadScreen.SaveLoadMode.Load));
+            Assert.Null(game.Top<ExitBoxScreen>());
+
+            Show(new SaveLoadScreen(SaveLoadScreen.SaveLoadMode.Save));
+            Assert.NotNull(game.Top<ExitBoxScreen>());
+        }
+
         #endregion
 
         #region Map rules

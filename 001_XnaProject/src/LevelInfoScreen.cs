@@ -62,9 +62,9 @@ namespace XnaProject
 
             backTexture = AssetManager.GetTexture("Textures/black");
 
-            // The description height is the line count times the height of a sample string; it
-            // only positions the lines below it.
-            float descHeight = Fonts.HudFont.MeasureString("Foo").Y * (description.Count);
+            // The description height is the line count times the height of a sample string plus
+            // the 5 pixels DrawLines puts after each line; it only positions the lines below it.
+            float descHeight = (Fonts.HudFont.MeasureString("Foo").Y + 5) * (description.Count);
 
             position = new Vector2(rect.X, rect.Y);
             namePosition = new Vector2(innerRect.X, innerRect.Y);

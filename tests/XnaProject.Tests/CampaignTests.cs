@@ -605,6 +605,23 @@ namespace XnaProject.Tests
             Assert.Equal(20, Peek.Field<int>(brief(19), "enemyCount"));
         }
 
+        [Fact]
+        public void OlderBriefingWritesTheAlienCountBelowTheWholeDescription()
+        {
+            Campaign(World.beach, 3, 0, 0);
+            Marker marker = new Marker(1, "Name", "The aliens have landed on the beach and taken the three zones " +
+                "by the water. Send your cavemen in by pterodactyl, take the zones back and hold them until " +
+                "every alien has gone home, then come back to the village for your reward.",
+                "XmlLevels/01", Vector2.Zero, Vector2.Zero);
+            LevelInfoScreen info = Show(new LevelInfoScreen(marker, 5, 3, 8));
+
+            List<string> lines = Peek.Field<List<string>>(info, "description");
+            float lineHeight = Fonts.HudFont.MeasureString(lines[0]).Y;
+            float lastLineBottom = Peek.Field<Vector2>(info, "descPosition").Y + (lines.Count - 1) * (lineHeight + 5) + lineHeight;
+            Assert.True(lines.Count >= 3);
+            Assert.True(Peek.Field<Vector2>(info, "enemPosition").Y > lastLineBottom);
+        }
+
         #endregion
 
         #region Results rules

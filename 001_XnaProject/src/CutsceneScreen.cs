@@ -270,7 +270,8 @@ namespace XnaProject
             {
                 float totalGameTime = (float)gameTime.TotalGameTime.TotalSeconds;
                 // Once the ID has moved past the last scene, NextState is called on every active
-                // frame until this screen gives up focus.
+                // frame until this screen gives up focus, or for Play.Cutscene until the scenes
+                // start again.
                 if (currentID > maxID)
                 {
                     NextState();
@@ -339,8 +340,12 @@ namespace XnaProject
                     LoadLevel();
                     return;
                 case Play.Cutscene:
-                    // Play.Cutscene adds this same screen instance to the manager again rather
-                    // than creating a new one.
+                    // Play.Cutscene takes this same screen instance off the manager and adds it
+                    // again rather than creating a new one, and plays its scenes once more from
+                    // minID.
+                    ScreenManager.RemoveScreen(this);
+                    currentID = minID;
+                    startTimeRecorded = false;
                     ScreenManager.AddScreen(this, ControllingPlayer);
                     return;
                 case Play.Map:
@@ -378,11 +383,12 @@ namespace XnaProject
             bool gamePadDisconnected = !gamePadState.IsConnected &&
                                        input.GamePadWasConnected[playerIndex];
 
-            if (input.IsActionTriggered(Actions.SkipCutscene, playerIndex))
+            if (allowSkip && input.IsActionTriggered(Actions.SkipCutscene, playerIndex))
             {
-                // A cue exists only after scene 0 or scene 11 has started. It has to be stopped
-                // before leaving, or the audio carries on over the next screen.
-                if(currentID == 11)
+                // A cue exists only after scene 0 or scene 11 has started; scene 11's starts on the
+                // Update after the ID reaches 11. It has to be stopped before leaving, or the audio
+                // carries on over the next screen.
+                if(currentID == 11 && playCue)
                 {
                     myCue.Stop(AudioStopOptions.Immediate);
                 }

@@ -606,6 +606,13 @@ namespace XnaProject.Tests
                 @"Content\Audio\Cavemen and Aliens\Cavemen_and_ Aliens.xwb", @"Content\Audio\Cavemen and Aliens\Cavemen_and_ Aliens.xsb");
             Show(new CutsceneScreen(Play.Map, boss.Cutscene, boss.CutsceneMusicClip));
             Assert.Same(Session.Instance, Through<Session>());
+
+            // A skip in the frame that moves on to Huggy's second scene, before its cue starts.
+            CutsceneScreen huggy = Show(new CutsceneScreen(Play.Map, boss.Cutscene, boss.CutsceneMusicClip));
+            for (int frame = 0; frame < 900 && Peek.Field<int>(huggy, "currentID") == 10; frame++)
+                game.Tick(1);
+            game.Press(huggy, Buttons.A);
+            Assert.Same(Session.Instance, Through<Session>());
         }
 
         #endregion

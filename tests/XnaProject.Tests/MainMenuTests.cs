@@ -207,5 +207,33 @@ namespace XnaProject.Tests
             Assert.NotNull(game.Top<BackgroundScreen>());
             Assert.Null(game.Top<CutsceneScreen>());
         }
+
+        [Fact]
+        public void IntroThatMayNotBeSkippedPlaysOnPastAAndThenReturnsToTheMenu()
+        {
+            Session.Instance.Loaded = true;
+            game.Load(new CutsceneScreen(Play.Menu, 1, 1, false));
+            game.Tick(1);
+            CutsceneScreen intro = game.WaitFor<CutsceneScreen>();
+
+            game.Press(intro, Buttons.A);
+            Assert.False(intro.IsExiting);
+            game.WaitFor<MainMenuScreen>();
+        }
+
+        [Fact]
+        public void CutsceneThatLeadsToItselfPlaysAgainFromItsFirstScene()
+        {
+            game.Load(new CutsceneScreen(Play.Cutscene, 6, 6));
+            game.Tick(1);
+            CutsceneScreen scene = game.WaitFor<CutsceneScreen>();
+            for (int frame = 0; frame < 900 && Peek.Field<int>(scene, "currentID") == 6; frame++)
+                game.Tick(1);
+
+            game.Tick(2);
+            Assert.Same(scene, game.ScreenManager.GetScreens().OfType<CutsceneScreen>().Single());
+            Assert.Equal(6, Peek.Field<int>(scene, "currentID"));
+            OpenMainMenu(game);
+        }
     }
 }

@@ -123,17 +123,15 @@ namespace XnaProject
         }
 
         /// <summary>
-        /// Collision is rebuilt before position.Y moves, so optionRectangle keeps the old Y until
-        /// the next SetCollision call.
+        /// Moves the arrows and the option down by y, and rebuilds their boxes at the new Y.
         /// </summary>
         public void SetPositionOffset(float y)
         {
             arrowLeftPosition.Y += y;
             arrowRightPosition.Y += y;
+            position.Y += y;
 
             SetCollision();
-
-            position.Y += y;
         }
 
         /// <summary>
@@ -186,8 +184,8 @@ namespace XnaProject
         /// </summary>
         public OptionSwitch(ContentManager content, int currentIndex, Vector2 position)
         {
-            // Options is still empty here, so the text lookup in Load throws unless options are
-            // added first.
+            // Options is still empty here, so Load leaves the text unset; Draw and HandleInput
+            // need the options, which the caller gives through Options.
             Load(content, currentIndex, position, options, title);
         }
 
@@ -258,7 +256,7 @@ namespace XnaProject
 		}
 
 		/// <summary>
-		/// Precondition: options must be non-empty and currentIndex must be within it, or the text
+		/// Precondition: when options are given, currentIndex must be within them, or the text
 		/// lookup throws.
 		/// </summary>
 		public void Load(ContentManager content, int currentIndex, Vector2 position, 
@@ -308,7 +306,8 @@ namespace XnaProject
 
 
             // Initial text for the spinner menu
-            text = options[currentIndex];
+            if (options.Count > 0)
+                text = options[currentIndex];
 
             // Must come after the textures load, since the boxes are sized from the arrow and
             // background textures.

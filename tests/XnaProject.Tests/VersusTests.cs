@@ -218,6 +218,20 @@ namespace XnaProject.Tests
             Assert.True(stage.IsExiting);
         }
 
+        [Fact]
+        public void SwitchBuiltWithoutOptionsTakesThemLaterAndSwitchesWhereItWasMoved()
+        {
+            OptionSwitch option = new OptionSwitch(game.Game.Content, 0, new Vector2(640, 300));
+            option.Options = new List<string> { "One", "Two" };
+            option.SetPositionOffset(100);
+
+            InputManager input = new InputManager();
+            input.LastGamePadStates[0] = new GamePadState(Vector2.Zero, Vector2.Zero, 0, 0, new Buttons[0]);
+            input.CurrentGamePadStates[0] = new GamePadState(Vector2.Zero, Vector2.Zero, 0, 0, Buttons.RightShoulder);
+            option.HandleInput(input, new Cursor(game.Game.Content, new Vector2(640, 400)));
+            Assert.Equal("Two", option.CurrentOption);
+        }
+
         #endregion
 
         #region Star store

@@ -79,9 +79,8 @@ namespace XnaProject
             sprite = new Animation(GetRandomSprite());
 
             textList  = content.Load<List<string>>("Xml/Tips");
-            // Picks a random tip. Xml/Tips must hold at least one entry, since Next with a
-            // negative bound throws.
-            text = textList[Helper.Random.Next(textList.Count - 1)];
+            // Picks a random tip. Xml/Tips must hold at least one entry, or the index throws.
+            text = textList[Helper.Random.Next(textList.Count)];
 
             loadingContentThread = new Thread( new ThreadStart( ()=>
                 {
@@ -111,6 +110,11 @@ namespace XnaProject
                     Name = "Loading Thread",
                     Priority = ThreadPriority.Normal
                 };
+        }
+
+        public override void UnloadContent()
+        {
+            content.Unload();
         }
 
         private Animation GetRandomSprite()
@@ -157,6 +161,11 @@ namespace XnaProject
             {
                 screen.ExitScreen();
             }
+
+            // Create and activate the loading screen.
+            LoadingScreenOld loadingScreen = new LoadingScreenOld(screenManager, loadingIsSlow, screensToLoad);
+
+            screenManager.AddScreen(loadingScreen, controllingPlayer);
         }
 
         #endregion

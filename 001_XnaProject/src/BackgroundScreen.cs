@@ -58,6 +58,7 @@ namespace XnaProject
         bool fromGame;
         GameScreen gameScreen;
         bool canProceed;
+        bool storagePrompted;
         #endregion
 
         #region Enumerations
@@ -412,8 +413,11 @@ namespace XnaProject
                         {
                             Session.Data.Gamertag = gamer.Gamertag;
                             Session.Instance.SaveDevice.Player = playerControlling;
-                            LoadStorage();
-                            
+                            // A held button asks on every frame; the handlers and the prompt are
+                            // set up once, and the forced responses bring the prompt back.
+                            if (!storagePrompted)
+                                LoadStorage();
+                            storagePrompted = true;
                         }
                         break;
                     }

@@ -97,8 +97,9 @@ namespace XnaProject
         /// </summary>
         protected override void OnCancel(PlayerIndex playerIndex)
         {
-            // Cancelling adds a fresh MainMenuScreen rather than only closing this one.
-            ScreenManager.AddScreen(new MainMenuScreen(), playerIndex);
+            // Exits this screen like the other menus that the main menu opens over itself, so the
+            // main menu beneath is on top again.
+            ExitScreen();
         }
         #endregion
     }

@@ -174,9 +174,6 @@ namespace XnaProject
             {
                 OnSelectEntry(selectedEntry, (PlayerIndex)ControllingPlayer);
             }
-
-            if (input.IsButtonPressed(ControllingPlayer, Buttons.B))
-                OnCancel(ControllingPlayer.Value);
         }
 
         /// <summary>

@@ -432,13 +432,13 @@ namespace XnaProject
                     }
                 case Position.TopLeft:
                     {
-                        buttonPosition = new Vector2(Hud.Area.Left + origin.X, Hud.Area.Top + origin.X);
+                        buttonPosition = new Vector2(Hud.Area.Left + origin.X, Hud.Area.Top + origin.Y);
                         shadedTextPosition = new Vector2(Hud.Area.Left + buttonTexture.Width + 10, Hud.Area.Top + buttonTexture.Height/2);
                         break;
                     }
                 case Position.TopRight:
                     {
-                        buttonPosition = new Vector2(Hud.Area.Right - buttonTexture.Width + origin.X, Hud.Area.Top + origin.X);
+                        buttonPosition = new Vector2(Hud.Area.Right - buttonTexture.Width + origin.X, Hud.Area.Top + origin.Y);
                         shadedTextPosition = new Vector2(Hud.Area.Right - textSize.X - buttonTexture.Width - 10,
                                                          Hud.Area.Top + buttonTexture.Height/2);
                         break;
@@ -533,13 +533,13 @@ namespace XnaProject
                     }
                 case Position.TopLeft:
                     {
-                        buttonPosition = new Vector2(Hud.Area.Left + origin.X, Hud.Area.Top + origin.X);
+                        buttonPosition = new Vector2(Hud.Area.Left + origin.X, Hud.Area.Top + origin.Y);
                         shadedTextPosition = new Vector2(Hud.Area.Left + buttonTexture.Width + 10, Hud.Area.Top + buttonTexture.Height / 2);
                         break;
                     }
                 case Position.TopRight:
                     {
-                        buttonPosition = new Vector2(Hud.Area.Right - buttonTexture.Width + origin.X, Hud.Area.Top + origin.X);
+                        buttonPosition = new Vector2(Hud.Area.Right - buttonTexture.Width + origin.X, Hud.Area.Top + origin.Y);
                         shadedTextPosition = new Vector2(Hud.Area.Right - textSize.X - buttonTexture.Width - 10,
                                                          Hud.Area.Top + buttonTexture.Height / 2);
                         break;

@@ -27,9 +27,10 @@ namespace XnaProject
         public override void LoadContent()
         {
             base.LoadContent();
-            // Half this value bounds the scroll in each direction. For example, 10 levels with a
-            // line height of 20 give 20 * (10 + 50) = 1200, so the scroll runs from -600 to 600.
-            height = (int)Fonts.HudFont.MeasureString("TEST").Y * (Session.Instance.levels.Length + yOffset);
+            // The height of the list, whose rows Draw places yOffset pixels apart; half of it
+            // bounds the scroll in each direction. For example, 10 levels give 50 * 10 = 500, so
+            // the scroll runs from -250 to 250.
+            height = yOffset * Session.Instance.levels.Length;
         }
 
         public override void Update(GameTime gameTime, bool otherScreenHasFocus, bool coveredByOtherScreen)

@@ -123,8 +123,8 @@ namespace XnaProject
 
             // One line height plus a 10 pixel gap, from a sample string.
             textHeight = font.MeasureString("test").Y + 10;
-            // The detail text sits 100 pixels above the bottom cell of the first column and lines
-            // up with the left edge of its icon.
+            // The detail text sits 100 pixels above the anchor from GetBottomPosition and lines up
+            // with the left edge of the first column's icons.
             namePosition = GetBottomPosition();
             namePosition.X -= entries[0, 0].Origin.X;
             namePosition.Y -= 100;
@@ -410,7 +410,9 @@ namespace XnaProject
         #region Position properties
         protected Vector2 GetBottomPosition()
         {
-            // Bottom of the first column, used as the anchor for the detail text.
+            // The anchor for the detail text: the first column, cols - 1 cells down. For the
+            // store's 3 by 5 grids that is two cells below the last row, so the text sits under
+            // the grid.
             return GetPosition(0, cols - 1);
         }
         /// <summary>

@@ -419,19 +419,20 @@ namespace CutscenesLibrary
             Vector2 size = _evenet.displayEventMovement.GetCurrentSize(time);
             float angle = _evenet.displayEventMovement.GetCurrentRotation(time);
             Rectangle area = new Rectangle((int)position.X, (int)position.Y, (int)size.X, (int)size.Y);
-            if ((area.Width == 0) && (area.Height == 0))
-            {
-                // This reads the texture before the null check below, so a layer that is not yet
-                // loaded with a zero size fails here.
-                Vector2 newSize = new Vector2(_evenet._texture.Width, _evenet._texture.Height);
-                area.Width = (int)newSize.X;
-                area.Height = (int)newSize.Y;
-            }
 
                 if (_evenet._texture == null)
                 {
                     AddToContentList(_evenet.DelayedLoad(content));
                 }
+
+            // A zero size means the texture's own size, which needs the texture loaded above.
+            if ((area.Width == 0) && (area.Height == 0))
+            {
+                Vector2 newSize = new Vector2(_evenet._texture.Width, _evenet._texture.Height);
+                area.Width = (int)newSize.X;
+                area.Height = (int)newSize.Y;
+                size = newSize;
+            }
 
 				// Resize
 				float ratio = size.X / _evenet._texture.Width;
@@ -488,8 +489,8 @@ namespace CutscenesLibrary
                     AddToContentList(e.DelayedLoad(content));
                 }
 
-                // Resize
-                float ratio = size.X / e._texture.Width;
+                // Resize; a zero size means the texture's own size
+                float ratio = ((size.X == 0) && (size.Y == 0)) ? 1f : size.X / e._texture.Width;
 
                 Vector2 origin = new Vector2(e._texture.Width / 2f, e._texture.Height / 2f);
 

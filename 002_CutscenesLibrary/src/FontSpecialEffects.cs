@@ -277,8 +277,14 @@ namespace CutscenesLibrary
       if (cropped.Height > 1024)
         cropped.Height = 1024;
 
-      // Both sides are at most 1024, which keeps this array to about one million entries. The crop
-      // must still fit inside the surface or GetData fails.
+      // The crop must also fit inside the surface, or GetData fails.
+      if (cropped.Width > _renderTarget.Width)
+        cropped.Width = _renderTarget.Width;
+
+      if (cropped.Height > _renderTarget.Height)
+        cropped.Height = _renderTarget.Height;
+
+      // Both sides are at most 1024, which keeps this array to about one million entries.
       Color[] croppedPixel = new Color[cropped.Width * cropped.Height];
 
       Texture2D pictureThumbnail = new Texture2D(_graphics, cropped.Width, cropped.Height, false, SurfaceFormat.Color);

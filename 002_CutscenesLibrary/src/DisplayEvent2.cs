@@ -55,15 +55,15 @@ namespace CutscenesLibrary
         {
             if (textureName.ToLower().StartsWith("font"))
             {
-                // e.g. FontXX_ZZ_YY_Hi_hello
-                // XX = size
-                // ZZ = outline size
-                // YY = textsize
+                // e.g. Font_XX_ZZ_YY_Hi_hello
+                // XX = font
+                // ZZ = inner colour
+                // YY = outer colour
 
                 int outlineWidth = System.Int32.Parse(textureName.Substring(8, 2));
                 // Parsing uses fixed character offsets, so each number must be exactly two digits.
-                // For example "Font24_02_30_Hi_there" gives outline height 24, outline width 2,
-                // text width 30 and the text "Hi there".
+                // For example "Font_20_02_30_Hi_there" gives font 20, inner colour 2, outer
+                // colour 30 and the text "Hi there".
                 int textWidth = System.Int32.Parse(textureName.Substring(11, 2));
                 int outlineHeight = System.Int32.Parse(textureName.Substring(5, 2));
                 // Underscores in the name stand for spaces in the displayed text.

@@ -510,10 +510,10 @@ namespace XnaProject
                 time = (timeMinutes).ToString("0") + ":" +
                 (timeRemaining.Seconds).ToString("00");
                 Color color;
-                // Once inside the warning time, the clock is drawn red except when the total
-                // seconds are exactly even, which is seldom true for fractional values.
+                // Once inside the warning time, the clock blinks: white on even whole seconds,
+                // red on odd ones.
                 if (timeRemaining > WarningTime ||
-                    timeRemaining.TotalSeconds % 2 == 0)
+                    timeRemaining.Seconds % 2 == 0)
                 {
                     color = Color.White;
                 }

@@ -177,7 +177,7 @@ namespace XnaProject
         /// </summary>
         protected override void OnCancel(PlayerIndex playerIndex)
         {
-            ScreenManager.AddScreen(new MainMenuScreen(), ControllingPlayer);
+            ExitScreen();
         }
 
         protected override void OnNextEntry(PlayerIndex playerIndex)

@@ -78,8 +78,15 @@ namespace XnaProject
 
             if (isMultiplayer)
             {
-                // Player two's grid keeps taking input even after player two is ready.
-                storeAlien.HandleInput(input, cursorP2);
+                // Player two's grid likewise goes inactive while player two is ready.
+                if (!isReady[(int)PlayerIndex.Two])
+                {
+                    storeAlien.HandleInput(input, cursorP2);
+                }
+                else
+                {
+                    storeAlien.SetInActive();
+                }
 
                 if (input.IsButtonPressed(cursorP2.ControllingPlayer, Buttons.X))
                 {

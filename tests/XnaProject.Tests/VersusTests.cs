@@ -5,6 +5,7 @@ using System.Reflection;
 using EasyStorage;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
+using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using XnaLibrary;
 using Xunit;
@@ -84,6 +85,13 @@ namespace XnaProject.Tests
             ChooseStorage();
             game.Select(Show(new MainMenuScreen(), new BackgroundScreen()), "Multiplayer");
             VersusPlayerMenuScreen lobby = game.WaitFor<VersusPlayerMenuScreen>();
+
+            // B goes back to the main menu below, not to a new one on top.
+            game.Press(lobby, Buttons.B);
+            Assert.True(lobby.IsExiting);
+            game.Select(game.WaitFor<MainMenuScreen>(), "Multiplayer");
+            Assert.Single(game.ScreenManager.GetScreens().OfType<MainMenuScreen>());
+            lobby = game.WaitFor<VersusPlayerMenuScreen>();
 
             // Nobody has joined yet, so Start stays on the lobby.
             game.Press(lobby, Buttons.Start);
@@ -247,7 +255,7 @@ namespace XnaProject.Tests
         }
 
         [Fact]
-        public void StartNeedsBothSidesReadyAndOnlyPlayerOnesReadyGridIsFrozen()
+        public void StartNeedsBothSidesReadyAndAReadyGridIsFrozen()
         {
             VersusPlayerMenuScreen lobby = Show(new VersusPlayerMenuScreen());
             game.Press(lobby, PlayerIndex.Two, Buttons.A);
@@ -268,7 +276,14 @@ namespace XnaProject.Tests
             game.Press(store, Buttons.A);
             Assert.Equal(9, cavemen.Stars);
 
+            // A ready player two buys nothing either.
             game.Press(store, PlayerIndex.Two, Buttons.X);
+            GridScreen aliens = Peek.Field<GridScreen>(store, "storeAlien");
+            Cursor cursorP2 = Peek.Field<Cursor>(store, "cursorP2");
+            cursorP2.SetPosition(aliens.GetPosition(0, 0));
+            Peek.Set(store, "cursorP2", cursorP2);
+            game.Press(store, PlayerIndex.Two, Buttons.A);
+            Assert.Equal(10, aliens.Stars);
             game.Press(store, Buttons.Start);
             Assert.False(store.IsExiting);
 
@@ -298,6 +313,16 @@ namespace XnaProject.Tests
             Assert.True(battle.Player.Soldiers[0].MaxHealth > caveman);
             Assert.Equal(battle.Player.Soldiers[0].MaxHealth - caveman, battle.Computer.Soldiers[0].MaxHealth - alien);
             Assert.Equal(TimeSpan.FromMinutes(2), battle.TimeRemaining);
+        }
+
+        [Fact]
+        public void ClockInTheLastSecondsIsWhiteOnEvenSecondsAndRedOnOddOnes()
+        {
+            Battle battle = LoadBattle(new ArmyData());
+
+            Assert.Equal(0, RedOnClock(battle, TimeSpan.FromSeconds(40.5)));
+            Assert.Equal(0, RedOnClock(battle, TimeSpan.FromSeconds(10.5)));
+            Assert.NotEqual(0, RedOnClock(battle, TimeSpan.FromSeconds(11.5)));
         }
 
         [Fact]
@@ -428,6 +453,17 @@ namespace XnaProject.Tests
                 CalculateSoldiersRemaining();
                 LevelCompleted();
             }
+
+            /// <summary>
+            /// Draws the battle's HUD with left on the clock.
+            /// </summary>
+            public void DrawClock(TimeSpan left)
+            {
+                timeRemaining = left;
+                spriteBatch.Begin();
+                DrawHud(new GameTime());
+                spriteBatch.End();
+            }
         }
 
         /// <summary>
@@ -473,6 +509,26 @@ namespace XnaProject.Tests
                 game.Tick(1);
             Assert.Contains(screen, game.ScreenManager.GetScreens());
             return screen;
+        }
+
+        /// <summary>
+        /// The red pixels of the clock at the top centre of the battle's HUD, drawn with left on
+        /// it.
+        /// </summary>
+        int RedOnClock(Battle battle, TimeSpan left)
+        {
+            GraphicsDevice device = game.Game.GraphicsDevice;
+            Rectangle clock = new Rectangle(Hud.Area.Center.X - 100, Math.Max(0, Hud.Area.Top - 40), 200, 80);
+            Color[] pixels = new Color[clock.Width * clock.Height];
+            using (RenderTarget2D target = new RenderTarget2D(device, 1280, 720))
+            {
+                device.SetRenderTarget(target);
+                device.Clear(Color.Transparent);
+                battle.DrawClock(left);
+                device.SetRenderTarget(null);
+                target.GetData(0, clock, pixels, 0, pixels.Length);
+            }
+            return pixels.Count(c => c.R > 150 && c.G < 100 && c.B < 100);
         }
 
         /// <summary>

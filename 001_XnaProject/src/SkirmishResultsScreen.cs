@@ -216,10 +216,10 @@ namespace XnaProject
             spriteBatch.Begin();
 
             DrawResults(spriteBatch);
-            // Sparkles appear only when the winning side's own count in enemiesDefeated is zero,
-            // using the same test as the colors in DrawResults.
-            if ((enemiesDefeated[0] == 0 && cavemenWon == true) || 
-                (enemiesDefeated[1] == 0 && aliensWon == true))
+            // Sparkles appear only when the losing side defeated no enemies, using the same test
+            // as the colors in DrawResults.
+            if ((enemiesDefeated[1] == 0 && cavemenWon == true) || 
+                (enemiesDefeated[0] == 0 && aliensWon == true))
             {
                 sparkleEmitter.Position = backPosition;
                 sparkleEmitter.Update(gameTime);
@@ -252,8 +252,8 @@ namespace XnaProject
             var Color1 = Color.White * (TransitionAlpha / 255f);
             var Color3 = Color.White * (TransitionAlpha / 255f);
             var Color4 = new Color(Color.Black, TransitionAlpha);
-            if ((enemiesDefeated[0] == 0 && cavemenWon == true) ||
-                (enemiesDefeated[1] == 0 && aliensWon == true)) 
+            if ((enemiesDefeated[1] == 0 && cavemenWon == true) ||
+                (enemiesDefeated[0] == 0 && aliensWon == true)) 
             {
                 Color3 = Color.Orange * (TransitionAlpha / 255f);
                 Color4 = Color.White * (TransitionAlpha / 255f);

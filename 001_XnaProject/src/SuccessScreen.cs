@@ -126,13 +126,13 @@ namespace XnaProject
             // the active soldiers amounts of the session data
             Session.Data.ActiveSoldiers += soldiersLeft;
 
-            // Records the number of survived, died
-            Session.Data.Level[level].survived = soldiersLeft;
-            // The stored losses are the raw value; only the displayed count is clamped to zero.
-            Session.Data.Level[level].died = soldiersLost;
-
+            // A negative loss count is clamped to zero before it is stored and shown.
             if (soldiersLost < 0)
                 soldiersLost = 0;
+
+            // Records the number of survived, died
+            Session.Data.Level[level].survived = soldiersLeft;
+            Session.Data.Level[level].died = soldiersLost;
 
             // Taken after the reward is added, so this is the target the gold counter counts up
             // to.

@@ -302,8 +302,11 @@ namespace XnaProject
                     break;
 
                 case Play.Cutscene:
-                    // For Play.Cutscene this same screen instance is pushed onto the screen stack
-                    // again.
+                    // For Play.Cutscene this same screen instance is taken off the screen stack and
+                    // pushed onto it again, and plays its scenes once more from minID.
+                    ScreenManager.RemoveScreen(this);
+                    currentID = minID;
+                    startTimeRecorded = false;
                     ScreenManager.AddScreen(this, ControllingPlayer);
                     break;
 
@@ -339,8 +342,9 @@ namespace XnaProject
 
             bool gamePadDisconnected = !gamePadState.IsConnected && input.GamePadWasConnected[playerIndex];
 
-            // When the skip action is triggered, stop the sound and move on to the next cutscene.
-            if (input.IsActionTriggered(XnaLibrary.Actions.SkipCutscene, playerIndex))
+            // When skipping is allowed and the skip action is triggered, stop the sound and move
+            // on to the next cutscene.
+            if (allowSkip && input.IsActionTriggered(XnaLibrary.Actions.SkipCutscene, playerIndex))
             {
                 if (currentID == 11)
                 {
@@ -364,8 +368,8 @@ namespace XnaProject
                     myCue.Stop(AudioStopOptions.Immediate);
                 }
                 // A sequence that returns to the menu leaves on any skip, even when more scenes
-                // are left.
-                if (nextState == Play.Menu)
+                // are left. After the last scene, NextState above has already left.
+                if (nextState == Play.Menu && currentID <= maxID)
                 {
                     NextState();
                 }

@@ -107,9 +107,9 @@ namespace XnaProject
         /// </summary>
         protected override void OnCancel(PlayerIndex playerIndex)
         {
-            // Adds a new main menu for the same player; this method does not remove the current
-            // screen itself.
-            ScreenManager.AddScreen(new MainMenuScreen(), playerIndex);
+            // Exits this screen like the other menus that the main menu opens over itself, so the
+            // main menu beneath is on top again.
+            ExitScreen();
 
         }
     }

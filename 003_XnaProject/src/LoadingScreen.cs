@@ -90,7 +90,7 @@ namespace XnaProject
 			base.LoadContent();
 			textList = ScreenManager.Game.Content.Load<List<string>>("Xml/Tips");
 			// The tip list comes from the Xml/Tips content file and must not be empty.
-			text = textList[Helper.Random.Next(textList.Count - 1)];
+			text = textList[Helper.Random.Next(textList.Count)];
 			animation = GetRandomSprite(ScreenManager.Game.Content);
 			logoTexture = AssetManager.GetTexture("Textures/logo");
 			logoPosition = Hud.Center;
@@ -210,7 +210,7 @@ namespace XnaProject
 				const string message = "Loading";
 
 				// Center the text in the viewport.
-				Viewport viewport = ScreenManager.GraphicsDevice.Viewport;
+				Viewport viewport = graphicsDevice.Viewport;
 				Vector2 viewportSize = new Vector2(viewport.Width, viewport.Height);
 				Vector2 textSize = font.MeasureString(message);
 

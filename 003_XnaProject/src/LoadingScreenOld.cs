@@ -79,7 +79,7 @@ namespace XnaProject
             textList = content.Load<List<string>>("Xml/Tips");
 
             // Get a random index into the list
-            text = textList[Helper.Random.Next(textList.Count - 1)];
+            text = textList[Helper.Random.Next(textList.Count)];
 
             // The body repeats the hand-off in Update: clear loaded, add screens, reset elapsed
             // time, remove this screen, set loaded, then clear the field.
@@ -138,7 +138,7 @@ namespace XnaProject
         }
 
         /// <summary>
-        /// Exits all current screens.
+        /// Exits all current screens and adds a loading screen that then adds screensToLoad.
         /// </summary>
         public static void Load(ScreenManager screenManager, bool loadingIsSlow,
                                                          PlayerIndex? controllingPlayer,
@@ -151,6 +151,11 @@ namespace XnaProject
             {
                 screen.ExitScreen();
             }
+
+            // Create and activate the loading screen.
+            LoadingScreenOld loadingScreen = new LoadingScreenOld(screenManager, loadingIsSlow, screensToLoad);
+
+            screenManager.AddScreen(loadingScreen, controllingPlayer);
         }
 
         #endregion

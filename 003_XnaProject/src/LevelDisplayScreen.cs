@@ -44,6 +44,7 @@ namespace XnaProject
 
             titlePosition = new Vector2(Hud.Center.X, 300);
             descriptionPosition = new Vector2(Hud.Center.X, 500);
+            description = Fonts.BreakTextIntoLines(description,100);
         }
 
         public override void Update(GameTime gameTime, bool otherScreenHasFocus, bool coveredByOtherScreen)
@@ -92,7 +93,6 @@ namespace XnaProject
                 cavemanSprite.DrawFrame(spriteBatch, pos, Vector2.Zero, SpriteEffects.FlipHorizontally, 1.0f);
                 pos.X += cavemanSprite.Width;
             }
-            Fonts.BreakTextIntoLines(description,100);
             //draw title and description
             Fonts.DrawCenteredText(spriteBatch, Fonts.HudFont, title, titlePosition, Color.White);
             Fonts.DrawCenteredText(spriteBatch, Fonts.HudFont, description, descriptionPosition, Color.White);

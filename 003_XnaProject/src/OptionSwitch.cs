@@ -106,8 +106,8 @@ namespace XnaProject
         public OptionSwitch ( ContentManager content, int currentIndex,
             Vector2 position )
         {
-            // This uses the class's own empty list, so Load throws on options[currentIndex] with
-            // this constructor.
+            // This uses the class's own empty list, so Load leaves the text unset; Draw and
+            // HandleInput need options, which a later call to Load gives.
             Load ( content, currentIndex, position, options, title );
         }
 
@@ -171,8 +171,9 @@ namespace XnaProject
                 arrowTexture.Width, arrowTexture.Height );
 
             font = Fonts.MenuFont;
-            // currentIndex must be a valid index or this throws.
-            text = options [ currentIndex ];
+            // With options, currentIndex must be a valid index or this throws.
+            if ( options.Count > 0 )
+                text = options [ currentIndex ];
 
             SetCollision ();
         }

@@ -368,11 +368,11 @@ namespace XnaProject
                     textPosition = new Vector2(buttonPosition.X - textureOrigine.X - 10f - textSize.X, buttonPosition.Y);
                     break;
                 case Position.TopLeft:
-                    buttonPosition = new Vector2(Hud.Area.Left + textureOrigine.X, Hud.Area.Top + textureOrigine.X);
+                    buttonPosition = new Vector2(Hud.Area.Left + textureOrigine.X, Hud.Area.Top + textureOrigine.Y);
                     textPosition = new Vector2(Hud.Area.Left + texture.Width + 10, Hud.Area.Top + (texture.Height / 2));
                     break;
                 case Position.TopRight:
-                    buttonPosition = new Vector2(Hud.Area.Right - texture.Width + textureOrigine.X, Hud.Area.Top + textureOrigine.X);
+                    buttonPosition = new Vector2(Hud.Area.Right - texture.Width + textureOrigine.X, Hud.Area.Top + textureOrigine.Y);
                     textPosition = new Vector2(Hud.Area.Right - textSize.X - texture.Width - 10, Hud.Area.Top + (texture.Height / 2));
                     break;
                 case Position.BottomCenterLeft:
@@ -448,11 +448,11 @@ namespace XnaProject
                     textPosition = new Vector2(buttonPosition.X - textureOrigine.X - 10f - textSize.X, buttonPosition.Y);
                     break;
                 case Position.TopLeft:
-                    buttonPosition = new Vector2(Hud.Area.Left + textureOrigine.X, Hud.Area.Top + textureOrigine.X);
+                    buttonPosition = new Vector2(Hud.Area.Left + textureOrigine.X, Hud.Area.Top + textureOrigine.Y);
                     textPosition = new Vector2(Hud.Area.Left + texture.Width + 10, Hud.Area.Top + (texture.Height / 2));
                     break;
                 case Position.TopRight:
-                    buttonPosition = new Vector2(Hud.Area.Right - texture.Width + textureOrigine.X, Hud.Area.Top + textureOrigine.X);
+                    buttonPosition = new Vector2(Hud.Area.Right - texture.Width + textureOrigine.X, Hud.Area.Top + textureOrigine.Y);
                     textPosition = new Vector2(Hud.Area.Right - textSize.X - texture.Width - 10, Hud.Area.Top + (texture.Height / 2));
                     break;
                 case Position.BottomCenterLeft:

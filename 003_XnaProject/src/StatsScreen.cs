@@ -27,9 +27,9 @@ namespace XnaProject
         {
             base.LoadContent();
 
-            // The scroll range is one text line height times the level count plus 50. Example: a
-            // 20 px line and 5 levels gives 20 * 55 = 1100.
-            height = (int)Fonts.HudFont.MeasureString("TEST").Y * (Session.Instance.levels.Length + yOffset);
+            // The scroll range is the height of the list, whose rows Draw places yOffset pixels
+            // apart. Example: 5 levels give 50 * 5 = 250.
+            height = yOffset * Session.Instance.levels.Length;
         }
 
         public override void Update(GameTime gameTime, bool otherScreenHasFocus, bool coveredByOtherScreen)

@@ -137,6 +137,17 @@ namespace XnaProject
             // Subtracted because thumbstick up is positive Y while screen Y grows downward.
             cursorPosition.Y -= input.GetLeftThumbstick(playerIndex).Y * cursorVelocity.Y;
 
+            // Move the cursor with the mouse
+            if (input.CurrentMouseState != input.LastMouseState)
+            {
+                // The mouse delta is added before the clamp, so it is kept inside WorldBounds too.
+                float xMovement = input.CurrentMouseState.X - input.LastMouseState.X;
+                float yMovement = input.CurrentMouseState.Y - input.LastMouseState.Y;
+
+                cursorPosition.X += xMovement;
+                cursorPosition.Y += yMovement;
+            }
+
             // Do not leave the world
             cursorPosition.X = MathHelper.Clamp(cursorPosition.X, worldBounds.X,
                 worldBounds.Width - cursorTexture.Width);
@@ -144,18 +155,6 @@ namespace XnaProject
             // wide map with a 32 px cursor allows X from 0 to 1248.
             cursorPosition.Y = MathHelper.Clamp(cursorPosition.Y, worldBounds.Y,
                 worldBounds.Height - cursorTexture.Height);
-
-            // Move the cursor with the mouse
-            if (input.CurrentMouseState != input.LastMouseState)
-            {
-                // The mouse delta is added after the clamp, so it is only pulled back inside
-                // WorldBounds on the next call.
-                float xMovement = input.CurrentMouseState.X - input.LastMouseState.X;
-                float yMovement = input.CurrentMouseState.Y - input.LastMouseState.Y;
-
-                cursorPosition.X += xMovement;
-                cursorPosition.Y += yMovement;
-            }
         }
 
         public void Draw(SpriteBatch batch)

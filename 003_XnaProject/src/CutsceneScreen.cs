@@ -237,7 +237,7 @@ namespace XnaProject
             {
                 float time = (float)gameTime.TotalGameTime.TotalSeconds;
                 // Once currentID passes maxID, every later Update goes to NextState until another
-                // screen takes over.
+                // screen takes over, or for Play.Cutscene until the scenes start again.
                 if (currentID <= maxID)
                 {
                     PlayHuggyCutscene();

@@ -296,7 +296,8 @@ namespace XnaProject
 
         /// <summary>
         /// Rules run in order, and each later match overwrites gameState and endingText, so
-        /// reaching the end or the kill count beats a loss set above.
+        /// reaching the end or the kill count beats a loss set above; reaching the end needs a
+        /// caveman left.
         /// </summary>
         protected override void UpdateSharedRules ()
         {
@@ -330,7 +331,7 @@ namespace XnaProject
                 gameState = GameState.Won;
                 endingText = hordeKillString;
             }
-            if ( HasReachedEnd () )
+            if ( HasReachedEnd () && !AllHumansDefeated )
             {
                 gameState = GameState.Won;
                 endingText
@@ -450,10 +451,11 @@ namespace XnaProject
                 if ( scenery.Layer == 1.0f )
                     scenery.Draw ( spriteBatch );
             }
-            // This pass draws every scenery item, so items on layer 0 and 1 are drawn twice.
+            // The layers above 1, which the passes above leave out.
             foreach ( Scenery scenery in level.Sceneries )
             {
-                scenery.Draw ( spriteBatch );
+                if ( scenery.Layer > 1.0f )
+                    scenery.Draw ( spriteBatch );
             }
 
             foreach ( PickUp pickUp in level.PickUps )
@@ -543,10 +545,10 @@ namespace XnaProject
                 time = timeRemaining.Minutes.ToString ( "0" ) + ":" + timeRemaining.Seconds.ToString ( "00" );
 
                 Color timerColor;
-                // The timer stays white above WarningTime; below it, it turns red except when
-                // TotalSeconds is exactly even, which as a double happens rarely.
+                // The timer stays white above WarningTime; below it, it blinks red on every odd
+                // second.
                 if ( timeRemaining > WarningTime
-                    || timeRemaining.TotalSeconds % 2 == 0
+                    || timeRemaining.Seconds % 2 == 0
                     )
                     timerColor = Color.White;
                 else
@@ -556,7 +558,7 @@ namespace XnaProject
                 if ( timeRemaining.Seconds >= 0 && timeRemaining.Minutes >= 0 )
                     Hud.DrawShadowedString ( spriteBatch,
                         Fonts.HudFont, time,
-                        Hud.TopCenter, Color.White,
+                        Hud.TopCenter, timerColor,
                         Hud.GetTextOrigin ( Fonts.HudFont, time ) );
             }
         }
@@ -614,7 +616,8 @@ namespace XnaProject
         {
             // Passing pathNodes.Count (one past the last index) must match how NrOfSoldiersOnNode
             // counts; the end is reached when every active caveman is counted. With no active
-            // cavemen and a count of zero, this is true.
+            // cavemen and a count of zero, this is true, so UpdateSharedRules also checks
+            // AllHumansDefeated.
             int count = player.NrOfSoldiersOnNode ( pathNodes.Count );
             if ( count == ActiveCavemen().Count )
                 return true;

@@ -48,9 +48,10 @@ namespace XnaProject
 
             MenuEntries.Add(resumeGameMenuEntry);
             MenuEntries.Add(achievementsMenuEntry);
+            MenuEntries.Add(saveGameMenuEntry);
 
             // Stage 0 has no earlier stage to go back to, so both restart entries are left out and
-            // the menu shows only resume, challenges and return.
+            // the menu shows only resume, challenges, save and return.
             if (Session.Data.CurrentStage != 0)
             {
                 MenuEntries.Add(restartStageMenuEntry);

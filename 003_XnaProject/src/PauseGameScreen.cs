@@ -204,9 +204,7 @@ namespace XnaProject
                 {
                     foreach (string msg in missionsText)
                     {
-                        // Color's byte-based constructor takes components in the 0–255 range, so
-                        // the 259 here is clamped to 255.
-                        Hud.DrawShadowedString(spriteBatch, Fonts.HudFont, new Color(259, 229, 38), msg, missionPosition);
+                        Hud.DrawShadowedString(spriteBatch, Fonts.HudFont, new Color(255, 229, 38), msg, missionPosition);
                         missionPosition.Y += Fonts.HudFont.MeasureString(msg).Y; 
                     }
                 }

@@ -237,19 +237,20 @@ public class SkirmishAIScreen : LevelScreen
             alienPoints += level.Zones[i].ScorePoints[1];
         }
 
-        // The time-out outcome overrides the checks above. It sets only completionText, so
-        // resultText keeps any earlier value.
+        // The time-out outcome overrides the checks above.
         if (timeRemaining <= TimeSpan.Zero && hasTimeLimit)
         {
             if (cavemenPoints > alienPoints)
             {
                 gameState = GameState.Win;
                 completionText = "The Cavemen Have More Control";
+                resultText = "The Cavemen Win!";
             }
             else if (alienPoints > cavemenPoints)
             {
                 gameState = GameState.Lose;
                 completionText = "The Aliens Have More Control";
+                resultText = "The Aliens Win!";
             }
             else
             {
@@ -258,16 +259,19 @@ public class SkirmishAIScreen : LevelScreen
                 {
                     gameState = GameState.Win;
                     completionText = "There Are More Cavemen Left Standing";
+                    resultText = "The Cavemen Win!";
                 }
                 else if (ActiveAliens().Count > ActiveCavemen().Count)
                 {
                     gameState = GameState.Lose;
                     completionText = "There Are More Aliens Left Standing";
+                    resultText = "The Aliens Win!";
                 }
                 else
                 {
                     gameState = GameState.Mission;
                     completionText = "Same soldier count and same zone percentage captured!";
+                    resultText = "Looks like no one won";
                 }
             }
         }
@@ -417,7 +421,7 @@ public class SkirmishAIScreen : LevelScreen
             Color timeColor;
 
             if (timeRemaining > WarningTime ||
-                timeRemaining.TotalSeconds % 2 == 0)
+                timeRemaining.Seconds % 2 == 0)
             {
                 timeColor = Color.White;
             }
@@ -430,7 +434,7 @@ public class SkirmishAIScreen : LevelScreen
             if (timeRemaining.Seconds >= 0 && timeRemaining.Minutes >= 0)
             {
                 Hud.DrawShadowedString(spriteBatch, Fonts.TitleFont, text, textPosition,
-                Color.White, Hud.GetTextOrigin(Fonts.TitleFont, text));
+                timeColor, Hud.GetTextOrigin(Fonts.TitleFont, text));
             }
         }
 

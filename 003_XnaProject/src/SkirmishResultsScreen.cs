@@ -229,9 +229,9 @@ namespace XnaProject
 			Color resultColor = new Color( Color.White, TransitionAlpha );
 			Color backColor = new Color( Color.Black, TransitionAlpha );
 
-			// The slab turns orange and the labels white when the winning side has zero kills in
-			// its own entry.
-			if ( ( enemiesDefeated[0] == 0 && cavemenWon ) || ( enemiesDefeated[1] == 0 && aliensWon ) )
+			// The slab turns orange and the labels white when the losing side defeated no one, the
+			// same flawless win that Draw marks with sparkles.
+			if ( ( enemiesDefeated[1] == 0 && cavemenWon ) || ( enemiesDefeated[0] == 0 && aliensWon ) )
 			{
 				resultColor = new Color( Color.Orange, TransitionAlpha );
 				backColor = new Color( Color.White, TransitionAlpha );

@@ -96,6 +96,8 @@ namespace XnaProject
 
 			alienKills = player.EnemyKillCount;
 			soldiersLost = player.SoldiersLost;
+			if (soldiersLost < 0)
+				soldiersLost = 0;
 			soldiersLeft = player.SoldiersLeft;
 
 			// Update session data
@@ -106,9 +108,6 @@ namespace XnaProject
 			Session.Data.ActiveSoldiers += soldiersLeft;
 			Session.Data.Level[level].survived = soldiersLeft;
 			Session.Data.Level[level].died = soldiersLost;
-
-			if (soldiersLost < 0)
-				soldiersLost = 0;
 
 			goldAmount = Session.Data.Gold;
 		}

@@ -87,7 +87,14 @@ namespace XnaProject
 
             if (VersusOptions.IsMultiplayer)
             {
-                storeAlien.HandleInput(input, cursorP2);
+                if (!isReady[1])
+                {
+                    storeAlien.HandleInput(input, cursorP2);
+                }
+                else
+                {
+                    storeAlien.SetInActive();
+                }
                 if (input.IsGamePadXTriggered(cursorP2.PlayerIndex))
                 {
                     isReady[1] = !isReady[1];

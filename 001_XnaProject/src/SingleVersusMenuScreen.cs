@@ -122,8 +122,8 @@ namespace XnaProject
 
         protected override void OnCancel(PlayerIndex playerIndex)
         {
-            // Back opens the main menu as a new screen.
-            ScreenManager.AddScreen(new MainMenuScreen(), ControllingPlayer);
+            // Back closes this screen, back to the menu it was opened from.
+            ExitScreen();
         }
 
         protected override void OnNextEntry(PlayerIndex playerIndex)

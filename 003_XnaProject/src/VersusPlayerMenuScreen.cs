@@ -143,7 +143,7 @@ namespace XnaProject
 
         protected override void OnCancel(PlayerIndex playerIndex)
         {
-            ScreenManager.AddScreen(new MainMenuScreen(), ControllingPlayer);
+            ExitScreen();
         }
 
         protected override void OnNextEntry(PlayerIndex playerIndex)

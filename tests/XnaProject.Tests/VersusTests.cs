@@ -51,6 +51,13 @@ namespace XnaProject.Tests
             game.Select(Show(new MainMenuScreen(), new BackgroundScreen()), "Single Player");
             game.Select(game.WaitFor<SinglePlayerMenuScreen>(), "Skirmish");
 
+            // B goes back to the single-player menu below, not to a new main menu on top.
+            SingleVersusMenuScreen lobby = game.WaitFor<SingleVersusMenuScreen>();
+            game.Press(lobby, Buttons.B);
+            Assert.True(lobby.IsExiting);
+            game.Select(game.WaitFor<SinglePlayerMenuScreen>(), "Skirmish");
+            Assert.Single(game.ScreenManager.GetScreens().OfType<MainMenuScreen>());
+
             game.Press(game.WaitFor<SingleVersusMenuScreen>(), Buttons.Start);
             VersusStageMenuScreen stage = game.WaitFor<VersusStageMenuScreen>();
             PointAt(stage, TimeRow);

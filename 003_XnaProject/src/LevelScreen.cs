@@ -624,7 +624,7 @@ namespace XnaProject
                 if (level.Soldiers2[i].PickUp != null)
                 {
                     // Pickups carried by aliens are appended after the level's own pickups.
-                    int id = level.PickUps.Count;
+                    int id = overlayStrings.Count;
                     level.Soldiers2[i].PickUp.Id = id;
 
                     overlayStrings.Add(new Transition());
@@ -1032,8 +1032,8 @@ namespace XnaProject
 
 
             // Arnie's kill count before the zones update. The "Colin!" award fires when it rises
-            // this frame. Forest levels are assumed to always contain Arnie.
-            if (world == World.Forest)
+            // this frame.
+            if (world == World.Forest && GetArnie() != null)
             {
                 previousKillCount = GetArnie().KillCount;
             }
@@ -1331,7 +1331,7 @@ namespace XnaProject
             // Re-applied every frame so that returning from the paused playback mode resumes the
             // music.
             SongManager.SetPlaybackMode(PlaybackMode.Unsynchronized);
-            if (timeRemaining <= WarningTime)
+            if (hasTimeLimit && timeRemaining <= WarningTime)
             {
                 excitementLevel = 4;
             }
@@ -2059,7 +2059,7 @@ namespace XnaProject
                 int time = timeRemaining.Minutes;
                 string timeString = time.ToString("0") + ":" + timeRemaining.Seconds.ToString("00");
                 Color timeColor;
-                if (timeRemaining > WarningTime || (timeRemaining.TotalSeconds % 2.0) == 0)
+                if (timeRemaining > WarningTime || (timeRemaining.Seconds % 2) == 0)
                 {
                     timeColor = Color.White;
                 }
@@ -2070,7 +2070,7 @@ namespace XnaProject
                 // Hidden once the clock goes negative in overtime.
                 if (timeRemaining.Seconds >= 0 && timeRemaining.Minutes >= 0)
                 {
-                    Hud.DrawShadowedString(spriteBatch, Fonts.TitleFont, timeString, center, Color.White,
+                    Hud.DrawShadowedString(spriteBatch, Fonts.TitleFont, timeString, center, timeColor,
                                               Hud.GetTextOrigin(Fonts.TitleFont, timeString));
                 }
             }

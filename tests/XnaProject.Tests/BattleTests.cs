@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using XnaLibrary;
 using Xunit;
@@ -101,6 +102,53 @@ namespace XnaProject.Tests
         bool Won { get { return game.Top<SuccessScreen>() != null; } }
         bool Lost { get { return game.Top<FailureScreen>() != null; } }
 
+        /// <summary>
+        /// Draws the battle with the given time left and counts the red pixels of the clock, which
+        /// is centred on the top edge of the HUD.
+        /// </summary>
+        internal static int RedClockPixels(LevelScreen screen, TimeSpan left)
+        {
+            Peek.Set(screen, "timeRemaining", left);
+            screen.Draw(new GameTime());
+            // Presenting the frame lets the drawing finish before the scene is read back.
+            screen.ScreenManager.GraphicsDevice.Present();
+            RenderTarget2D scene = Peek.Field<RenderTarget2D>(screen, "renderTarget");
+            Color[] pixels = new Color[scene.Width * scene.Height];
+            scene.GetData(pixels);
+
+            int red = 0;
+            for (int y = Hud.Area.Top; y < Hud.Area.Top + 40; y++)
+            {
+                for (int x = Hud.Area.Center.X - 80; x < Hud.Area.Center.X + 80; x++)
+                {
+                    Color pixel = pixels[y * scene.Width + x];
+                    if (pixel.R > 200 && pixel.G < 60 && pixel.B < 60)
+                        red++;
+                }
+            }
+            return red;
+        }
+
+        /// <summary>
+        /// The desert battle of level 10, where a second alien carries the level's gold as well
+        /// as the first alien's fossil.
+        /// </summary>
+        class TwoCarriers : LevelScreen
+        {
+            public TwoCarriers()
+                : base("XmlLevels/10", 10)
+            {
+            }
+
+            protected override void CreateWorld()
+            {
+                PickUp gold = new PickUp();
+                gold.Clone(level.PickUps[0]);
+                level.Soldiers2[1].PickUp = gold;
+                base.CreateWorld();
+            }
+        }
+
         #endregion
 
         [Fact]
@@ -162,12 +210,25 @@ namespace XnaProject.Tests
             EnemyOf(zones).Soldiers.Clear();
             Step(zones, 70);
             Assert.False(Won || Lost);
+            // With no time limit, the music is never raised for time running out.
+            Assert.Equal(0, Peek.Field<int>(zones, "excitementLevel"));
 
             LevelScreen timed = Open(new LevelScreen("XmlLevels/03", 10));
             Assert.Equal("Time", LevelOf(timed).Rules);
             Start(timed);
             Peek.Set(timed, "timeRemaining", TimeSpan.FromSeconds(0.05));
             Assert.True(StepUntil(timed, () => Won, 30) >= 0);
+        }
+
+        [Fact]
+        public void TimedLevelClockBlinksRedInItsLastThirtySeconds()
+        {
+            LevelScreen timed = Open(new LevelScreen("XmlLevels/03", 10));
+            Start(timed);
+
+            Assert.Equal(0, RedClockPixels(timed, TimeSpan.FromSeconds(95.5)));
+            Assert.Equal(0, RedClockPixels(timed, TimeSpan.FromSeconds(24.5)));
+            Assert.True(RedClockPixels(timed, TimeSpan.FromSeconds(25.5)) > 0);
         }
 
         [Fact]
@@ -191,6 +252,22 @@ namespace XnaProject.Tests
 
             Assert.True(Lost);
             Assert.False(Won);
+        }
+
+        [Fact]
+        public void ColinFallingAtTheBaseLosesTheForestBattle()
+        {
+            LevelScreen screen = Open(new LevelScreen("XmlLevels/07", 11));
+            Commander player = PlayerOf(screen);
+            Start(screen);
+
+            // Colin falls among the cavemen at the base, and the army's own update takes him away.
+            Soldier colin = player.Soldiers.First(s => s.Type == SoldierType.Arnie);
+            colin.TakeDamage(10000, null);
+            StepUntil(screen, () => Won || Lost, 600);
+
+            Assert.DoesNotContain(colin, player.Soldiers);
+            Assert.True(Lost);
         }
 
         [Fact]
@@ -239,6 +316,21 @@ namespace XnaProject.Tests
             Assert.True(StepUntil(screen, () => player.FindPickUp("Health"), 60 * 60) >= 0);
             Assert.DoesNotContain(health, level.PickUps);
             Assert.All(player.Soldiers, c => Assert.Equal(c.MaxHealth, c.Health));
+        }
+
+        [Fact]
+        public void EachAlienCarryingAPickUpHasItsOwnOverlay()
+        {
+            TwoCarriers screen = Open(new TwoCarriers());
+            Level level = LevelOf(screen);
+            List<Transition> texts = Peek.Field<List<Transition>>(screen, "overlayStrings");
+            List<Transition> pictures = Peek.Field<List<Transition>>(screen, "overlayTextures");
+
+            Assert.Equal(3, texts.Count);
+            Assert.Equal(new[] { 1, 2 }, level.Soldiers2.Where(s => s.PickUp != null).Select(s => s.PickUp.Id));
+            Assert.Equal("50 Fossil Collected", texts[1].Text);
+            Assert.Equal("25 Gold Collected", texts[2].Text);
+            Assert.All(pictures, p => Assert.NotNull(p.Texture));
         }
 
         [Fact]

@@ -441,11 +441,11 @@ namespace XnaProject
 
             }
 
-            // Draws every scenery item with no layer filter, so the layered items above are drawn
-            // a second time.
+            // Scenery above layer 1 is drawn over everything as well.
             foreach (Scenery scenery in level.Sceneries)
             {
-                scenery.Draw(spriteBatch);               
+                if (scenery.Layer > 1)
+                    scenery.Draw(spriteBatch);               
             }
 
             foreach (PickUp pickUp in level.PickUps)
@@ -576,10 +576,9 @@ namespace XnaProject
                        ":" + timeRemaining.Seconds.ToString("00");
 
                 Color timeColor;
-                // Below WarningTime the colour blinks on whole seconds, although the chosen colour
-                // is then not used in the draw call.
+                // Below WarningTime the colour blinks on whole seconds.
                 if (timeRemaining > WarningTime ||
-                    timeRemaining.TotalSeconds % 2 == 0)
+                    timeRemaining.Seconds % 2 == 0)
                 {
                     timeColor = Color.White;
                 }
@@ -593,7 +592,7 @@ namespace XnaProject
                     (timeRemaining.Minutes >= 0))
                 {
                     Hud.DrawShadowedString(spriteBatch, largeFont, timeString,
-                                           timePosition, Color.White,
+                                           timePosition, timeColor,
                                            Hud.GetTextOrigin(largeFont, timeString));
                 }
             }

@@ -580,9 +580,8 @@ namespace XnaProject
                 timerString = timeRemaining.Minutes.ToString("0") + ":" + timeRemaining.Seconds.ToString("00");
 
                 Color timeColor;
-                // Under WarningTime, the timer shows red except when the total seconds is an exact
-                // even value, so it mostly stays red.
-                if (timeRemaining > WarningTime || timeRemaining.TotalSeconds % 2 == 0)
+                // Under WarningTime, the timer blinks between white on even and red on odd seconds.
+                if (timeRemaining > WarningTime || timeRemaining.Seconds % 2 == 0)
                 {
                     timeColor = Color.White;
                 }

@@ -378,6 +378,17 @@ namespace XnaProject.Tests
         }
 
         [Fact]
+        public void VersusClockBlinksRedOnTheOddSecondsOfItsLastThirty()
+        {
+            Match match = LoadMatch();
+            game.WaitFor<Match>();
+            Peek.Set(match, "gameState", GameState.Play);
+
+            Assert.Equal(0, BattleTests.RedClockPixels(match, TimeSpan.FromSeconds(24.5)));
+            Assert.True(BattleTests.RedClockPixels(match, TimeSpan.FromSeconds(25.5)) > 0);
+        }
+
+        [Fact]
         public void VersusMatchNamesTheWinnerOrADraw()
         {
             Match match = LoadMatch();

@@ -33,6 +33,10 @@ namespace XnaProject
 
         private Hud hud;
 
+        // The store draws in its own batch, since the base grid and the buttons open and close
+        // the screen manager's batch while this one is open.
+        private SpriteBatch spriteBatch;
+
         Vector2[] positions;
         // Mascot variables
         int goldBefore;
@@ -89,6 +93,7 @@ namespace XnaProject
             goldBefore = gold;
 
             hud = new Hud(content);
+            spriteBatch = new SpriteBatch(ScreenManager.GraphicsDevice);
             StoreItems = content.Load<List<StoreItem>>("Xml/ItemsList");
 
             starTexture = AssetManager.GetTexture("Textures/Icons/star");
@@ -251,7 +256,8 @@ namespace XnaProject
         {
             base.HandleInput(input);
             
-            if (input.RightTriggerValue((int)this.ControllingPlayer.Value) > 0.0f)
+            // The tester's cheat adds one gold each time its chord is completed.
+            if (input.IsCheating(this.ControllingPlayer))
             {
                 Session.Data.Gold++;
             }
@@ -313,6 +319,12 @@ namespace XnaProject
             base.OnCancel(playerIndex);
             AudioManager.PlayCue("Exit");
             SongManager.SetPlaybackMode(PlaybackMode.Single);
+        }
+
+        public override void UnloadContent()
+        {
+            spriteBatch.Dispose();
+            base.UnloadContent();
         }
 
         #region Helper methods
@@ -474,7 +486,6 @@ namespace XnaProject
         public override void Draw(GameTime gameTime)
         {
             ScreenManager.FadeBackBufferToBlack(TransitionAlpha * 2 / 3);
-            SpriteBatch spriteBatch = new SpriteBatch(ScreenManager.Game.GraphicsDevice);
             spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend);
 
             // The frame advances before the switch below. On the frame the selection changes, the

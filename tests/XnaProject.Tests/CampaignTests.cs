@@ -268,6 +268,19 @@ namespace XnaProject.Tests
             game.Tick(1);
             Assert.Equal(Color.Red, store.GetEntry(1).color);
 
+            // holding the right trigger brings no gold
+            InputManager trigger = new InputManager();
+            trigger.CurrentGamePadStates[0] = new GamePadState(Vector2.Zero, Vector2.Zero, 0, 1, new Buttons[0]);
+            store.HandleInput(trigger);
+            Assert.Equal(10, data.Gold);
+
+            // the hut draws every frame in the same batch: the device's list of graphics
+            // resources does not grow with the frames
+            List<WeakReference> resources = Peek.Field<List<WeakReference>>(game.Game.GraphicsDevice, "_resources");
+            int resourcesBefore = resources.Count;
+            game.Tick(30);
+            Assert.True(resources.Count < resourcesBefore + 10);
+
             data.Gold = 1000;
             BuyItem(store, 1);
             BuyItem(store, 1);

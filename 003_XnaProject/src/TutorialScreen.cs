@@ -813,13 +813,13 @@ namespace XnaProject
         }
 
         /// <summary>
-        /// Marks the tutorial level as completed with 3 survivors and opens access up to level 3. A
-        /// screen is loaded only when the level has a cutscene; otherwise nothing is loaded from
-        /// here.
+        /// Marks the tutorial level as completed with 3 survivors and opens access up to at least
+        /// level 3, keeping any later level already open. A screen is loaded only when the level
+        /// has a cutscene; otherwise nothing is loaded from here.
         /// </summary>
         private void ReturnToMap()
         {
-            Session.Data.AccessibleLevel = 3;
+            Session.Data.AccessibleLevel = Math.Max(Session.Data.AccessibleLevel, 3);
             Session.Data.Level[level.Id].completed = true;
             Session.Data.Level[level.Id].survived = 3;
 

@@ -149,10 +149,13 @@ namespace XnaProject.Tests
             Assert.Null(game.Top<TutorialScreen>());
         }
 
-        [Fact]
-        public void FromTheMapTheLastLessonCompletesLevelZeroAndLoadsItsCutscene()
+        [Theory]
+        [InlineData(0, 3)]
+        [InlineData(7, 7)]
+        public void FromTheMapTheLastLessonCompletesLevelZeroAndLoadsItsCutscene(int accessible, int accessibleAfter)
         {
-            Session.Data.AccessibleLevel = 0;
+            // The lesson opens the levels up to 3 and keeps later ones that are already open.
+            Session.Data.AccessibleLevel = accessible;
             Session.Data.Level[0].completed = false;
             Session.Data.Level[0].survived = 0;
             game.Load(new TutorialScreen(true));
@@ -161,7 +164,7 @@ namespace XnaProject.Tests
 
             Peek.Set(tutorial, "tutorialStage", 18);
             game.Press(tutorial, Buttons.A);
-            Assert.Equal(3, Session.Data.AccessibleLevel);
+            Assert.Equal(accessibleAfter, Session.Data.AccessibleLevel);
             Assert.True(Session.Data.Level[0].completed);
             Assert.Equal(3, Session.Data.Level[0].survived);
 

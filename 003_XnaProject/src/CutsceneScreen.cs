@@ -346,10 +346,10 @@ namespace XnaProject
             // on to the next cutscene.
             if (allowSkip && input.IsActionTriggered(XnaLibrary.Actions.SkipCutscene, playerIndex))
             {
-                if (currentID == 11)
+                if (currentID == 11 && playCue)
                 {
-                    // The cue at cutscene 11 is stopped before the index moves on, so its audio
-                    // does not run into the next scene.
+                    // The cue at cutscene 11, once Update has started it, is stopped before the
+                    // index moves on, so its audio does not run into the next scene.
                     myCue.Stop(AudioStopOptions.Immediate);
                 }
                 

@@ -151,9 +151,8 @@ namespace XnaProject
         /// </summary>
         protected override void UpdateGame ( GameTime gameTime )
         {
-            // timeCountdown.Seconds is the seconds component, not the total, so a countdown of a
-            // whole minute or more already counts as finished here.
-            if ( timeCountdown.Seconds <= 0 )
+            // The countdown is read as a whole, so one of a minute or more is not taken as over.
+            if ( timeCountdown.TotalSeconds < 1 )
             {
                 timeRemaining -= gameTime.ElapsedGameTime;
             }
@@ -172,10 +171,10 @@ namespace XnaProject
 
             player.FindPath ( level, pathNodes, pathConnections );
             // The last argument lets units act only after the countdown has run out.
-            player.UpdateCavemen ( gameTime, level, timeCountdown.Seconds <= 0 );
+            player.UpdateCavemen ( gameTime, level, timeCountdown.TotalSeconds < 1 );
 
             enemy.FindPath ( level, pathNodes, pathConnections );
-            enemy.UpdateAliens ( gameTime, level,  timeCountdown.Seconds <= 0, ActiveAliens ().Count );
+            enemy.UpdateAliens ( gameTime, level,  timeCountdown.TotalSeconds < 1, ActiveAliens ().Count );
 
             foreach ( Zone zone in level.Zones )
             {
@@ -384,7 +383,7 @@ namespace XnaProject
                 }
                 else
                 {
-                    player.HandleInputCavemen ( input, level, timeCountdown.Seconds );
+                    player.HandleInputCavemen ( input, level, (int)timeCountdown.TotalSeconds );
                     HandleInputCamera ( input, playerIndex );
                     ToggleDebug ( input );
                     if ( Session.Data.Army.Seeker == 1 )

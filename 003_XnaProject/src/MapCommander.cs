@@ -114,8 +114,9 @@ namespace XnaProject
 
         public virtual void HandleZoomMode(InputManager input)
         {
-            // Overwritten on every call, so it holds only the result of the latest check.
-            ShowEntireLevel = input.IsActionTriggered(Actions.ZoomMode, playerIndex);
+            // Each press of ZoomMode switches the whole-level view on or off.
+            if (input.IsActionTriggered(Actions.ZoomMode, playerIndex))
+                ShowEntireLevel = !ShowEntireLevel;
         }
         public virtual void HandleZoom(InputManager input)
         {

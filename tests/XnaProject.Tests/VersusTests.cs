@@ -5,7 +5,6 @@ using System.Reflection;
 using EasyStorage;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
-using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using XnaLibrary;
 using Xunit;
@@ -340,10 +339,12 @@ namespace XnaProject.Tests
         public void ClockInTheLastSecondsIsWhiteOnEvenSecondsAndRedOnOddOnes()
         {
             Battle battle = LoadBattle(new ArmyData());
+            game.WaitFor<Battle>();
+            Peek.Set(battle, "gameState", GameState.Play);
 
-            Assert.Equal(0, RedOnClock(battle, TimeSpan.FromSeconds(40.5)));
-            Assert.Equal(0, RedOnClock(battle, TimeSpan.FromSeconds(10.5)));
-            Assert.NotEqual(0, RedOnClock(battle, TimeSpan.FromSeconds(11.5)));
+            Assert.Equal(0, BattleTests.RedClockPixels(battle, TimeSpan.FromSeconds(40.5)));
+            Assert.Equal(0, BattleTests.RedClockPixels(battle, TimeSpan.FromSeconds(10.5)));
+            Assert.True(BattleTests.RedClockPixels(battle, TimeSpan.FromSeconds(11.5)) > 0);
         }
 
         [Fact]
@@ -485,17 +486,6 @@ namespace XnaProject.Tests
                 CalculateSoldiersRemaining();
                 LevelCompleted();
             }
-
-            /// <summary>
-            /// Draws the battle's HUD with left on the clock.
-            /// </summary>
-            public void DrawClock(TimeSpan left)
-            {
-                timeRemaining = left;
-                spriteBatch.Begin();
-                DrawHud(new GameTime());
-                spriteBatch.End();
-            }
         }
 
         /// <summary>
@@ -541,26 +531,6 @@ namespace XnaProject.Tests
                 game.Tick(1);
             Assert.Contains(screen, game.ScreenManager.GetScreens());
             return screen;
-        }
-
-        /// <summary>
-        /// The red pixels of the clock at the top centre of the battle's HUD, drawn with left on
-        /// it.
-        /// </summary>
-        int RedOnClock(Battle battle, TimeSpan left)
-        {
-            GraphicsDevice device = game.Game.GraphicsDevice;
-            Rectangle clock = new Rectangle(Hud.Area.Center.X - 100, Math.Max(0, Hud.Area.Top - 40), 200, 80);
-            Color[] pixels = new Color[clock.Width * clock.Height];
-            using (RenderTarget2D target = new RenderTarget2D(device, 1280, 720))
-            {
-                device.SetRenderTarget(target);
-                device.Clear(Color.Transparent);
-                battle.DrawClock(left);
-                device.SetRenderTarget(null);
-                target.GetData(0, clock, pixels, 0, pixels.Length);
-            }
-            return pixels.Count(c => c.R > 150 && c.G < 100 && c.B < 100);
         }
 
         /// <summary>

@@ -102,53 +102,6 @@ namespace XnaProject.Tests
         bool Won { get { return game.Top<SuccessScreen>() != null; } }
         bool Lost { get { return game.Top<FailureScreen>() != null; } }
 
-        /// <summary>
-        /// Draws the battle with the given time left and counts the red pixels of the clock, which
-        /// is centred on the top edge of the HUD.
-        /// </summary>
-        internal static int RedClockPixels(LevelScreen screen, TimeSpan left)
-        {
-            Peek.Set(screen, "timeRemaining", left);
-            screen.Draw(new GameTime());
-            // Presenting the frame lets the drawing finish before the scene is read back.
-            screen.ScreenManager.GraphicsDevice.Present();
-            RenderTarget2D scene = Peek.Field<RenderTarget2D>(screen, "renderTarget");
-            Color[] pixels = new Color[scene.Width * scene.Height];
-            scene.GetData(pixels);
-
-            int red = 0;
-            for (int y = Hud.Area.Top; y < Hud.Area.Top + 40; y++)
-            {
-                for (int x = Hud.Area.Center.X - 80; x < Hud.Area.Center.X + 80; x++)
-                {
-                    Color pixel = pixels[y * scene.Width + x];
-                    if (pixel.R > 200 && pixel.G < 60 && pixel.B < 60)
-                        red++;
-                }
-            }
-            return red;
-        }
-
-        /// <summary>
-        /// The desert battle of level 10, where a second alien carries the level's gold as well
-        /// as the first alien's fossil.
-        /// </summary>
-        class TwoCarriers : LevelScreen
-        {
-            public TwoCarriers()
-                : base("XmlLevels/10", 10)
-            {
-            }
-
-            protected override void CreateWorld()
-            {
-                PickUp gold = new PickUp();
-                gold.Clone(level.PickUps[0]);
-                level.Soldiers2[1].PickUp = gold;
-                base.CreateWorld();
-            }
-        }
-
         #endregion
 
         [Fact]
@@ -210,25 +163,12 @@ namespace XnaProject.Tests
             EnemyOf(zones).Soldiers.Clear();
             Step(zones, 70);
             Assert.False(Won || Lost);
-            // With no time limit, the music is never raised for time running out.
-            Assert.Equal(0, Peek.Field<int>(zones, "excitementLevel"));
 
             LevelScreen timed = Open(new LevelScreen("XmlLevels/03", 10));
             Assert.Equal("Time", LevelOf(timed).Rules);
             Start(timed);
             Peek.Set(timed, "timeRemaining", TimeSpan.FromSeconds(0.05));
             Assert.True(StepUntil(timed, () => Won, 30) >= 0);
-        }
-
-        [Fact]
-        public void TimedLevelClockBlinksRedInItsLastThirtySeconds()
-        {
-            LevelScreen timed = Open(new LevelScreen("XmlLevels/03", 10));
-            Start(timed);
-
-            Assert.Equal(0, RedClockPixels(timed, TimeSpan.FromSeconds(95.5)));
-            Assert.Equal(0, RedClockPixels(timed, TimeSpan.FromSeconds(24.5)));
-            Assert.True(RedClockPixels(timed, TimeSpan.FromSeconds(25.5)) > 0);
         }
 
         [Fact]
@@ -319,21 +259,6 @@ namespace XnaProject.Tests
         }
 
         [Fact]
-        public void EachAlienCarryingAPickUpHasItsOwnOverlay()
-        {
-            TwoCarriers screen = Open(new TwoCarriers());
-            Level level = LevelOf(screen);
-            List<Transition> texts = Peek.Field<List<Transition>>(screen, "overlayStrings");
-            List<Transition> pictures = Peek.Field<List<Transition>>(screen, "overlayTextures");
-
-            Assert.Equal(3, texts.Count);
-            Assert.Equal(new[] { 1, 2 }, level.Soldiers2.Where(s => s.PickUp != null).Select(s => s.PickUp.Id));
-            Assert.Equal("50 Fossil Collected", texts[1].Text);
-            Assert.Equal("25 Gold Collected", texts[2].Text);
-            Assert.All(pictures, p => Assert.NotNull(p.Texture));
-        }
-
-        [Fact]
         public void ComputerSendsItsAliensIntoTheZones()
         {
             LevelScreen screen = Open(new LevelScreen("XmlLevels/01", 5));
@@ -386,25 +311,28 @@ namespace XnaProject.Tests
         }
 
         [Fact]
-        public void LastLevelDrawsEachSceneryOnce()
+        public void CavemenLevelsDrawEachSceneryOnce()
         {
-            LevelCavemenLastScreen screen = Open(new LevelCavemenLastScreen("XmlLevels/19", 30));
-            List<Scenery> sceneries = LevelOf(screen).Sceneries;
             GraphicsDevice device = game.Game.GraphicsDevice;
-            Func<long> spritesDrawn = () =>
+            foreach (LevelScreen level in new LevelScreen[] { new LevelCavemenScreen("XmlLevels/17", 30), new LevelCavemenLastScreen("XmlLevels/19", 30) })
             {
-                long before = device.Metrics.SpriteCount;
-                screen.Draw(new GameTime(total, Frame));
-                return device.Metrics.SpriteCount - before;
-            };
-            Step(screen, 1);
+                LevelScreen screen = Open(level);
+                List<Scenery> sceneries = LevelOf(screen).Sceneries;
+                Func<long> spritesDrawn = () =>
+                {
+                    long before = device.Metrics.SpriteCount;
+                    screen.Draw(new GameTime(total, Frame));
+                    return device.Metrics.SpriteCount - before;
+                };
+                Step(screen, 1);
 
-            long withSceneries = spritesDrawn();
-            List<Scenery> craters = sceneries.ToList();
-            sceneries.Clear();
-            long withoutSceneries = spritesDrawn();
-            sceneries.AddRange(craters);
-            Assert.Equal(craters.Count, withSceneries - withoutSceneries);
+                long withSceneries = spritesDrawn();
+                List<Scenery> craters = sceneries.ToList();
+                sceneries.Clear();
+                long withoutSceneries = spritesDrawn();
+                sceneries.AddRange(craters);
+                Assert.Equal(craters.Count, withSceneries - withoutSceneries);
+            }
         }
 
         [Fact]

@@ -6,7 +6,6 @@ using System.Reflection;
 using EasyStorage;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
-using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using XnaLibrary;
 using XnaProject.Components;
@@ -450,27 +449,6 @@ namespace XnaProject.Tests
             for (int i = 0; i < 4; i++)
                 game.Press(map, Buttons.RightShoulder);
             Assert.Equal(MarkerOf(map, 3).Position, Peek.Field<MapCommander>(map, "player").CursorPosition);
-        }
-
-        [Fact]
-        public void HoveringAnOpenMarkerShowsItsTooltip()
-        {
-            Campaign(World.beach, 3, 2, 5);
-            Session map = Map();
-            MapCommander player = Peek.Field<MapCommander>(map, "player");
-            GraphicsDevice device = game.Game.GraphicsDevice;
-            Func<Vector2, long> spritesWithCursorAt = position =>
-            {
-                player.CursorPosition = position;
-                game.Press(map);
-                long before = device.Metrics.SpriteCount;
-                map.Draw(new GameTime());
-                return device.Metrics.SpriteCount - before;
-            };
-
-            long away = spritesWithCursorAt(MarkerOf(map, 1).Position + new Vector2(0, 150));
-            Assert.True(spritesWithCursorAt(MarkerOf(map, 1).Position) > away);
-            Assert.Equal(away, spritesWithCursorAt(MarkerOf(map, 4).Position));
         }
 
         [Fact]

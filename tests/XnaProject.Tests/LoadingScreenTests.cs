@@ -61,5 +61,15 @@ namespace XnaProject.Tests
             Assert.Null(game.Top<LoadingScreen>());
             Assert.Same(lesson, game.WaitFor<TutorialScreen>());
         }
+
+        [Fact]
+        public void OlderLoadingScreenHandsOverToTheScreensItLoads()
+        {
+            BackgroundScreen title = new BackgroundScreen();
+            LoadingScreenOld.Load(game.ScreenManager, false, PlayerIndex.One, title);
+
+            Assert.Same(title, game.WaitFor<BackgroundScreen>());
+            Assert.Null(game.Top<LoadingScreenOld>());
+        }
     }
 }

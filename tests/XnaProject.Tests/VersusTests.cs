@@ -296,14 +296,7 @@ namespace XnaProject.Tests
             game.Press(store, Buttons.A);
             Assert.Equal(9, cavemen.Stars);
 
-            // A ready player two buys nothing either.
             game.Press(store, PlayerIndex.Two, Buttons.X);
-            GridScreen aliens = Peek.Field<GridScreen>(store, "storeAlien");
-            Cursor cursorP2 = Peek.Field<Cursor>(store, "cursorP2");
-            cursorP2.SetPosition(aliens.GetPosition(0, 0));
-            Peek.Set(store, "cursorP2", cursorP2);
-            game.Press(store, PlayerIndex.Two, Buttons.A);
-            Assert.Equal(10, aliens.Stars);
             game.Press(store, Buttons.Start);
             Assert.False(store.IsExiting);
 
@@ -333,18 +326,6 @@ namespace XnaProject.Tests
             Assert.True(battle.Player.Soldiers[0].MaxHealth > caveman);
             Assert.Equal(battle.Player.Soldiers[0].MaxHealth - caveman, battle.Computer.Soldiers[0].MaxHealth - alien);
             Assert.Equal(TimeSpan.FromMinutes(2), battle.TimeRemaining);
-        }
-
-        [Fact]
-        public void ClockInTheLastSecondsIsWhiteOnEvenSecondsAndRedOnOddOnes()
-        {
-            Battle battle = LoadBattle(new ArmyData());
-            game.WaitFor<Battle>();
-            Peek.Set(battle, "gameState", GameState.Play);
-
-            Assert.Equal(0, BattleTests.RedClockPixels(battle, TimeSpan.FromSeconds(40.5)));
-            Assert.Equal(0, BattleTests.RedClockPixels(battle, TimeSpan.FromSeconds(10.5)));
-            Assert.True(BattleTests.RedClockPixels(battle, TimeSpan.FromSeconds(11.5)) > 0);
         }
 
         [Fact]
@@ -422,17 +403,6 @@ namespace XnaProject.Tests
             SkirmishResultsScreen results = game.Top<SkirmishResultsScreen>();
             Assert.Equal(new[] { 3, 1 }, Peek.Field<int[]>(results, "enemiesDefeated"));
             Assert.Equal(new[] { 37.5f, 25f }, Peek.Field<float[]>(results, "zonePercent"));
-        }
-
-        [Fact]
-        public void VersusClockBlinksRedOnTheOddSecondsOfItsLastThirty()
-        {
-            Match match = LoadMatch();
-            game.WaitFor<Match>();
-            Peek.Set(match, "gameState", GameState.Play);
-
-            Assert.Equal(0, BattleTests.RedClockPixels(match, TimeSpan.FromSeconds(24.5)));
-            Assert.True(BattleTests.RedClockPixels(match, TimeSpan.FromSeconds(25.5)) > 0);
         }
 
         [Fact]

@@ -60,16 +60,16 @@ namespace CutscenesLibrary
                 // ZZ = inner colour
                 // YY = outer colour
 
-                int outlineWidth = System.Int32.Parse(textureName.Substring(8, 2));
+                int internalColourID = System.Int32.Parse(textureName.Substring(8, 2));
                 // Parsing uses fixed character offsets, so each number must be exactly two digits.
                 // For example "Font_20_02_30_Hi_there" gives font 20, inner colour 2, outer
                 // colour 30 and the text "Hi there".
-                int textWidth = System.Int32.Parse(textureName.Substring(11, 2));
-                int outlineHeight = System.Int32.Parse(textureName.Substring(5, 2));
+                int externalColourID = System.Int32.Parse(textureName.Substring(11, 2));
+                int fontID = System.Int32.Parse(textureName.Substring(5, 2));
                 // Underscores in the name stand for spaces in the displayed text.
                 string text = textureName.Substring(14).Replace('_',' ');
 
-                _texture = FontSpecialEffects.Instance.ProduceOutlineFontTexture(text,outlineHeight,outlineWidth,textWidth);
+                _texture = FontSpecialEffects.Instance.ProduceOutlineFontTexture(text,fontID,internalColourID,externalColourID);
             }
         }
 

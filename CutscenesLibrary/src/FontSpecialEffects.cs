@@ -158,10 +158,10 @@ namespace CutscenesLibrary
         // Rounds up to a power of two, for example 720 becomes 1024 and 1280 becomes 2048. A size
         // of zero gives the log of zero, which is negative infinity, and that does not convert to
         // a usable size.
-        double num = Math.Ceiling(Math.Log((double)width) / Math.Log(2.0));
-        width = (int)Math.Pow(2.0, num);
-        num = Math.Ceiling(Math.Log((double)height) / Math.Log(2.0));
-        height = (int)Math.Pow(2.0, num);
+        double power = Math.Ceiling(Math.Log(width) / Math.Log(2.0));
+        width = (int)Math.Pow(2.0, power);
+        power = Math.Ceiling(Math.Log(height) / Math.Log(2.0));
+        height = (int)Math.Pow(2.0, power);
       }
 
       // The clamp runs last, so a power-of-two size can still be cut below what that rule
@@ -196,11 +196,11 @@ namespace CutscenesLibrary
       Color internalColour = Colours[internalColourID];
       Color externalColour = Colours[externalColourID];
       int maxRowWidth = 1000;
-      SpriteFont width = internalFonts[fontID];
-      SpriteFont height = externalFonts[fontID];
+      SpriteFont internalFont = internalFonts[fontID];
+      SpriteFont externalFont = externalFonts[fontID];
       // This is measured with the outer font over the whole string. Its Y value is the height of
       // one row, and its X value is used after drawing to tell whether any wrapping happened.
-      Vector2 internalFontLineHeight = height.MeasureString(textOutput);
+      Vector2 textSize = externalFont.MeasureString(textOutput);
 
       // new render target
       _graphics.SetRenderTarget(_renderTarget);
@@ -229,19 +229,19 @@ namespace CutscenesLibrary
       foreach (char c in textOutput)
       {
         // Draw the External Font first		
-        _spriteBatch.DrawString(height, c.ToString(), externalFontPos, externalColour);
+        _spriteBatch.DrawString(externalFont, c.ToString(), externalFontPos, externalColour);
 
         // Draw the Internal Font:
-        _spriteBatch.DrawString(width, c.ToString(), internalFontPos + externalFontPos, internalColour);
+        _spriteBatch.DrawString(internalFont, c.ToString(), internalFontPos + externalFontPos, internalColour);
 
         // Enforce Spacing Values Equal to the Original Font Width, Including Inbuilt Spacing
-        externalFontPos.X += height.MeasureString(c.ToString()).X;
+        externalFontPos.X += externalFont.MeasureString(c.ToString()).X;
 
         // Wrapping happens after a character, so a row can run one glyph past 1000.
         if (externalFontPos.X > maxRowWidth)
         {
           externalFontPos.X = 0;
-          externalFontPos.Y += internalFontLineHeight.Y;
+          externalFontPos.Y += textSize.Y;
         }
 
       }
@@ -254,12 +254,9 @@ namespace CutscenesLibrary
       // reset the depth stencil
       _graphics.DepthStencilState = old;
 
-      // resolve render target.
-      Texture2D finalTexture = _renderTarget;
-
       // Wrapped text is cropped to 1024 wide. Otherwise the crop is the pen position plus 24, for
       // example 300 becomes 324.
-      if (internalFontLineHeight.X > maxRowWidth)
+      if (textSize.X > maxRowWidth)
       {
         externalFontPos.X = 1024;
       }
@@ -267,7 +264,7 @@ namespace CutscenesLibrary
       {
         externalFontPos.X = externalFontPos.X + 24;
       }
-      externalFontPos.Y += internalFontLineHeight.Y;
+      externalFontPos.Y += textSize.Y;
 
       Rectangle cropped = new Rectangle(0, 0, (int)externalFontPos.X, (int)externalFontPos.Y);
 
@@ -289,7 +286,7 @@ namespace CutscenesLibrary
 
       Texture2D pictureThumbnail = new Texture2D(_graphics, cropped.Width, cropped.Height, false, SurfaceFormat.Color);
 
-      finalTexture.GetData<Color>(0, cropped, croppedPixel, 0, cropped.Width * cropped.Height);
+      _renderTarget.GetData<Color>(0, cropped, croppedPixel, 0, cropped.Width * cropped.Height);
 
       pictureThumbnail.SetData(croppedPixel);
 
@@ -309,8 +306,8 @@ namespace CutscenesLibrary
         Color externalColour
                                       )
     {
-      SpriteFont width = _content.Load<SpriteFont>(internalFontName);
-      SpriteFont height = _content.Load<SpriteFont>(externalFontName);
+      SpriteFont internalFont = _content.Load<SpriteFont>(internalFontName);
+      SpriteFont externalFont = _content.Load<SpriteFont>(externalFontName);
       // This method uses an inner offset of 5 pixels, not 2, and it never wraps. It loads fonts
       // through the content manager on every call, so Initialise must have run first.
       Vector2 internalFontPos = new Vector2(5, 5);
@@ -320,12 +317,12 @@ namespace CutscenesLibrary
 
       foreach (char c in textOutput)
       {
-        spriteBatch.DrawString(height, c.ToString(), externalFontPos, externalColour, rotation,
+        spriteBatch.DrawString(externalFont, c.ToString(), externalFontPos, externalColour, rotation,
             Vector2.Zero, 1, SpriteEffects.None, 0);
-        spriteBatch.DrawString(width, c.ToString(), internalFontPos + externalFontPos, internalColour,
+        spriteBatch.DrawString(internalFont, c.ToString(), internalFontPos + externalFontPos, internalColour,
             rotation, Vector2.Zero, 1, SpriteEffects.None, 0);
         //Enforce Spacing Values Equal to the Original Font Width, Including Inbuilt Spacing
-        externalFontPos.X = externalFontPos.X + height.MeasureString(c.ToString()).X;
+        externalFontPos.X = externalFontPos.X + externalFont.MeasureString(c.ToString()).X;
       }
     }
 

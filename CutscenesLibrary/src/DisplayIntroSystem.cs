@@ -50,20 +50,20 @@ namespace CutscenesLibrary
 
             // The end time is the latest keyframe time of any fade or movement in the current
             // scene; an empty scene gives 0.
-            foreach (DisplayEvent item in _displayEventGroups[currentSceneID]._eventList)
+            foreach (DisplayEvent layer in _displayEventGroups[currentSceneID]._eventList)
             {
-                foreach (DisplayEventFadeItem item2 in item.displayEventFade._alphaList)
+                foreach (DisplayEventFadeItem fadeItem in layer.displayEventFade._alphaList)
                 {
-                    if (item2._time > maxTime)
+                    if (fadeItem._time > maxTime)
                     {
-                        maxTime = item2._time;
+                        maxTime = fadeItem._time;
                     }
                 }
-                foreach (DisplayEventMovementItem item2 in item.displayEventMovement._positions)
+                foreach (DisplayEventMovementItem moveItem in layer.displayEventMovement._positions)
                 {
-                    if (item2._time > maxTime)
+                    if (moveItem._time > maxTime)
                     {
-                        maxTime = item2._time;
+                        maxTime = moveItem._time;
                     }
                 }
             }
@@ -193,9 +193,8 @@ namespace CutscenesLibrary
             // needs the texture to be loaded already.
             if ((rect.Width == 0) && (rect.Height == 0))
             {
-                Vector2 newSize = new Vector2(item._texture.Width, item._texture.Height);
-                rect.Width = (int)newSize.X;
-                rect.Height = (int)newSize.Y;
+                rect.Width = item._texture.Width;
+                rect.Height = item._texture.Height;
             }
             return rect;
         }
@@ -205,18 +204,18 @@ namespace CutscenesLibrary
         /// </summary>
         public void ReplaceSizes()
         {
-            foreach (DisplayEventGroup item in _displayEventGroups)
+            foreach (DisplayEventGroup scene in _displayEventGroups)
             {
-                foreach (DisplayEvent item2 in item._eventList)
+                foreach (DisplayEvent layer in scene._eventList)
                 {
-                    foreach (DisplayEventMovementItem item3 in item2.displayEventMovement._positions)
+                    foreach (DisplayEventMovementItem moveItem in layer.displayEventMovement._positions)
                     {
                         // Only keyframes whose width is zero are filled; a keyframe with a nonzero
                         // width keeps its size, even if its height is zero.
-                        if (item3._size.X == 0)
+                        if (moveItem._size.X == 0)
                         {
-                            item3._size.X = item2._texture.Width;
-                            item3._size.Y = item2._texture.Height;
+                            moveItem._size.X = layer._texture.Width;
+                            moveItem._size.Y = layer._texture.Height;
                         }
                     }
                 }
@@ -228,18 +227,18 @@ namespace CutscenesLibrary
         /// </summary>
         public void ResetTextSizes()
         {
-            foreach (DisplayEventGroup item in _displayEventGroups)
+            foreach (DisplayEventGroup scene in _displayEventGroups)
             {
-                foreach (DisplayEvent item2 in item._eventList)
+                foreach (DisplayEvent layer in scene._eventList)
                 {
                     // Text layers are always reset, because their texture size comes from the
                     // generated text.
-                    if (item2.IsText())
+                    if (layer.IsText())
                     {
-                        foreach (DisplayEventMovementItem item3 in item2.displayEventMovement._positions)
+                        foreach (DisplayEventMovementItem moveItem in layer.displayEventMovement._positions)
                         {
-                            item3._size.X = item2._texture.Width;
-                            item3._size.Y = item2._texture.Height;
+                            moveItem._size.X = layer._texture.Width;
+                            moveItem._size.Y = layer._texture.Height;
                         }
                     }
                 }
@@ -270,9 +269,9 @@ namespace CutscenesLibrary
                         // texture gets an X of 440.
                         float X = (1280 - item._texture.Width) / 2f;
 
-                        foreach (DisplayEventMovementItem item2 in item.displayEventMovement._positions)
+                        foreach (DisplayEventMovementItem moveItem in item.displayEventMovement._positions)
                         {
-                            item2._position.X = X;
+                            moveItem._position.X = X;
                         }
                     }
                 }
@@ -297,9 +296,9 @@ namespace CutscenesLibrary
             {
                 float X = (1280 - _tex.Width) / 2f;
 
-                foreach (DisplayEventMovementItem item2 in _displayEventGroups[currentSceneID]._eventList[layerID].displayEventMovement._positions)
+                foreach (DisplayEventMovementItem moveItem in _displayEventGroups[currentSceneID]._eventList[layerID].displayEventMovement._positions)
                 {
-                    item2._position.X = X;
+                    moveItem._position.X = X;
                 }
             }
         }
@@ -312,9 +311,9 @@ namespace CutscenesLibrary
                 // Centres vertically on a 720-pixel-high screen.
                 float Y = (720 - _tex.Height) / 2f;
 
-                foreach (DisplayEventMovementItem item2 in _displayEventGroups[currentSceneID]._eventList[layerID].displayEventMovement._positions)
+                foreach (DisplayEventMovementItem moveItem in _displayEventGroups[currentSceneID]._eventList[layerID].displayEventMovement._positions)
                 {
-                    item2._position.Y = Y;
+                    moveItem._position.Y = Y;
                 }
             }
         }
@@ -403,7 +402,7 @@ namespace CutscenesLibrary
             float time = currentTime - offsetTime;
 
             // Draws one layer of the current scene at scene-relative time.
-            DisplayEvent _evenet = _displayEventGroups[currentSceneID]._eventList[objectID];
+            DisplayEvent displayEvent = _displayEventGroups[currentSceneID]._eventList[objectID];
 
             Color colour = Color.White;
             
@@ -412,37 +411,37 @@ namespace CutscenesLibrary
             {
                 // Alpha is cast to byte, so values outside 0 to 255 wrap around instead of
                 // clamping.
-                colour.A = (byte)_evenet.displayEventFade.GetCurrentFade(time);
+                colour.A = (byte)displayEvent.displayEventFade.GetCurrentFade(time);
             }
             
-            Vector2 position = _evenet.displayEventMovement.GetCurrentPosition(time);
-            Vector2 size = _evenet.displayEventMovement.GetCurrentSize(time);
-            float angle = _evenet.displayEventMovement.GetCurrentRotation(time);
+            Vector2 position = displayEvent.displayEventMovement.GetCurrentPosition(time);
+            Vector2 size = displayEvent.displayEventMovement.GetCurrentSize(time);
+            float angle = displayEvent.displayEventMovement.GetCurrentRotation(time);
             Rectangle area = new Rectangle((int)position.X, (int)position.Y, (int)size.X, (int)size.Y);
 
-                if (_evenet._texture == null)
+                if (displayEvent._texture == null)
                 {
-                    AddToContentList(_evenet.DelayedLoad(content));
+                    AddToContentList(displayEvent.DelayedLoad(content));
                 }
 
             // A zero size means the texture's own size, which needs the texture loaded above.
             if ((area.Width == 0) && (area.Height == 0))
             {
-                Vector2 newSize = new Vector2(_evenet._texture.Width, _evenet._texture.Height);
+                Vector2 newSize = new Vector2(displayEvent._texture.Width, displayEvent._texture.Height);
                 area.Width = (int)newSize.X;
                 area.Height = (int)newSize.Y;
                 size = newSize;
             }
 
 				// Resize
-				float ratio = size.X / _evenet._texture.Width;
+				float ratio = size.X / displayEvent._texture.Width;
 
-                Vector2 origin = new Vector2(_evenet._texture.Width / 2f, _evenet._texture.Height / 2f);
+                Vector2 origin = new Vector2(displayEvent._texture.Width / 2f, displayEvent._texture.Height / 2f);
 
 				// Drawing at origin plus position, with origin as the pivot, keeps position as the
 				// unrotated top-left corner while rotating about the centre.
 				spriteBatch.Draw(
-					_evenet._texture, 
+					displayEvent._texture, 
 					origin + position, 
 					null, // throw in sourceRectangle here if needed, for now null
 					colour, 
@@ -510,10 +509,9 @@ namespace CutscenesLibrary
 		
 		public DisplayIntroSystem ()
 		{
-			List<string> newList = new List<string>();
+			contentLoaded = new List<string>();
 			// Seeds contentLoaded with the empty string.
-			newList.Add("");
-			contentLoaded = newList;
+			contentLoaded.Add("");
 			// Debug text is on by default; DrawCurrent then needs debugFont set.
 			debugMode = true;
 			currentSceneID = 0;

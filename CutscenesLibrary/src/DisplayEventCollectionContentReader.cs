@@ -10,9 +10,7 @@ namespace CutscenesLibrary
     {
         protected override DisplayIntroSystem Read(ContentReader input, DisplayIntroSystem existingInstance)
         {
-            DisplayIntroSystem returnObject = new DisplayIntroSystem();
-
-            return returnObject;
+            return new DisplayIntroSystem();
         }
     }
 }

@@ -31,9 +31,9 @@ namespace CutscenesLibrary
         /// <summary>
         /// Adds a new fade item to the item list
         /// </summary>
-        public void AddDisplayEventFadeItem(DisplayEventFadeItem position)
+        public void AddDisplayEventFadeItem(DisplayEventFadeItem fadeItem)
         {
-            _alphaList.Add(position);
+            _alphaList.Add(fadeItem);
         }
 
         /// <summary>

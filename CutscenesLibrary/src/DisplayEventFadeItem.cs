@@ -36,10 +36,9 @@ namespace CutscenesLibrary
         {
             // Field order in the compiled content is alpha then time; the writer must emit them in
             // this order.
-            int a = input.ReadInt32();
-            float b = input.ReadSingle();
-            DisplayEventFadeItem returnObject = new DisplayEventFadeItem(a,b);
-            return returnObject;
+            int alpha = input.ReadInt32();
+            float time = input.ReadSingle();
+            return new DisplayEventFadeItem(alpha,time);
         }
     }
 }

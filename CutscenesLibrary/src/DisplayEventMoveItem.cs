@@ -44,8 +44,7 @@ namespace CutscenesLibrary
         {
             // Arguments are evaluated left to right, so the stream order is position, size,
             // rotation, then time.
-            DisplayEventMovementItem returnObject = new DisplayEventMovementItem(input.ReadVector2(), input.ReadVector2(), input.ReadSingle(), input.ReadSingle());
-            return returnObject;
+            return new DisplayEventMovementItem(input.ReadVector2(), input.ReadVector2(), input.ReadSingle(), input.ReadSingle());
         }
     }
 }

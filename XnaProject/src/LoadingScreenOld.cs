@@ -242,22 +242,22 @@ namespace XnaProject
                 Viewport viewport = ScreenManager.GraphicsDevice.Viewport;
 
                 // The logo's centre is used as its origin so it draws at half scale centred on the
-                // screen. viewportSize holds half the viewport, e.g. (640, 360) at 1280x720.
+                // screen. viewportCenter holds half the viewport, e.g. (640, 360) at 1280x720.
                 Vector2 halfTexture = new Vector2(logoTexture.Width / 2, logoTexture.Height / 2);
-                Vector2 viewportSize = new Vector2(viewport.Width / 2, viewport.Height / 2);
+                Vector2 viewportCenter = new Vector2(viewport.Width / 2, viewport.Height / 2);
                 // The sprite sits at Hud.Center.X, a quarter of the logo's height above
                 // mid-screen, e.g. a 400 px logo gives 360 - 100 = 260.
-                Vector2 logoHalfTexture = new Vector2(Hud.Center.X, viewportSize.Y - halfTexture.Y /2);
+                Vector2 spritePosition = new Vector2(Hud.Center.X, viewportCenter.Y - halfTexture.Y /2);
                 // Bottom-centre origin, so the sprite stands on that point.
-                Vector2 spriteHalfTexture = new Vector2(sprite.Width / 2, sprite.Height );
+                Vector2 spriteOrigin = new Vector2(sprite.Width / 2, sprite.Height );
 
                 // Alpha follows the transition so logo, sprite and tip fade together.
                 Color color = new Color(255, 255, 255, (int)TransitionAlpha);
 
                 spriteBatch.Begin();
 
-                spriteBatch.Draw(logoTexture, viewportSize, null, color, 0f, halfTexture, 0.5f, SpriteEffects.None, 0);
-                sprite.DrawFrame(spriteBatch, logoHalfTexture, spriteHalfTexture, SpriteEffects.None, TransitionAlpha);
+                spriteBatch.Draw(logoTexture, viewportCenter, null, color, 0f, halfTexture, 0.5f, SpriteEffects.None, 0);
+                sprite.DrawFrame(spriteBatch, spritePosition, spriteOrigin, SpriteEffects.None, TransitionAlpha);
 
                 Vector2 textPos = Hud.BottomCenter;
                 textPos.Y -= 100;

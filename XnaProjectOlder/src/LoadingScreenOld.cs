@@ -224,20 +224,20 @@ namespace XnaProject
                 Vector2 halfLogoTextureSize = new Vector2(logoTexture.Width / 2, logoTexture.Height / 2);
                 // Half the viewport, which is its centre: 1280x720 gives (640,360), where the logo
                 // is drawn at half scale.
-                Vector2 viewportSize = new Vector2(viewport.Width / 2, viewport.Height / 2);
+                Vector2 viewportCenter = new Vector2(viewport.Width / 2, viewport.Height / 2);
                 // The sprite is placed on the HUD centre line, a quarter of the logo height above
                 // the viewport centre. A 400-pixel logo on a 720-pixel screen gives Y 260.
-                Vector2 screenCenter = new Vector2(Hud.Center.X, viewportSize.Y - halfLogoTextureSize.Y / 2);
-                Vector2 spriteSize = new Vector2(sprite.Width / 2, sprite.Height);
+                Vector2 spritePosition = new Vector2(Hud.Center.X, viewportCenter.Y - halfLogoTextureSize.Y / 2);
+                Vector2 spriteOrigin = new Vector2(sprite.Width / 2, sprite.Height);
                 Color tintColor = new Color(255, 255, 255, TransitionAlpha);
 
                 spriteBatch.Begin();
 
                 // Draw the logo in the center of the screen
-                spriteBatch.Draw(logoTexture, viewportSize, null, tintColor, 0f, halfLogoTextureSize, .5f, SpriteEffects.None, 0);
+                spriteBatch.Draw(logoTexture, viewportCenter, null, tintColor, 0f, halfLogoTextureSize, .5f, SpriteEffects.None, 0);
 
                 // Draw the animated sprite
-                sprite.DrawFrame(spriteBatch, screenCenter, spriteSize, SpriteEffects.None, TransitionAlpha);
+                sprite.DrawFrame(spriteBatch, spritePosition, spriteOrigin, SpriteEffects.None, TransitionAlpha);
 
                 // Draw the tips at the bottom of the logo
                 Vector2 textPosition = Hud.BottomCenter;

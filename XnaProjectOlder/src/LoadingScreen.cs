@@ -234,7 +234,7 @@ namespace XnaProject
 			long lastTime = Stopwatch.GetTimestamp();
 
 			// Keep animating until we are signalled to exit.
-			while (!backgroundThreadExit.WaitOne((int)(1000 / 30), false))
+			while (!backgroundThreadExit.WaitOne(1000 / 30, false))
 			{
 				// Draw as many frames as we can in the available time.
 				GameTime gameTime = GetGameTime(ref lastTime);

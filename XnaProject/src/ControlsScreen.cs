@@ -103,7 +103,7 @@ namespace XnaProject
 
                 // 900x500 panel centred on the screen. The corner is moved back by half of each
                 // size, 450 and 250.
-                Rectangle rect = new Rectangle((int)Hud.Center.X, (int)Hud.Center.Y, (int)900, 500);
+                Rectangle rect = new Rectangle((int)Hud.Center.X, (int)Hud.Center.Y, 900, 500);
 
                 rect.X -= rect.Width / 2;
                 rect.Y -= rect.Height / 2;

@@ -59,7 +59,7 @@ namespace XnaProject
 
 
             /// Placeholder list of option names.
-            List<string> spaceshipNames = new List<string>()
+            List<string> optionNames = new List<string>()
             {
                 ""
             };
@@ -68,7 +68,7 @@ namespace XnaProject
             optionSwitch = new OptionSwitch(ScreenManager.Game.Content, 
                 0,
                 textPosition, 
-                spaceshipNames);
+                optionNames);
 
             // Base content loads after the switch is built.
             base.LoadContent();

@@ -119,14 +119,14 @@ namespace XnaProject
             this.ScreenManager.FadeBackBufferToBlack(TransitionAlpha * 2 / 3);
 
             Viewport viewport = ScreenManager.GraphicsDevice.Viewport;
-            // Despite its name this is the screen centre, e.g. (640, 360) on a 1280x720 viewport.
-            Vector2 viewportSize = new Vector2(viewport.Width / 2, viewport.Height / 2);
-            Vector2 sizeView = new Vector2(viewport.Width, viewport.Height);
+            // The screen centre, e.g. (640, 360) on a 1280x720 viewport.
+            Vector2 viewportCenter = new Vector2(viewport.Width / 2, viewport.Height / 2);
+            Vector2 viewportSize = new Vector2(viewport.Width, viewport.Height);
 
             
             Vector2 textSize = font.MeasureString(message);
             // Centres the message on screen; a message wider than the viewport gives a negative X.
-            Vector2 textPosition = (sizeView - textSize) / 2;
+            Vector2 textPosition = (viewportSize - textSize) / 2;
 
             // Padding of 32 on each side and 16 above and below the text.
             Rectangle backgroundRectangle = new Rectangle((int)textPosition.X - 32,
@@ -142,13 +142,13 @@ namespace XnaProject
             batch.Begin();
             // Button rows sit at a fixed Y of 380 whatever the viewport height; A is drawn right
             // of centre and B left of it.
-            Vector2 buttonAPos = new Vector2(viewportSize.X+150, 380);
-            Vector2 buttonBPos = new Vector2(viewportSize.X-200, 380);
+            Vector2 buttonAPos = new Vector2(viewportCenter.X+150, 380);
+            Vector2 buttonBPos = new Vector2(viewportCenter.X-200, 380);
 
             // Drawing around the texture centre puts the backing, scaled to 0.8, centred on the
             // screen.
             Vector2 origin = new Vector2(backgroundTexture.Width / 2, backgroundTexture.Height / 2);
-            batch.Draw(backgroundTexture, viewportSize, null, color, 0.0f, origin, 0.8f, SpriteEffects.None, 0.0f);
+            batch.Draw(backgroundTexture, viewportCenter, null, color, 0.0f, origin, 0.8f, SpriteEffects.None, 0.0f);
 
             // Keeps the text's alpha in step with the background's fade.
             batch.DrawString(font, message, textPosition, Color.DarkRed * (color.A / 255f));

@@ -86,22 +86,22 @@ namespace XnaProject
         #region Handle Input
         public override void HandleInput(InputManager input)
         {
-            PlayerIndex p;
+            PlayerIndex playerIndex;
 
             // Select is checked before cancel, so if both register in one frame only Accepted is
             // raised.
-            if (input.IsMenuSelect(ControllingPlayer, out p))
+            if (input.IsMenuSelect(ControllingPlayer, out playerIndex))
             {
                 if (Accepted != null)
-                    Accepted(this, new PlayerIndexEventArgs(p));
+                    Accepted(this, new PlayerIndexEventArgs(playerIndex));
 
                 // The screen closes whether or not anyone subscribed to the event.
                 ExitScreen();
             }
-            else if (input.IsMenuCancel(ControllingPlayer, out p))
+            else if (input.IsMenuCancel(ControllingPlayer, out playerIndex))
             {
                 if (Cancelled != null)
-                    Cancelled(this, new PlayerIndexEventArgs(p));
+                    Cancelled(this, new PlayerIndexEventArgs(playerIndex));
 
                 ExitScreen();
             }

@@ -64,8 +64,8 @@ namespace XnaProject
             Vector2 bButtonTextPosition = new Vector2(center.X - 200, 380);
             // Using the texture's own centre as the origin makes the box draw centred on the
             // screen at 0.8 scale.
-            Vector2 origin2 = new Vector2(backgroundTexture.Width / 2, backgroundTexture.Height / 2);
-            spriteBatch.Draw(backgroundTexture, center, null, color, 0, origin2, .8f, SpriteEffects.None, 0);
+            Vector2 origin = new Vector2(backgroundTexture.Width / 2, backgroundTexture.Height / 2);
+            spriteBatch.Draw(backgroundTexture, center, null, color, 0, origin, .8f, SpriteEffects.None, 0);
             spriteBatch.DrawString(font, message, textPosition, new Color(Color.DarkRed.R, Color.DarkRed.G, Color.DarkRed.B, color.A));
             // An empty text hides that button prompt altogether.
             if (aButtonText != "")

@@ -35,10 +35,10 @@ namespace XnaProject
 
             Vector2 viewPortSize = new Vector2(viewport.Width, viewport.Height);
 
-            Vector2 boxUI = font.MeasureString(message);
+            Vector2 messageSize = font.MeasureString(message);
 
             // Centres the message in the viewport.
-            Vector2 textPosition = (viewPortSize - boxUI) / 2;
+            Vector2 textPosition = (viewPortSize - messageSize) / 2;
 
             Color color = new Color(255, 255, 255, TransitionAlpha);
             // Fade the popup alpha during transitions.
@@ -47,21 +47,21 @@ namespace XnaProject
 
             // Button A goes 150 px right of centre and button B 200 px left of it, both at a fixed
             // y of 380 whatever the viewport height.
-            Vector2 leftButtonPos = new Vector2(center.X + 150, 380);
-            Vector2 rightButtonPos = new Vector2(center.X - 200,380);
-            Vector2 bgPos = new Vector2(backgroundTexture.Width / 2, backgroundTexture.Height / 2);
+            Vector2 buttonAPos = new Vector2(center.X + 150, 380);
+            Vector2 buttonBPos = new Vector2(center.X - 200,380);
+            Vector2 origin = new Vector2(backgroundTexture.Width / 2, backgroundTexture.Height / 2);
             spriteBatch.Draw(backgroundTexture, center, null,
-                                    color, 0, bgPos, .8f, SpriteEffects.None, 0);
+                                    color, 0, origin, .8f, SpriteEffects.None, 0);
 
             // Draw the message box text
             spriteBatch.DrawString(font, message, textPosition,
                                    new Color(Color.DarkRed, color.A));// message box text is in a red font
 
             if (aButtonText != "")
-                SetButtonA(spriteBatch, font, aButtonText, leftButtonPos);
+                SetButtonA(spriteBatch, font, aButtonText, buttonAPos);
 
             if (bButtonText != "")
-                SetButtonB(spriteBatch, font, bButtonText, rightButtonPos);
+                SetButtonB(spriteBatch, font, bButtonText, buttonBPos);
 
 
             spriteBatch.End();

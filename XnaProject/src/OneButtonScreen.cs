@@ -62,11 +62,11 @@ namespace XnaProject
             Vector2 textSize = font.MeasureString(text);
             // This is the top-left corner that centres the text: a 200 by 40 message on a 1280 by
             // 720 screen starts at (540, 340).
-            Vector2 scoreTitlePosition = (screenSize - textSize) / 2;
+            Vector2 textPosition = (screenSize - textSize) / 2;
 
             Rectangle backRectangle = new Rectangle(
-                                (int)scoreTitlePosition.X - 32,
-                                (int)scoreTitlePosition.Y - 16,
+                                (int)textPosition.X - 32,
+                                (int)textPosition.Y - 16,
                                 (int)textSize.X + 64,
                                 (int)textSize.Y + 32);
             
@@ -90,7 +90,7 @@ namespace XnaProject
                 0, center, 0.8f,
                 SpriteEffects.None, 0);
 
-            spriteBatch.DrawString(font, text, scoreTitlePosition, Color.DarkRed * (color.A / 255f));
+            spriteBatch.DrawString(font, text, textPosition, Color.DarkRed * (color.A / 255f));
 
             Vector2 continuePositionOrigin = font.MeasureString(continueText) / 2;
             continuePositionOrigin.X = 0;

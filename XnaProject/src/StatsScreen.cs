@@ -65,8 +65,8 @@ namespace XnaProject
             float x = 100;
             float y = 0;
             Vector2 position = new Vector2(x, y);
-            float x2 = 700;
-            Vector2 position2 = new Vector2(x2, y);
+            float resultX = 700;
+            Vector2 resultPosition = new Vector2(resultX, y);
             for (int i = 0; i < Session.Instance.levels.Length; i++)
             {
                 // Increment first, so the first row sits 50 pixels down rather than at the top
@@ -74,7 +74,7 @@ namespace XnaProject
                 y += yOffset;
                 position = new Vector2(x, y) + offsetPosition;
                 spriteBatch.DrawString(Fonts.HudFont, Session.Instance.levels[i].Name, position, Color.White);
-                position2 = new Vector2(x2, y) + offsetPosition;
+                resultPosition = new Vector2(resultX, y) + offsetPosition;
                 // Session.Data.Level is indexed in parallel with Session.Instance.levels, so it
                 // must hold at least as many entries.
                 int survived = Session.Data.Level[i].survived;
@@ -82,7 +82,7 @@ namespace XnaProject
 
                 // Shows survivals out of attempts. For example, 3 survived and 2 died gives "3/5".
                 string text = survived + "/" + (survived + died);
-                spriteBatch.DrawString(Fonts.HudFont, text, position2, Color.White);
+                spriteBatch.DrawString(Fonts.HudFont, text, resultPosition, Color.White);
             }
             // Prints the current scroll offset in the top-left corner.
             spriteBatch.DrawString(Fonts.HudFont, offsetPosition.Y.ToString(), Vector2.Zero, Color.Yellow);

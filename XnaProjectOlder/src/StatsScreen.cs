@@ -69,7 +69,7 @@ namespace XnaProject
 
             Vector2 levelPos = new Vector2(xPosition, yPosition);
             float xLPosition = 700f;
-            Vector2 result = new Vector2(xLPosition, yPosition);
+            Vector2 resultPos = new Vector2(xLPosition, yPosition);
 
             // Level entries are matched by index with Session.Data.Level, so that array needs at
             // least as many entries as levels.
@@ -82,17 +82,17 @@ namespace XnaProject
                 levelPos = new Vector2(xPosition, yPosition) + offsetPosition;
                 batch.DrawString(Fonts.HudFont, Session.Instance.levels[i].Name, levelPos, Color.White);
 
-                result = new Vector2(xLPosition, yPosition) + offsetPosition;
+                resultPos = new Vector2(xLPosition, yPosition) + offsetPosition;
 
                 var survived = Session.Data.Level[i].survived;
                 var died = Session.Data.Level[i].died;
-                string reward = "";
+                string text = "";
 
                 // Shown as survivors over everyone sent. Example: 7 survived and 3 died gives
                 // "7/10".
-                reward = (survived).ToString() + "/" + (survived + died).ToString();
+                text = (survived).ToString() + "/" + (survived + died).ToString();
 
-                batch.DrawString(Fonts.HudFont, reward, result, Color.White);
+                batch.DrawString(Fonts.HudFont, text, resultPos, Color.White);
             }
 
             batch.DrawString(Fonts.HudFont, offsetPosition.Y.ToString(), Vector2.Zero, Color.Yellow);

@@ -17,33 +17,33 @@ namespace XnaProject
             : base("Demo Selection")
         {
             // add menu entries
-            MenuEntry def01DemoBeach = new MenuEntry("The Beach");
+            MenuEntry demoBeach = new MenuEntry("The Beach");
             // Each entry below is wired to its handler and then added in the same order, so the
             // on-screen order is the order of the MenuEntries.Add calls.
-            MenuEntry def01DemoForest = new MenuEntry("The Forest");
-            MenuEntry def01DemoDesert = new MenuEntry("The Desert");
-            MenuEntry def01DemoMountains = new MenuEntry("The Mountains");
-            MenuEntry def01DemoSpace = new MenuEntry("Space");
-            MenuEntry def01MenuBack = new MenuEntry("Return to Main Menu");
+            MenuEntry demoForest = new MenuEntry("The Forest");
+            MenuEntry demoDesert = new MenuEntry("The Desert");
+            MenuEntry demoMountains = new MenuEntry("The Mountains");
+            MenuEntry demoSpace = new MenuEntry("Space");
+            MenuEntry menuBack = new MenuEntry("Return to Main Menu");
 
             // hook up menu event handlers
-            def01DemoBeach.Selected += Level01Selected;
-            def01DemoForest.Selected += Level02Selected;
-            def01DemoDesert.Selected += Level03Selected;
-            def01DemoMountains.Selected += Level04Selected;
-            def01DemoSpace.Selected += Level05Selected;
+            demoBeach.Selected += Level01Selected;
+            demoForest.Selected += Level02Selected;
+            demoDesert.Selected += Level03Selected;
+            demoMountains.Selected += Level04Selected;
+            demoSpace.Selected += Level05Selected;
             // Picking the last entry runs the same path as pressing cancel, so both go back to the
             // main menu.
-            def01MenuBack.Selected += OnCancel;
+            menuBack.Selected += OnCancel;
 
 
             // add entries to menu
-            MenuEntries.Add(def01DemoBeach);
-            MenuEntries.Add(def01DemoForest);
-            MenuEntries.Add(def01DemoDesert);
-            MenuEntries.Add(def01DemoMountains);
-            MenuEntries.Add(def01DemoSpace);
-            MenuEntries.Add(def01MenuBack);
+            MenuEntries.Add(demoBeach);
+            MenuEntries.Add(demoForest);
+            MenuEntries.Add(demoDesert);
+            MenuEntries.Add(demoMountains);
+            MenuEntries.Add(demoSpace);
+            MenuEntries.Add(menuBack);
             
         }
 

@@ -84,7 +84,7 @@ namespace XnaProject
             ContentManager content = ScreenManager.Game.Content;
 
             /// List containing the stages of the game.
-            List<string> spaceshipNames = new List<string>()
+            List<string> stageNames = new List<string>()
             {
                 "Beach Brawl",
                 "Forest Fight",
@@ -94,14 +94,14 @@ namespace XnaProject
             };
 
             /// Creates a new OptionSwitch for the stage list.
-            optionSwitch = new OptionSwitch(ScreenManager.Game.Content, 0, textPosition, spaceshipNames);
+            optionSwitch = new OptionSwitch(ScreenManager.Game.Content, 0, textPosition, stageNames);
 
             /// Adds the indicated stages to a List corresponding with the stage list.
             /// Out of 4 total stages.
-            options.Add(new Option(@"Textures/Hud/SelectBeach", spaceshipNames[0], "XmlLevels/m01"));
-            options.Add(new Option(@"Textures/Hud/SelectForest", spaceshipNames[1], "XmlLevels/m02"));
-            options.Add(new Option(@"Textures/Hud/SelectDesert", spaceshipNames[2], "XmlLevels/m03"));
-            options.Add(new Option(@"Textures/Hud/SelectMountains", spaceshipNames[3], "XmlLevels/m04"));
+            options.Add(new Option(@"Textures/Hud/SelectBeach", stageNames[0], "XmlLevels/m01"));
+            options.Add(new Option(@"Textures/Hud/SelectForest", stageNames[1], "XmlLevels/m02"));
+            options.Add(new Option(@"Textures/Hud/SelectDesert", stageNames[2], "XmlLevels/m03"));
+            options.Add(new Option(@"Textures/Hud/SelectMountains", stageNames[3], "XmlLevels/m04"));
             /// Selects a random option from the previous 4 stages.
             /// Fills that option with Random's texture and file information.
             /// Adds it to the List corresponding with the stage list. Out of 5 total options.
@@ -109,7 +109,7 @@ namespace XnaProject
             
             string filePath = options[rand].FilePath;
             // Random reuses the chosen arena's file path but shows its own texture.
-            options.Add(new Option(@"Textures/Hud/SelectRandom", spaceshipNames[4], filePath));
+            options.Add(new Option(@"Textures/Hud/SelectRandom", stageNames[4], filePath));
             optionSwitch.SetArrowOffset(50);
 
             /// Creates an option switch for the Timer, and one for the Starpoint.

@@ -95,7 +95,7 @@ namespace XnaProject
 
             signedInPlayers = 0;
             int connectedPads = 0;
-            for (PlayerIndex i = (PlayerIndex)0; i <= (PlayerIndex)3; i++)
+            for (PlayerIndex i = PlayerIndex.One; i <= PlayerIndex.Four; i++)
             {
                 SignedInGamer gamer = Gamer.SignedInGamers[i];
                 if (gamer != null)

@@ -154,7 +154,7 @@ namespace XnaProject
             if (IsActive)
             {
                 // Draw each item stack.
-                for (int i = 0; i < 2; i++)
+                for (int i = 0; i < playerOption.Length; i++)
                 {
                     playerOption[i].DrawWithoutArrows(spriteBatch);
                 }

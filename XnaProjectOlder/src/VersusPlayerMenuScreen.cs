@@ -176,12 +176,12 @@ namespace XnaProject
             {
                 if (canMultiplayer)
                 {
-                    for (int i = 0; i < 2; i++)
+                    for (int i = 0; i < playerOption.Length; i++)
                         playerOption[i].Draw(spriteBatch);
                 } 
                 else
                 {
-                    for (int i = 0; i < 2; i++)
+                    for (int i = 0; i < playerOption.Length; i++)
                         playerOption[i].DrawWithoutArrows(spriteBatch);
                 }
 

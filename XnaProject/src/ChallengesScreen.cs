@@ -148,31 +148,31 @@ namespace XnaProject
             Vector2 position = new Vector2(100, 150);
 
             // Offset based on the menu's state
-            float x = (float)Math.Pow(TransitionPosition, 2);
+            float transitionOffset = (float)Math.Pow(TransitionPosition, 2);
 
             if (this.ScreenState == ScreenState.TransitionOn)
-                position.X -= x * 256;
+                position.X -= transitionOffset * 256;
             else
-                position.X += x * 512;
+                position.X += transitionOffset * 512;
 
             spriteBatch.Begin();
 
             // Display a grid of the awards
             for (int y = 0; y < rows; y++)
             {
-                for (int x1 = 0; x1 < cols; x1++)
+                for (int x = 0; x < cols; x++)
                 {
-                    if (itemEntries[y, x1] != null)
+                    if (itemEntries[y, x] != null)
                     {
                         // Get the current award entry
-                        ItemEntry itemEntry = itemEntries[y, x1];
+                        ItemEntry itemEntry = itemEntries[y, x];
 
                      
 
 
                         bool selected = false;
 
-                        position = GetPosition(x1, y);
+                        position = GetPosition(x, y);
                         // With no title, the cells shift 50 px left and 25 px up.
                         if (menuTitle == "")
                         {
@@ -234,12 +234,12 @@ namespace XnaProject
             // Centre minus half the grid width gives the grid's left edge. xOffset then moves to
             // the middle of the first image. For example, a centre of 640 and a grid width of 400
             // give 440, and an imgWidth of 64 gives 472.
-            float centerY = Hud.Area.Center.X;
+            float gridLeft = Hud.Area.Center.X;
             
-                centerY -= GetGridWidth / 2f;
+                gridLeft -= GetGridWidth / 2f;
            
 
-            xOffset = centerY + imgWidth / 2;
+            xOffset = gridLeft + imgWidth / 2;
 
             SpriteBatch spriteBatch = this.ScreenManager.SpriteBatch;
             spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend);
@@ -334,13 +334,12 @@ namespace XnaProject
                     // example, 200 / 3 = 66, so 3 of 3 fills 198 px and 2 of 3 fills 132 px.
                     int chunkSize = barWidth / progressNeeded;
 
-                    float temp = progress;
-                    float test = temp * chunkSize;
+                    float fillWidth = progress * chunkSize;
 
                     // The black frame is 4 px wider and taller than the fill, which starts 2 px
                     // in, leaving a 2 px border on every side.
                     Rectangle bar = new Rectangle((int)barPos.X - 2, (int)barPos.Y, barWidth + 4, barHeight + 4);
-                    Rectangle barColor = new Rectangle((int)barPos.X, (int)barPos.Y + 2, (int)test, barHeight);
+                    Rectangle barFill = new Rectangle((int)barPos.X, (int)barPos.Y + 2, (int)fillWidth, barHeight);
 
                     spriteBatch.Draw(
                         barTexture,
@@ -354,7 +353,7 @@ namespace XnaProject
 
                     spriteBatch.Draw(
                         barTexture,
-                        barColor,
+                        barFill,
                         null,
                         Color.Green * (TransitionAlpha / 255f),
                         0,
@@ -364,8 +363,8 @@ namespace XnaProject
 
                     // The label is centred on the bar's full 200 px width and on the middle of the
                     // fill's height.
-                    Vector2 progressStringPos = new Vector2(barColor.X + barCenter.X,
-                        barColor.Y + barHeight / 2);
+                    Vector2 progressStringPos = new Vector2(barFill.X + barCenter.X,
+                        barFill.Y + barHeight / 2);
                     Vector2 progressStringOrigin = Hud.GetTextOrigin(smallFont, progressString);
 
                     spriteBatch.DrawString(
@@ -434,12 +433,12 @@ namespace XnaProject
 
 
             // Offset based on the menu's state
-            float x = (float)Math.Pow(TransitionPosition, 2);
+            float transitionOffset = (float)Math.Pow(TransitionPosition, 2);
 
             if (this.ScreenState == ScreenState.TransitionOn)
-                position.X -= x * 256;
+                position.X -= transitionOffset * 256;
             else
-                position.X += x * 512;
+                position.X += transitionOffset * 512;
 
             spriteBatch.Begin();
 
@@ -449,17 +448,17 @@ namespace XnaProject
             // j-1. This holds only while filled cells follow the award list order.
             for (int y = 0; y < rows; y++)
             {
-                for (int x1 = 0; x1 < cols; x1++)
+                for (int x = 0; x < cols; x++)
                 {
-                    if (itemEntries[y, x1] != null)
+                    if (itemEntries[y, x] != null)
                     {
                         j++;
                         // Get the current award entry
-                        ItemEntry itemEntry = itemEntries[y, x1];
+                        ItemEntry itemEntry = itemEntries[y, x];
 
                         bool selected = false;
 
-                        position = GetPosition(x1, y);
+                        position = GetPosition(x, y);
 
                         if (IsActive && MenuScreen.cursor.Intersects(itemEntry.BoundingRectangle))
                         {

@@ -332,8 +332,8 @@ namespace XnaProject
         void DrawGoldAmount(SpriteBatch spriteBatch, GameTime gameTime)
         {
             // Defines the gold reward icon and the text beside it 
-            Vector2 icon = new Vector2(GameConstants.ScreenCenter.X - goldTexture.Width / 2, GameConstants.ScreenCenter.Y + 200);
-            Vector2 text = new Vector2(icon.X + goldTexture.Width + 10, icon.Y + goldTexture.Height / 4);
+            Vector2 goldPosition = new Vector2(GameConstants.ScreenCenter.X - goldTexture.Width / 2, GameConstants.ScreenCenter.Y + 200);
+            Vector2 goldTextPosition = new Vector2(goldPosition.X + goldTexture.Width + 10, goldPosition.Y + goldTexture.Height / 4);
 
             // If the user has won, and a value greater than 0, scroll the numbers until this gold amount
             if (goldAmount > previousGoldAmount)
@@ -344,7 +344,7 @@ namespace XnaProject
                     previousGoldAmount += 1;
 
                 // Reset the position to be the desired gold amount
-                textRewardPosition = text;
+                textRewardPosition = goldTextPosition;
             }
             // Else bubble upwards the +Gold amount in a seperate draw call and fade to oblivion
             else if (!goldTransition)
@@ -352,16 +352,16 @@ namespace XnaProject
                 // Slowly ascend until -100 the gold reward value
                 textRewardPosition.Y -= 1;
 
-                float yDifference = text.Y - textRewardPosition.Y;
+                float yDifference = goldTextPosition.Y - textRewardPosition.Y;
                 // The fade is 10 divided by the distance risen: 1 at 10 px, 0.1 at 100 px.
                 float fade = 10f / yDifference;
 
                 // Resets the text once it has moved far off
-                if (textRewardPosition.Y < text.Y - 100)
+                if (textRewardPosition.Y < goldTextPosition.Y - 100)
                 {
                     // Once the "+gold" text passes 100 px it is hidden for good.
                     goldTransition = true;
-                    textRewardPosition = text;
+                    textRewardPosition = goldTextPosition;
                     // Overwritten by the colour set just after this block.
                     rewardColor.A = 1;
                 }
@@ -371,8 +371,8 @@ namespace XnaProject
                 spriteBatch.DrawString(resultFont, "+" + goldReward, textRewardPosition, rewardColor);
             }
 
-            spriteBatch.Draw(goldTexture, icon, fadeColor);
-            hud.DrawShadowedString(spriteBatch, resultFont, previousGoldAmount.ToString(), text, fadeColor);
+            spriteBatch.Draw(goldTexture, goldPosition, fadeColor);
+            hud.DrawShadowedString(spriteBatch, resultFont, previousGoldAmount.ToString(), goldTextPosition, fadeColor);
         }
 
         /// <summary>
@@ -406,33 +406,33 @@ namespace XnaProject
                 0, messageOrigin, 1, SpriteEffects.None, 0);
 
             // Sets up the positions of the caption text
-            Vector2[] origins = new Vector2[3];
+            Vector2[] positions = new Vector2[3];
             // The captions are 60 px apart, starting 200 px below the slab's top edge.
-            origins[0] = new Vector2(100, 200) + slabPosition;
-            origins[1] = new Vector2(100, 260) + slabPosition;
-            origins[2] = new Vector2(100, 320) + slabPosition;
+            positions[0] = new Vector2(100, 200) + slabPosition;
+            positions[1] = new Vector2(100, 260) + slabPosition;
+            positions[2] = new Vector2(100, 320) + slabPosition;
 
             if (time <= TimeSpan.FromSeconds(4))
-                spriteBatch.DrawString(resultFont, "Cavemen Remaining", origins[0], resultColor);
+                spriteBatch.DrawString(resultFont, "Cavemen Remaining", positions[0], resultColor);
 
             if (time <= TimeSpan.FromSeconds(3))
-                spriteBatch.DrawString(resultFont, "Cavemen Lost", origins[1], resultColor);
+                spriteBatch.DrawString(resultFont, "Cavemen Lost", positions[1], resultColor);
 
             if (time <= TimeSpan.FromSeconds(2))
-                spriteBatch.DrawString(resultFont, "Aliens Killed", origins[2], resultColor);
+                spriteBatch.DrawString(resultFont, "Aliens Killed", positions[2], resultColor);
 
             // Just so the numbers are in line with the slab
-            for (int i = 0; i < origins.Length; i++)
-                origins[i].X += 485;
+            for (int i = 0; i < positions.Length; i++)
+                positions[i].X += 485;
 
             if (time <= TimeSpan.FromSeconds(4))
-                spriteBatch.DrawString(resultFont, soldiersLeft.ToString(), origins[0], resultColor);
+                spriteBatch.DrawString(resultFont, soldiersLeft.ToString(), positions[0], resultColor);
 
             if (time <= TimeSpan.FromSeconds(3))
-                spriteBatch.DrawString(resultFont, soldiersLost.ToString(), origins[1], resultColor);
+                spriteBatch.DrawString(resultFont, soldiersLost.ToString(), positions[1], resultColor);
 
             if (time <= TimeSpan.FromSeconds(2))
-                spriteBatch.DrawString(resultFont, alienKills.ToString(), origins[2], resultColor);
+                spriteBatch.DrawString(resultFont, alienKills.ToString(), positions[2], resultColor);
         }
         #endregion
     }

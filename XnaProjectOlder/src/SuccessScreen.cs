@@ -150,13 +150,13 @@ namespace XnaProject
 					if (cutscene != Point.Zero)
 					{
 						// Store army for next stage
-						int s = (int)Session.Data.CurrentStage + 1;
+						int world = (int)Session.Data.CurrentStage + 1;
 						// The stage index must stay below 6, the range that the army and gold
 						// records are written for.
-						if (s < 6)
+						if (world < 6)
 						{
-							Session.Data.ArmyRecords[s].Clone(Session.Data.Army);
-							Session.Data.GoldAmounts[s] = Session.Data.Gold;
+							Session.Data.ArmyRecords[world].Clone(Session.Data.Army);
+							Session.Data.GoldAmounts[world] = Session.Data.Gold;
 						}
 
 						// Proceed with game
@@ -323,18 +323,18 @@ namespace XnaProject
 
 		private void DrawResults(SpriteBatch spriteBatch)
 		{
-			Color reward = new Color(Color.White, TransitionAlpha);
-			Color textbg = new Color(Color.Black, TransitionAlpha);
+			Color color = new Color(Color.White, TransitionAlpha);
+			Color resultColor = new Color(Color.Black, TransitionAlpha);
 			// A level with no soldiers lost tints the slab orange and switches the text to white.
 			// The same condition turns on the sparkles in Draw.
 			if (soldiersLost == 0)
 			{
-				reward = new Color(Color.Orange, TransitionAlpha);
-				textbg = new Color(Color.White, TransitionAlpha);
+				color = new Color(Color.Orange, TransitionAlpha);
+				resultColor = new Color(Color.White, TransitionAlpha);
 			}
 
 			// Main background
-			spriteBatch.Draw(backTexture, backPosition, null, reward, 0, backOrigin, 1, SpriteEffects.None, 0.0f);
+			spriteBatch.Draw(backTexture, backPosition, null, color, 0, backOrigin, 1, SpriteEffects.None, 0.0f);
 
 			Vector2 resultsPosition = (backPosition - backOrigin);
 			Vector2 textPosition = new Vector2(Hud.Area.Center.X, resultsPosition.Y + 120);
@@ -351,15 +351,15 @@ namespace XnaProject
 
 			if (time <= TimeSpan.FromSeconds(4))
 			{
-				spriteBatch.DrawString(resultFont, "Cavemen Remaining", positions[0], textbg);	// Done
+				spriteBatch.DrawString(resultFont, "Cavemen Remaining", positions[0], resultColor);	// Done
 			}
 			if (time <= TimeSpan.FromSeconds(3))
 			{
-				spriteBatch.DrawString(resultFont, "Cavemen Lost", positions[1], textbg);	// Done
+				spriteBatch.DrawString(resultFont, "Cavemen Lost", positions[1], resultColor);	// Done
 			}
 			if (time <= TimeSpan.FromSeconds(2))
 			{
-				spriteBatch.DrawString(resultFont, "Aliens Killed", positions[2], textbg);	// Done
+				spriteBatch.DrawString(resultFont, "Aliens Killed", positions[2], resultColor);	// Done
 			}
 			for (int i = 0; i < positions.Length; i++)
 				positions[i].X += 485;
@@ -367,15 +367,15 @@ namespace XnaProject
 			// Display results -	Done
 			if (time <= TimeSpan.FromSeconds(4))
 			{
-				spriteBatch.DrawString(resultFont, soldiersLeft.ToString(), positions[0], textbg);	
+				spriteBatch.DrawString(resultFont, soldiersLeft.ToString(), positions[0], resultColor);	
 			}
 			if (time <= TimeSpan.FromSeconds(3))
 			{
-				spriteBatch.DrawString(resultFont, soldiersLost.ToString(), positions[1], textbg); 
+				spriteBatch.DrawString(resultFont, soldiersLost.ToString(), positions[1], resultColor); 
 			}
 			if (time <= TimeSpan.FromSeconds(2))
 			{
-				spriteBatch.DrawString(resultFont, alienKills.ToString(), positions[2], textbg);
+				spriteBatch.DrawString(resultFont, alienKills.ToString(), positions[2], resultColor);
 			}
 		}
 		#endregion

@@ -144,7 +144,7 @@ namespace XnaProject
 			MenuScreen.cursor.HandleInput(input, Hud.Viewport.TitleSafeArea);
 			if (allowInput)
 			{
-				// Confirm	- Done
+				// Confirm
 				if (input.IsActionTriggered(Actions.Confirm))
 				{
 					if (cutscene != Point.Zero)
@@ -340,7 +340,7 @@ namespace XnaProject
 			Vector2 textPosition = new Vector2(Hud.Area.Center.X, resultsPosition.Y + 120);
 			Vector2 textOrigin = Hud.GetTextOrigin(resultFont, result);
 
-			// Draw result	-	Done
+			// Draw result
 			spriteBatch.DrawString(resultFont, result, textPosition, new Color(Color.DarkGreen, TransitionAlpha), 0, textOrigin, 1, SpriteEffects.None, 0);
 
 			// Display result captions
@@ -351,20 +351,20 @@ namespace XnaProject
 
 			if (time <= TimeSpan.FromSeconds(4))
 			{
-				spriteBatch.DrawString(resultFont, "Cavemen Remaining", positions[0], resultColor);	// Done
+				spriteBatch.DrawString(resultFont, "Cavemen Remaining", positions[0], resultColor);
 			}
 			if (time <= TimeSpan.FromSeconds(3))
 			{
-				spriteBatch.DrawString(resultFont, "Cavemen Lost", positions[1], resultColor);	// Done
+				spriteBatch.DrawString(resultFont, "Cavemen Lost", positions[1], resultColor);
 			}
 			if (time <= TimeSpan.FromSeconds(2))
 			{
-				spriteBatch.DrawString(resultFont, "Aliens Killed", positions[2], resultColor);	// Done
+				spriteBatch.DrawString(resultFont, "Aliens Killed", positions[2], resultColor);
 			}
 			for (int i = 0; i < positions.Length; i++)
 				positions[i].X += 485;
 
-			// Display results -	Done
+			// Display results
 			if (time <= TimeSpan.FromSeconds(4))
 			{
 				spriteBatch.DrawString(resultFont, soldiersLeft.ToString(), positions[0], resultColor);	

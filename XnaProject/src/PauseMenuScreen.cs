@@ -26,15 +26,15 @@ namespace XnaProject
 
             MenuEntry resumeGameMenuEntry = new MenuEntry("Resume Game");
             // "Return to Map" goes through a confirmation box instead of leaving directly.
-            MenuEntry settings = new MenuEntry("Return to Map");
+            MenuEntry quitGameMenuEntry = new MenuEntry("Return to Map");
 
             // Hook up menu event handlers.
             resumeGameMenuEntry.Selected += OnCancel;
-            settings.Selected += QuitGameMenuEntrySelected;
+            quitGameMenuEntry.Selected += QuitGameMenuEntrySelected;
             
             // Add entries to the menu.
             MenuEntries.Add(resumeGameMenuEntry);
-            MenuEntries.Add(settings);
+            MenuEntries.Add(quitGameMenuEntry);
         }
         public override void LoadContent()
         {

@@ -20,19 +20,19 @@ namespace XnaProject
             IsPopup = true;
 
             MenuEntry resumeGameMenuEntry = new MenuEntry("Resume Game", "Continue the lesson");
-            MenuEntry optionsMenuEntry = new MenuEntry("Controls", "Remind yourself of the controls");
+            MenuEntry controlsMenuEntry = new MenuEntry("Controls", "Remind yourself of the controls");
             MenuEntry restartGameMenuEntry = new MenuEntry("Restart", "Try this level again?");
             MenuEntry exitMenuEntry = new MenuEntry("Exit", "Go back to the menu");
 
 
             // Resume reuses the cancel handler, so it closes the menu exactly as backing out does.
             resumeGameMenuEntry.Selected += OnCancel;
-            optionsMenuEntry.Selected += ControlsMenuEntrySelected;
+            controlsMenuEntry.Selected += ControlsMenuEntrySelected;
             restartGameMenuEntry.Selected += RestartGameMenuEntrySelected;
             exitMenuEntry.Selected += QuitGameMenuEntrySelected;
 
             MenuEntries.Add(resumeGameMenuEntry);
-            MenuEntries.Add(optionsMenuEntry);
+            MenuEntries.Add(controlsMenuEntry);
             MenuEntries.Add(restartGameMenuEntry);
             MenuEntries.Add(exitMenuEntry);
         }
@@ -48,17 +48,17 @@ namespace XnaProject
             this.fromGame = fromGame;
 
             MenuEntry resumeGameMenuEntry = new MenuEntry("Resume Game", "Continue the lesson");
-            MenuEntry optionsMenuEntry = new MenuEntry("Controls", "Remind yourself of the controls");
+            MenuEntry controlsMenuEntry = new MenuEntry("Controls", "Remind yourself of the controls");
             MenuEntry restartGameMenuEntry = new MenuEntry("Restart", "Try this level again?");
             MenuEntry exitMenuEntry = new MenuEntry("Exit", "Go back to the menu");
 
             resumeGameMenuEntry.Selected += OnCancel;
-            optionsMenuEntry.Selected += ControlsMenuEntrySelected;
+            controlsMenuEntry.Selected += ControlsMenuEntrySelected;
             restartGameMenuEntry.Selected += RestartGameMenuEntrySelected;
             exitMenuEntry.Selected += QuitGameMenuEntrySelected;
 
             MenuEntries.Add(resumeGameMenuEntry);
-            MenuEntries.Add(optionsMenuEntry);
+            MenuEntries.Add(controlsMenuEntry);
             MenuEntries.Add(restartGameMenuEntry);
             MenuEntries.Add(exitMenuEntry);
         }

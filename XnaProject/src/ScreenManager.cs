@@ -243,10 +243,10 @@ namespace XnaProject
         /// <summary>
         /// Index 0 is drawn first and updated last, so the screen ends up beneath all others.
         /// </summary>
-        public void MoveScreenToTop(GameScreen topScreen)
+        public void MoveScreenToBottom(GameScreen screen)
         {
-            screens.Remove(topScreen);
-            screens.Insert(0, topScreen);
+            screens.Remove(screen);
+            screens.Insert(0, screen);
         }
         void MotionBlur()
         {

@@ -361,7 +361,7 @@ namespace XnaProject
             Texture2D buttonTexture = aButtonTexture;
             // Passed on as the text origin, not as a position. An origin of half the text height
             // centres the text vertically on the Y of the button position.
-            Vector2 textPosition = new Vector2(0, font.MeasureString(text).Y / 2);
+            Vector2 textOrigin = new Vector2(0, font.MeasureString(text).Y / 2);
 
             Vector2 buttonPosition = Vector2.Zero;
             Vector2 shadedTextPosition = Vector2.Zero;
@@ -459,14 +459,14 @@ namespace XnaProject
                     }
             }
             // Prompts from this overload are drawn at a fixed scale of 1.
-            DrawButton(buttonTexture, buttonPosition, origin, text, shadedTextPosition, textPosition, 1.0f);
+            DrawButton(buttonTexture, buttonPosition, origin, text, shadedTextPosition, textOrigin, 1.0f);
         }
         protected void DrawButton(Buttons button, Position position, string text, GameTime gameTime)
         {
             SpriteFont font = Fonts.HudFont;
 
             Texture2D buttonTexture = aButtonTexture;
-            Vector2 textPosition = new Vector2(0, font.MeasureString(text).Y/2);
+            Vector2 textOrigin = new Vector2(0, font.MeasureString(text).Y/2);
 
             Vector2 buttonPosition = Vector2.Zero;
             Vector2 shadedTextPosition = Vector2.Zero;
@@ -560,7 +560,7 @@ namespace XnaProject
 
             // Scale follows Hud.Pulsate, so the button icon pulses. The label is always drawn at
             // scale 1 by DrawShadowedString.
-            DrawButton(buttonTexture, buttonPosition, origin, text, shadedTextPosition, textPosition, Hud.Pulsate(gameTime));
+            DrawButton(buttonTexture, buttonPosition, origin, text, shadedTextPosition, textOrigin, Hud.Pulsate(gameTime));
         }
 
         private void DrawButton(Texture2D buttonTexture, Vector2 buttonPosition, Vector2 buttonOrigin, string text, Vector2 textPosition, Vector2 textOrigin, float scale)

@@ -313,7 +313,7 @@ namespace XnaProject
             Texture2D texture = aButtonTexture;
             // This is the label's origin. X 0 keeps its left edge on textPosition.X, and Y is half
             // the measured height, so a 24 px tall label gets (0, 12).
-            Vector2 ImportanteVector = new Vector2(0, font.MeasureString(text).Y / 2);
+            Vector2 textOrigin = new Vector2(0, font.MeasureString(text).Y / 2);
 
             //Init New Vectors to zero;
             Vector2 buttonPosition = Vector2.Zero, textPosition = Vector2.Zero;
@@ -389,7 +389,7 @@ namespace XnaProject
                 default:
                     break;
             }
-            DrawButton(texture, buttonPosition, textureOrigine, text, textPosition, ImportanteVector, 1);
+            DrawButton(texture, buttonPosition, textureOrigine, text, textPosition, textOrigin, 1);
         }
 
         //pulsate
@@ -397,7 +397,7 @@ namespace XnaProject
         {
             SpriteFont font = Fonts.HudFont;
             Texture2D texture = aButtonTexture;
-            Vector2 ImportanteVector = new Vector2(0, font.MeasureString(text).Y / 2);
+            Vector2 textOrigin = new Vector2(0, font.MeasureString(text).Y / 2);
 
             //Init New Vectors to zero;
             Vector2 buttonPosition = Vector2.Zero, textPosition = Vector2.Zero;
@@ -466,7 +466,7 @@ namespace XnaProject
                 default:
                     break;
             }
-            DrawButton(texture, buttonPosition, textureOrigine, text, textPosition, ImportanteVector, Hud.Pulsate(gameTime));
+            DrawButton(texture, buttonPosition, textureOrigine, text, textPosition, textOrigin, Hud.Pulsate(gameTime));
         }
 
         /// <summary>

@@ -224,9 +224,9 @@ namespace XnaProject
 
         private void GeneratePlayerData()
         {
-            ControllingPlayer = (PlayerIndex)0;
+            ControllingPlayer = PlayerIndex.One;
 
-            for (PlayerIndex i = (PlayerIndex)0; i <= (PlayerIndex)3; i++)
+            for (PlayerIndex i = PlayerIndex.One; i <= PlayerIndex.Four; i++)
             {
                 GamePadState padState = GamePad.GetState(i);
 
@@ -392,7 +392,7 @@ namespace XnaProject
 
             if (!canProceed)
             {
-                for (PlayerIndex i = (PlayerIndex)0; i <= (PlayerIndex)3; i++)
+                for (PlayerIndex i = PlayerIndex.One; i <= PlayerIndex.Four; i++)
                 {
                     GamePadState padState = GamePad.GetState(i);
 

@@ -138,25 +138,25 @@ namespace XnaProject
 				clouds.Add( cloud );
 			}
 
-			Vector2 logoTextOrigin = new Vector2( 640, 360 );
-			Vector2 buttonTextOrigin = new Vector2( logoTextOrigin.X, logoTextOrigin.Y + 200 );
-			logo = new Transition( 0.01f, logoTexture, logoTextOrigin );
-			button = new Transition( 0.01f, buttonATexture, buttonTextOrigin );
+			Vector2 texturePosition = new Vector2( 640, 360 );
+			Vector2 buttonPosition = new Vector2( texturePosition.X, texturePosition.Y + 200 );
+			logo = new Transition( 0.01f, logoTexture, texturePosition );
+			button = new Transition( 0.01f, buttonATexture, buttonPosition );
 
-			Vector2 pressOrigin = buttonTextOrigin;
+			Vector2 positionPressText = buttonPosition;
 			// Right-aligns "Press" so it ends 10 pixels left of the button's left edge. For
 			// example, with a 64-wide button and text 80 wide, X = 640 - 80 - 32 - 10 = 518.
-			pressOrigin.X -= font.MeasureString( pressText ).X + buttonATexture.Width / 2 + 10;
-			pressTransition = new Transition( 0.01f, pressText, pressOrigin );
+			positionPressText.X -= font.MeasureString( pressText ).X + buttonATexture.Width / 2 + 10;
+			pressTransition = new Transition( 0.01f, pressText, positionPressText );
 
-			Vector2 toStartOrigin = buttonTextOrigin;
+			Vector2 positionToStartText = buttonPosition;
 			// "to Start" begins 10 pixels right of the button's right edge, mirroring the "Press"
 			// gap.
-			toStartOrigin.X += buttonATexture.Width / 2 + 10;
-			toStartTransition = new Transition( 0.01f, toStart, toStartOrigin );
+			positionToStartText.X += buttonATexture.Width / 2 + 10;
+			toStartTransition = new Transition( 0.01f, toStart, positionToStartText );
 
 			// Only Y is set, so the prompt strings are centred vertically on the button row and
-			// keep their left edge at their origin.
+			// keep their left edge at their position.
 			textOrigin.Y = font.MeasureString( pressText ).Y / 2;
 
 			mountain0 = new Transition( 0.01f, mountain0Texture, new Vector2( 0, 0 ) );
@@ -181,7 +181,7 @@ namespace XnaProject
 			// screen. Characters spawn 150 to 250 pixels above them.
 			float x = Hud.Viewport.Width - Hud.Center.X / 2;
 			x = Hud.Viewport.Width - Hud.Center.X / 2;
-			float y = (float)( Hud.Area.Height - Hud.Center.Y / 4 );
+			float y = Hud.Area.Height - Hud.Center.Y / 4;
 			rallyPoints[1] = new Vector2( x, y );
 
 			x = Hud.Viewport.X + Hud.Center.X / 2;

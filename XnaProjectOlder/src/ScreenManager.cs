@@ -317,7 +317,7 @@ namespace XnaProject
             spriteBatch.Begin();
             // 0 leaves the picture unchanged and 255 makes it fully black; the byte cast wraps
             // larger values, so 256 becomes 0.
-            spriteBatch.Draw(blankTexture, new Rectangle(0,0, (int)viewport.Width, (int)viewport.Height), new Color(0, 0, 0, (byte)alpha));
+            spriteBatch.Draw(blankTexture, new Rectangle(0,0, viewport.Width, viewport.Height), new Color(0, 0, 0, (byte)alpha));
             spriteBatch.End();
         }
     }

@@ -331,14 +331,14 @@ namespace XnaProject
             // area at y 150.
             Vector2 titleOrigin = Fonts.TitleFont.MeasureString(menuTitle) / 2;
             Color titleColor = new Color(Color.White, TransitionAlpha);
-            Vector2 titlePosition = new Vector2(centre.X + 3, centre.Y + 3);
+            Vector2 titleShadowPosition = new Vector2(centre.X + 3, centre.Y + 3);
             Color titleColorSh = new Color(Color.Black, TransitionAlpha);
 
             const float titleScale = 1.25f;
             // The title and its shadow, offset 3 px, are drawn only while the screen is active.
             if (IsActive)
             {
-                spriteBatch.DrawString(Fonts.TitleFont, menuTitle, titlePosition, titleColorSh, 0, titleOrigin, titleScale, SpriteEffects.None, 0);
+                spriteBatch.DrawString(Fonts.TitleFont, menuTitle, titleShadowPosition, titleColorSh, 0, titleOrigin, titleScale, SpriteEffects.None, 0);
                 spriteBatch.DrawString(Fonts.TitleFont, menuTitle, centre, titleColor, 0, titleOrigin, titleScale, SpriteEffects.None, 0);
             }
             // Draw the Cursor

@@ -150,11 +150,11 @@ namespace XnaProject
                 {
                     string prefix = "XmlLevels/";
 
-                    List<string> temp = Content.Load<List<string>>("Xml/Levels");
+                    List<string> levelNames = Content.Load<List<string>>("Xml/Levels");
 
-                    for (int i = 0; i < temp.Count; ++i)
+                    for (int i = 0; i < levelNames.Count; ++i)
                     {
-                        string fullName = prefix + temp[i];
+                        string fullName = prefix + levelNames[i];
 
                         Session.Data.Level.Add(new LevelStatistics(false, 0, 0, fullName));
                     }

@@ -188,7 +188,7 @@ namespace XnaProject
         }
         
         /// <summary>
-        /// Left empty so that moving between entries does nothing more than the base selection.
+        /// Left empty so that Start, which closes a menu by default, does not close the main menu.
         /// </summary>
         protected override void OnNextEntry(PlayerIndex playerIndex)
         {

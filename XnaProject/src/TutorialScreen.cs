@@ -264,8 +264,8 @@ namespace XnaProject
             foreach (Zone zone in level.Zones)
             {
                 zone.LoadContent(this.ScreenManager.GraphicsDevice);
-                ZoneTemplate z = Session.GetZone(zone.TextureGrassAsset);
-                zone.LoadPositions(content, z);// should do it only for the First zone
+                ZoneTemplate template = Session.GetZone(zone.TextureGrassAsset);
+                zone.LoadPositions(content, template);// should do it only for the First zone
             }
 
             player.LoadCampaign(content, level, Session.Data.Army);
@@ -408,11 +408,11 @@ namespace XnaProject
                 throw new ArgumentNullException("input");
 
             // finde the in control player
-            int ip = (int)ControllingPlayer;
-            KeyboardState keyboardState = input.CurrentKeyboardStates[ip];
-            GamePadState gamePadState = input.CurrentGamePadStates[ip];
+            int playerIndex = (int)ControllingPlayer;
+            KeyboardState keyboardState = input.CurrentKeyboardStates[playerIndex];
+            GamePadState gamePadState = input.CurrentGamePadStates[playerIndex];
             bool gamePadDisconnected = !gamePadState.IsConnected &&
-                                       input.GamePadWasConnected[ip];
+                                       input.GamePadWasConnected[playerIndex];
             // skip the rest of the tutorial
             if (input.IsCheating(ControllingPlayer))
             {
@@ -455,7 +455,7 @@ namespace XnaProject
 
                 UpdateTutorial(input, ControllingPlayer);
 
-                Vibrate(input, ip);
+                Vibrate(input, playerIndex);
             }
         }
 
@@ -517,11 +517,11 @@ namespace XnaProject
             cursorPosition.X = cursorPosition.X - scaledScreenCenter.X;
             cursorPosition.Y = cursorPosition.Y - scaledScreenCenter.Y;
 
-            Matrix test = Matrix.CreateTranslation(-cursorPosition.X, -cursorPosition.Y, 0);
+            Matrix cursorInScreen = Matrix.CreateTranslation(-cursorPosition.X, -cursorPosition.Y, 0);
             Matrix cameraTransform;
             float scalarWidth = 0;
             float scalarHeight = 0;
-            Matrix scaleVector;
+            Matrix scaleMatrix;
 
             // Whole level view: scale the world to fit 1280x720. For example, a 2000 wide world
             // gives 640 / 1000 = 0.64 horizontally.
@@ -529,15 +529,15 @@ namespace XnaProject
             {
                 scalarWidth = screenCenter.X / (player.WorldBounds.Width / 2f);
                 scalarHeight = screenCenter.Y / (player.WorldBounds.Height / 2f);
-                scaleVector = Matrix.CreateScale(scalarWidth, scalarHeight, 1);
-                cameraTransform = scaleVector;
+                scaleMatrix = Matrix.CreateScale(scalarWidth, scalarHeight, 1);
+                cameraTransform = scaleMatrix;
             }
             else
             {
                 cameraTransform = cursorTranslation;
                 cameraTransform *= zoomMatrix;
                 cameraTransform *= reverseCursorTranslation;
-                cameraTransform *= test;
+                cameraTransform *= cursorInScreen;
             }
 
             return cameraTransform;

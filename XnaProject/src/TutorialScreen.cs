@@ -577,7 +577,7 @@ namespace XnaProject
                 player.WorldBounds = new Rectangle(0, 0, 1280, 720);
 
             // reset soldiers to no ammo & alien control
-            if (tutorialStage < interval)
+            if (tutorialStage < 10)
             {
                 foreach (Soldier soldier in player.Soldiers)
                 {
@@ -909,7 +909,7 @@ namespace XnaProject
             foreach (Zone zone in level.Zones)
             {
                 // Zones switch to their full drawing from stage 10 on.
-                zone.DrawTutorial(gameTime, spriteBatch, tutorialStage >= interval);
+                zone.DrawTutorial(gameTime, spriteBatch, tutorialStage >= 10);
             }
             DrawPickUpSoldiers(gameTime);
 

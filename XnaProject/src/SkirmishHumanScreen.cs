@@ -349,15 +349,15 @@ namespace XnaProject
             KeyboardState keyboardState = input.CurrentKeyboardStates[index];
             GamePadState gamePadState = input.CurrentGamePadStates[index];
 
-            // Despite its name, this flag is true on the frame a gamepad that was connected is
+            // This flag is true on the frame a gamepad that was connected is
             // found disconnected, which pauses the game.
-            bool gamePadConnectedThisFrame = !gamePadState.IsConnected && input.GamePadWasConnected[index];
+            bool gamePadDisconnected = !gamePadState.IsConnected && input.GamePadWasConnected[index];
 
             // The cheat input ends the match straight away with whatever result text is set so
             // far.
             if (input.IsCheating(ControllingPlayer)) { GameEnded(); }
 
-            if (input.IsPauseGame(ControllingPlayer) || gamePadConnectedThisFrame)
+            if (input.IsPauseGame(ControllingPlayer) || gamePadDisconnected)
             {
                 ScreenManager.bloom.Visible = false;
                 SongManager.SetPlaybackMode(PlaybackMode.Pause);

@@ -611,8 +611,8 @@ namespace XnaProject
         {
             // Each army has its own counter, so the pickup markers step down by 1/MaxCapacity for
             // each soldier. For example, with capacity 4 they go 1, 0.75, 0.5 and so on.
-            float count = 0;
-            float count2 = 0;
+            float cavemenCount = 0;
+            float alienCount = 0;
             foreach (Zone z in level.Zones)
             {
                 foreach (Soldier s in z.Soldiers[0])
@@ -626,8 +626,8 @@ namespace XnaProject
                     }
                     if (s.IsGettingPickedUp)
                     {
-                        s.DrawPickUp(spriteBatch, gameTime, arrowDownTexture, 1 - count);
-                        count += (1f / player.Red.MaxCapacity);
+                        s.DrawPickUp(spriteBatch, gameTime, arrowDownTexture, 1 - cavemenCount);
+                        cavemenCount += (1f / player.Red.MaxCapacity);
                     }
                     // Marks are cleared once the ship is idle or full, so markers do not stay on
                     // soldiers it will not collect.
@@ -647,8 +647,8 @@ namespace XnaProject
                     }
                     if (s.IsGettingPickedUp)
                     {
-                        s.DrawPickUp(spriteBatch, gameTime, arrowDownTexture, 1 - count2);
-                        count2 += (1f / p2.Red.MaxCapacity);
+                        s.DrawPickUp(spriteBatch, gameTime, arrowDownTexture, 1 - alienCount);
+                        alienCount += (1f / p2.Red.MaxCapacity);
                     }
                     if (p2.Red.State == ShipState.Idle || p2.Red.IsFull)
                     {

@@ -63,14 +63,14 @@ namespace XnaProject
             // the time limit off further down.
             this.level.Time = VersusOptions.Time;
 
-            ZoneTemplate zt;
+            ZoneTemplate template;
 
             for (int i = 0; i < this.level.Zones.Count; i++)
             {
               
                 this.level.Zones[i].LoadContent(this.ScreenManager.GraphicsDevice);
-                zt = Session.GetZone(this.level.Zones[i].TextureGrassAsset);
-                this.level.Zones[i].LoadPositions(this.content, zt);
+                template = Session.GetZone(this.level.Zones[i].TextureGrassAsset);
+                this.level.Zones[i].LoadPositions(this.content, template);
             }
 
             // Each army may hold at most two soldiers per zone, so a level with 4 zones allows 8

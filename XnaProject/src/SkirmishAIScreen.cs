@@ -82,7 +82,7 @@ namespace XnaProject
             this.enemy.Load(this.content, this.level, maxSoldierCount, this.p2Army);
 
             this.soldiersRemaining[0] = player.Soldiers.Count;
-            this.soldiersRemaining[1] = ((Commander)enemy).Soldiers.Count;
+            this.soldiersRemaining[1] = enemy.Soldiers.Count;
 
             this.hud = new Hud();
             // This reads the first zone, so the level must have at least one zone or this throws;
@@ -122,10 +122,10 @@ namespace XnaProject
             // Both commanders get the same array of base positions, index 0 for the cavemen and
             // index 1 for the aliens.
             this.basePositions[0] = this.player.BasePosition;
-            this.basePositions[1] = ((Commander)this.enemy).BasePosition;
+            this.basePositions[1] = this.enemy.BasePosition;
 
             this.player.SetBasePositions(this.basePositions);
-            ((Commander)this.enemy).SetBasePositions(this.basePositions);
+            this.enemy.SetBasePositions(this.basePositions);
             
             this.LoadIntro();
 
@@ -170,7 +170,7 @@ namespace XnaProject
             // The last argument tells each side whether the countdown has ended and it may act.
             player.Update(gameTime, level, timeCountdown.Seconds <= 0);
 
-            ((Commander)enemy).Update(gameTime, level, (timeCountdown.Seconds <= 0));
+            enemy.Update(gameTime, level, (timeCountdown.Seconds <= 0));
        
             foreach (Zone z in this.level.Zones)
             {
@@ -197,7 +197,7 @@ namespace XnaProject
             {
                 foreach (PickUp p in level.PickUps)
                 {
-                    if (player.Ships[3].TargetPosition == ((WorldObject)p).Position)
+                    if (player.Ships[3].TargetPosition == p.Position)
                     {
                         player.Ships[3].TargetPosition = player.Ships[3].StartPosition;
                         player.Ships[3].State = ShipState.Leave;
@@ -351,11 +351,11 @@ namespace XnaProject
 
             // The enemies each side defeated equal the soldiers the other side started with minus
             // those still left.
-            this.player.EnemiesDefeated = ((Commander)this.enemy).StartingSoldierCount - this.soldiersRemaining[1];
-            ((Commander)this.enemy).EnemiesDefeated = this.player.StartingSoldierCount - this.soldiersRemaining[0];
+            this.player.EnemiesDefeated = this.enemy.StartingSoldierCount - this.soldiersRemaining[1];
+            this.enemy.EnemiesDefeated = this.player.StartingSoldierCount - this.soldiersRemaining[0];
 
             this.player.ZonesCaptured = GetCapturedZones(0);
-            ((Commander)this.enemy).ZonesCaptured = GetCapturedZones(1);
+            this.enemy.ZonesCaptured = GetCapturedZones(1);
 
             float[] zoneCapPerc = new float[2];
 
@@ -454,7 +454,7 @@ namespace XnaProject
                     
                     // The countdown seconds are passed on so the player's input can be held back
                     // until the countdown is over.
-                    this.player.HandleInput(input, this.level, (int)this.timeCountdown.Seconds);
+                    this.player.HandleInput(input, this.level, this.timeCountdown.Seconds);
                     this.enemy.HandleInput();
                     ToggleDebug(input);
                     // update camera zoom

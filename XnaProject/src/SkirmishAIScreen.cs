@@ -505,9 +505,7 @@ namespace XnaProject
                 string time = "";
 
                             
-                int timeMinutes = timeRemaining.Minutes;                            
-
-                time = (timeMinutes).ToString("0") + ":" +
+                time = timeRemaining.Minutes.ToString("0") + ":" +
                 (timeRemaining.Seconds).ToString("00");
                 Color color;
                 // Once inside the warning time, the clock blinks: white on even whole seconds,

@@ -249,17 +249,17 @@ namespace XnaProject
         /// <param name="spriteBatch"></param>
         private void DrawResults(SpriteBatch spriteBatch)
         {
-            var Color1 = Color.White * (TransitionAlpha / 255f);
-            var Color3 = Color.White * (TransitionAlpha / 255f);
-            var Color4 = new Color(Color.Black, TransitionAlpha);
+            var headColor = Color.White * (TransitionAlpha / 255f);
+            var backColor = Color.White * (TransitionAlpha / 255f);
+            var textColor = new Color(Color.Black, TransitionAlpha);
             if ((enemiesDefeated[1] == 0 && cavemenWon == true) ||
                 (enemiesDefeated[0] == 0 && aliensWon == true)) 
             {
-                Color3 = Color.Orange * (TransitionAlpha / 255f);
-                Color4 = Color.White * (TransitionAlpha / 255f);
+                backColor = Color.Orange * (TransitionAlpha / 255f);
+                textColor = Color.White * (TransitionAlpha / 255f);
             }
 
-            spriteBatch.Draw(backTexture, backPosition, null, Color3, 0f, backOrigin, 1f, SpriteEffects.None, 0f);
+            spriteBatch.Draw(backTexture, backPosition, null, backColor, 0f, backOrigin, 1f, SpriteEffects.None, 0f);
 
             Vector2 topLocation = backPosition - backOrigin;
 
@@ -274,34 +274,34 @@ namespace XnaProject
             locations[2] = new Vector2(100, 320) + topLocation;
 
             if (time <= TimeSpan.FromSeconds(4))
-            { spriteBatch.DrawString(resultFont, "", locations[0], Color4); }
+            { spriteBatch.DrawString(resultFont, "", locations[0], textColor); }
             if (time <= TimeSpan.FromSeconds(3))
-            { spriteBatch.DrawString(resultFont, "Enemies Killed", locations[1], Color4); }
+            { spriteBatch.DrawString(resultFont, "Enemies Killed", locations[1], textColor); }
             if (time <= TimeSpan.FromSeconds(2))
-            { spriteBatch.DrawString(resultFont, "Zone % Conquered", locations[2], Color4); }
+            { spriteBatch.DrawString(resultFont, "Zone % Conquered", locations[2], textColor); }
             // Second column starts 385 pixels to the right, and the second side's value sits
             // another 100 pixels further right.
             for (int i = 0; i < locations.Length; i++) { locations[i].X += 385; }
             if (time <= TimeSpan.FromSeconds(4))
             {
-                spriteBatch.Draw(headCavemanTexture, locations[0], null, Color1,
+                spriteBatch.Draw(headCavemanTexture, locations[0], null, headColor,
                     0f, headOrigin, 1f, SpriteEffects.None, 0f);
                 locations[0].X += 100;
-                spriteBatch.Draw(headAlienTexture, locations[0], null, Color1,
+                spriteBatch.Draw(headAlienTexture, locations[0], null, headColor,
                     0f, headOrigin, 1f, SpriteEffects.None, 0f);
             }
             if (time <= TimeSpan.FromSeconds(3))
             {
-                spriteBatch.DrawString(resultFont, enemiesDefeated[0].ToString(), locations[1], Color4);
+                spriteBatch.DrawString(resultFont, enemiesDefeated[0].ToString(), locations[1], textColor);
                 locations[1].X += 100;
-                spriteBatch.DrawString(resultFont, enemiesDefeated[1].ToString(), locations[1], Color4);
+                spriteBatch.DrawString(resultFont, enemiesDefeated[1].ToString(), locations[1], textColor);
             }
             if (time <= TimeSpan.FromSeconds(2))
             {
                 // Zone percentages are shown with one decimal place, e.g. 42.25 shows as "42.3".
-                spriteBatch.DrawString(resultFont, zonePercent[0].ToString("0.0"), locations[2], Color4);
+                spriteBatch.DrawString(resultFont, zonePercent[0].ToString("0.0"), locations[2], textColor);
                 locations[2].X += 100;
-                spriteBatch.DrawString(resultFont, zonePercent[1].ToString("0.0"), locations[2], Color4);
+                spriteBatch.DrawString(resultFont, zonePercent[1].ToString("0.0"), locations[2], textColor);
             }
         }
         #endregion

@@ -225,27 +225,27 @@ namespace XnaProject
 
 		private void DrawResults( SpriteBatch spriteBatch )
 		{
-			Color textColor = new Color( Color.White, TransitionAlpha );
-			Color resultColor = new Color( Color.White, TransitionAlpha );
-			Color backColor = new Color( Color.Black, TransitionAlpha );
+			Color headColor = new Color( Color.White, TransitionAlpha );
+			Color backColor = new Color( Color.White, TransitionAlpha );
+			Color textColor = new Color( Color.Black, TransitionAlpha );
 
 			// The slab turns orange and the labels white when the losing side defeated no one, the
 			// same flawless win that Draw marks with sparkles.
 			if ( ( enemiesDefeated[1] == 0 && cavemenWon ) || ( enemiesDefeated[0] == 0 && aliensWon ) )
 			{
-				resultColor = new Color( Color.Orange, TransitionAlpha );
-				backColor = new Color( Color.White, TransitionAlpha );
+				backColor = new Color( Color.Orange, TransitionAlpha );
+				textColor = new Color( Color.White, TransitionAlpha );
 			}
 
-			spriteBatch.Draw( backTexture, backPosition, null, resultColor, 0.0f, backOrigin, 1, 0, 0 );
+			spriteBatch.Draw( backTexture, backPosition, null, backColor, 0.0f, backOrigin, 1, 0, 0 );
 
 			Vector2 left = backPosition - backOrigin;
 
 			// The title text is centred horizontally on the safe area and placed 120 pixels below
 			// the slab's top.
-			Vector2 position1 = new Vector2( Hud.Area.Center.X, left.Y + 120 );
-			Vector2 size = Hud.GetTextOrigin( resultFont, result );
-			spriteBatch.DrawString( resultFont, result, position1, new Color( Color.DarkGreen, TransitionAlpha ), 0.0f, size, 1, 0, 0 );
+			Vector2 resultPosition = new Vector2( Hud.Area.Center.X, left.Y + 120 );
+			Vector2 resultOrigin = Hud.GetTextOrigin( resultFont, result );
+			spriteBatch.DrawString( resultFont, result, resultPosition, new Color( Color.DarkGreen, TransitionAlpha ), 0.0f, resultOrigin, 1, 0, 0 );
 
 			Vector2[] slots = new Vector2[3];
 			// Rows are 60 pixels apart. Labels start 100 pixels in, the caveman column is 385
@@ -255,35 +255,35 @@ namespace XnaProject
 			slots[2] = new Vector2( 100, 320 ) + left;
 
 			if ( time <= TimeSpan.FromSeconds( 4 ) )
-				spriteBatch.DrawString( resultFont, "", slots[0], backColor );
+				spriteBatch.DrawString( resultFont, "", slots[0], textColor );
 
 			if ( time <= TimeSpan.FromSeconds( 3 ) )
-				spriteBatch.DrawString( resultFont, "Enemies Killed", slots[1], backColor );
+				spriteBatch.DrawString( resultFont, "Enemies Killed", slots[1], textColor );
 
 			if ( time <= TimeSpan.FromSeconds( 2 ) )
-				spriteBatch.DrawString( resultFont, "Zone % Conquered", slots[2], backColor );
+				spriteBatch.DrawString( resultFont, "Zone % Conquered", slots[2], textColor );
 
 			for ( int i = 0; i < slots.Length; i++ )
 				slots[i].X += 385;
 
 			if ( time <= TimeSpan.FromSeconds( 4 ) )
 			{
-				spriteBatch.Draw( headCavemanTexture, slots[0], null, textColor, 0, headOrigin, 1, 0, 0 );
+				spriteBatch.Draw( headCavemanTexture, slots[0], null, headColor, 0, headOrigin, 1, 0, 0 );
 				slots[0].X += 100;
-				spriteBatch.Draw( headAlienTexture, slots[0], null, textColor, 0, headOrigin, 1, 0, 0 );
+				spriteBatch.Draw( headAlienTexture, slots[0], null, headColor, 0, headOrigin, 1, 0, 0 );
 			}
 
 			if ( time <= TimeSpan.FromSeconds( 3 ) )
 			{
-				spriteBatch.DrawString( resultFont, enemiesDefeated[0].ToString(), slots[1], backColor );
+				spriteBatch.DrawString( resultFont, enemiesDefeated[0].ToString(), slots[1], textColor );
 				slots[1].X += 100;
-				spriteBatch.DrawString( resultFont, enemiesDefeated[1].ToString(), slots[1], backColor );
+				spriteBatch.DrawString( resultFont, enemiesDefeated[1].ToString(), slots[1], textColor );
 			}
 			if ( time <= TimeSpan.FromSeconds( 2 ) )
 			{
-				spriteBatch.DrawString( resultFont, zonePercent[0].ToString( "0.0" ), slots[2], backColor );
+				spriteBatch.DrawString( resultFont, zonePercent[0].ToString( "0.0" ), slots[2], textColor );
 				slots[2].X += 100;
-				spriteBatch.DrawString( resultFont, zonePercent[1].ToString( "0.0" ), slots[2], backColor );
+				spriteBatch.DrawString( resultFont, zonePercent[1].ToString( "0.0" ), slots[2], textColor );
 			}
 		}
 	}

@@ -28,17 +28,17 @@ namespace XnaProject
 
             // The mission text becomes the description shown for Resume.
             MenuEntry resumeGameMenuEntry = new MenuEntry("Resume Game", missionText);
-            MenuEntry optionsMenuEntry = new MenuEntry("Controls", "Remind yourself of the controls");
+            MenuEntry controlsMenuEntry = new MenuEntry("Controls", "Remind yourself of the controls");
             MenuEntry restartGameMenuEntry = new MenuEntry("Restart", "Restart the battle?");
 			MenuEntry exitMenuEntry = new MenuEntry("Return to Menu", "Go back to the skirmish menu");
 
             resumeGameMenuEntry.Selected += OnCancel;
-			optionsMenuEntry.Selected += ControlsMenuEntrySelected;
+			controlsMenuEntry.Selected += ControlsMenuEntrySelected;
 			restartGameMenuEntry.Selected += RestartGameMenuEntrySelected;
 			exitMenuEntry.Selected += QuitGameMenuEntrySelected;
 
             MenuEntries.Add(resumeGameMenuEntry);
-			MenuEntries.Add(optionsMenuEntry);
+			MenuEntries.Add(controlsMenuEntry);
 			MenuEntries.Add(restartGameMenuEntry);
 			MenuEntries.Add(exitMenuEntry);
 		}

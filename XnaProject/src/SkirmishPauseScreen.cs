@@ -102,8 +102,8 @@ namespace XnaProject
             ScreenManager.FadeBackBufferToBlack(TransitionAlpha * 2 / 3);
             SpriteBatch spriteBatch = ScreenManager.SpriteBatch;
             spriteBatch.Begin();
-            Rectangle healthRect = new Rectangle((int)Hud.Center.X, 150, 400, 350);
-            healthRect.X -= healthRect.Width / 2;
+            Rectangle backingRect = new Rectangle((int)Hud.Center.X, 150, 400, 350);
+            backingRect.X -= backingRect.Width / 2;
             spriteBatch.End();
             base.Draw(gameTime);
 

@@ -71,9 +71,9 @@ public class SkirmishAIScreen : LevelScreen
         }
 
         //our player is the first team, the enemy is the second team
-        int capturableZones = level.Zones.Count * 2;
-        player.LoadCampaign(content, level, capturableZones, p1Army);
-        enemy.Load(content, level, capturableZones, p2Army);
+        int maxSoldierCount = level.Zones.Count * 2;
+        player.LoadCampaign(content, level, maxSoldierCount, p1Army);
+        enemy.Load(content, level, maxSoldierCount, p2Army);
 
         // save the amount of soldiers remaining
         soldiersRemaining[0] = player.Soldiers.Count;

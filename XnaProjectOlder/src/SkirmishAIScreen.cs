@@ -387,19 +387,19 @@ public class SkirmishAIScreen : LevelScreen
     {
         Vector2 textPosition = new Vector2(Hud.Area.Center.X, Hud.Area.Top);
 
-        String numAliens = soldiersRemaining[0].ToString();
-        String numHumans = soldiersRemaining[1].ToString();
+        String numHumans = soldiersRemaining[0].ToString();
+        String numAliens = soldiersRemaining[1].ToString();
 
         if (hasKillCount)
         {
             // In kill-count mode it shows kills still needed, so KillCount 30 with 12 kills shows
             // 18.
             int remaining = this.level.KillCount - player.EnemyKillCount;
-            numHumans = remaining.ToString();
+            numAliens = remaining.ToString();
         }
 
         //hud
-        hud.Draw(spriteBatch, level.Zones, player.Position, numAliens, numHumans);
+        hud.Draw(spriteBatch, level.Zones, player.Position, numHumans, numAliens);
 
         // time remaining
         if (hasTimeLimit)

@@ -705,27 +705,27 @@ namespace XnaProject
         /// </summary>
         protected override List<Soldier> ActiveAliens()
         {
-            List<Soldier> enemyArray = new List<Soldier>();
+            List<Soldier> enemies = new List<Soldier>();
             foreach (Zone z in level.Zones)
             {
                 foreach (Soldier s in z.Soldiers[1])
                 {
-                    enemyArray.Add(s);
+                    enemies.Add(s);
                 }
             }
             foreach (Soldier s in p2.Soldiers)
             {
-                enemyArray.Add(s);
+                enemies.Add(s);
             }
             foreach (Soldier s in p2.Ships[0].Soldiers)
             {
-                enemyArray.Add(s);
+                enemies.Add(s);
             }
             foreach (Soldier s in p2.Ships[3].Soldiers)
             {
-                enemyArray.Add(s);
+                enemies.Add(s);
             }
-            return enemyArray;
+            return enemies;
         }
     }
 }

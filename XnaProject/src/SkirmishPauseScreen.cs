@@ -28,17 +28,17 @@ namespace XnaProject
 
             // The mission text becomes the description shown for Resume.
             MenuEntry resumeGameMenuEntry = new MenuEntry("Resume Game", missionText);
-            MenuEntry optionsMenuEntry = new MenuEntry("Controls", "Remind yourself of the controls");
+            MenuEntry controlsMenuEntry = new MenuEntry("Controls", "Remind yourself of the controls");
             MenuEntry restartGameMenuEntry = new MenuEntry("Restart", "Restart the battle?");
 			MenuEntry exitMenuEntry = new MenuEntry("Return to Menu", "Go back to the skirmish menu");
 
             resumeGameMenuEntry.Selected += OnCancel;
-			optionsMenuEntry.Selected += ControlsMenuEntrySelected;
+			controlsMenuEntry.Selected += ControlsMenuEntrySelected;
 			restartGameMenuEntry.Selected += RestartGameMenuEntrySelected;
 			exitMenuEntry.Selected += QuitGameMenuEntrySelected;
 
             MenuEntries.Add(resumeGameMenuEntry);
-			MenuEntries.Add(optionsMenuEntry);
+			MenuEntries.Add(controlsMenuEntry);
 			MenuEntries.Add(restartGameMenuEntry);
 			MenuEntries.Add(exitMenuEntry);
 		}
@@ -102,8 +102,8 @@ namespace XnaProject
             ScreenManager.FadeBackBufferToBlack(TransitionAlpha * 2 / 3);
             SpriteBatch spriteBatch = ScreenManager.SpriteBatch;
             spriteBatch.Begin();
-            Rectangle healthRect = new Rectangle((int)Hud.Center.X, 150, 400, 350);
-            healthRect.X -= healthRect.Width / 2;
+            Rectangle backingRect = new Rectangle((int)Hud.Center.X, 150, 400, 350);
+            backingRect.X -= backingRect.Width / 2;
             spriteBatch.End();
             base.Draw(gameTime);
 

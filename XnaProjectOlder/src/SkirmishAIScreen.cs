@@ -71,9 +71,9 @@ public class SkirmishAIScreen : LevelScreen
         }
 
         //our player is the first team, the enemy is the second team
-        int capturableZones = level.Zones.Count * 2;
-        player.LoadCampaign(content, level, capturableZones, p1Army);
-        enemy.Load(content, level, capturableZones, p2Army);
+        int maxSoldierCount = level.Zones.Count * 2;
+        player.LoadCampaign(content, level, maxSoldierCount, p1Army);
+        enemy.Load(content, level, maxSoldierCount, p2Army);
 
         // save the amount of soldiers remaining
         soldiersRemaining[0] = player.Soldiers.Count;
@@ -387,19 +387,19 @@ public class SkirmishAIScreen : LevelScreen
     {
         Vector2 textPosition = new Vector2(Hud.Area.Center.X, Hud.Area.Top);
 
-        String numAliens = soldiersRemaining[0].ToString();
-        String numHumans = soldiersRemaining[1].ToString();
+        String numHumans = soldiersRemaining[0].ToString();
+        String numAliens = soldiersRemaining[1].ToString();
 
         if (hasKillCount)
         {
             // In kill-count mode it shows kills still needed, so KillCount 30 with 12 kills shows
             // 18.
             int remaining = this.level.KillCount - player.EnemyKillCount;
-            numHumans = remaining.ToString();
+            numAliens = remaining.ToString();
         }
 
         //hud
-        hud.Draw(spriteBatch, level.Zones, player.Position, numAliens, numHumans);
+        hud.Draw(spriteBatch, level.Zones, player.Position, numHumans, numAliens);
 
         // time remaining
         if (hasTimeLimit)

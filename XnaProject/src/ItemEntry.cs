@@ -78,7 +78,7 @@ namespace XnaProject
             }
 
             // The layer depth is 0 when selected so the icon draws in front under depth sorting.
-            float iconScale = isSelected ? 0 : 1;
+            float layerDepth = isSelected ? 0 : 1;
 
             // Pulsate the size of the selected menu entry.
             double time = gameTime.TotalGameTime.TotalSeconds;
@@ -97,7 +97,7 @@ namespace XnaProject
             SpriteFont font = screenManager.Font;
 
             Vector2 origin = new Vector2(texture.Width / 2, texture.Height / 2);
-            spriteBatch.Draw(texture, position, null, color, 0, origin, scale, SpriteEffects.None, iconScale);
+            spriteBatch.Draw(texture, position, null, color, 0, origin, scale, SpriteEffects.None, layerDepth);
         }
 
         /// <summary>
@@ -114,7 +114,7 @@ namespace XnaProject
                 color = isSelected ? Color.White : Color.White * 0.8f;
             }
 
-            float iconScale = isSelected ? 0 : 1;
+            float layerDepth = isSelected ? 0 : 1;
 
             // Pulsate the size of the selected menu entry.
             double time = gameTime.TotalGameTime.TotalSeconds;
@@ -132,7 +132,7 @@ namespace XnaProject
             SpriteFont font = screenManager.Font;
 
             Vector2 origin = new Vector2(texture.Width / 2, texture.Height / 2);
-            spriteBatch.Draw(texture, position, null, color, 0, origin, scale, SpriteEffects.None, iconScale);
+            spriteBatch.Draw(texture, position, null, color, 0, origin, scale, SpriteEffects.None, layerDepth);
         }
 
         public virtual int GetHeight(ItemScreen screen)

@@ -132,7 +132,7 @@ namespace XnaProject
 
             // This is passed as layer depth, with selected entries at 0 and others at 1. It only
             // orders sprites when the batch sorts by depth.
-            float gray = isSelected ? 0 : 1;
+            float layerDepth = isSelected ? 0 : 1;
 
             double time = gameTime.TotalGameTime.TotalSeconds;
 
@@ -155,7 +155,7 @@ namespace XnaProject
             
 
             spriteBatch.Draw(texture, position, null, color, 0,
-                         imageOrigin, scale, SpriteEffects.None, gray);
+                         imageOrigin, scale, SpriteEffects.None, layerDepth);
             
         }
 
@@ -174,7 +174,7 @@ namespace XnaProject
             if (color != Color.Red)
                 color = isSelected ? Color.White : new Color(Color.White, .8f);
 
-            float gray = isSelected ? 0 : 1;
+            float layerDepth = isSelected ? 0 : 1;
 
             double time = gameTime.TotalGameTime.TotalSeconds;
 
@@ -194,7 +194,7 @@ namespace XnaProject
 
 
             spriteBatch.Draw(texture, position, null, color, 0,
-                         imageOrigin, scale, SpriteEffects.None, gray);
+                         imageOrigin, scale, SpriteEffects.None, layerDepth);
         }
         
         /// <summary>

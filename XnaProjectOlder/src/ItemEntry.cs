@@ -140,10 +140,10 @@ namespace XnaProject
             float scale = 1.0f;
             if (isSelected)
             {
-                // f runs from 0 to 2, so at full fade the scale pulses between 1.0 and 1.5, with a
+                // pulsate runs from 0 to 2, so at full fade the scale pulses between 1.0 and 1.5, with a
                 // period of about 1.05 seconds.
-                float f = (float)Math.Sin(time * 6.0f) + 1.0f;
-                scale = 1.0f + f * 0.25f * selectionFade;
+                float pulsate = (float)Math.Sin(time * 6.0f) + 1.0f;
+                scale = 1.0f + pulsate * 0.25f * selectionFade;
             }
 
             SpriteBatch spriteBatch = screen.ScreenManager.SpriteBatch;
@@ -182,8 +182,8 @@ namespace XnaProject
             float scale = 1.0f;
             if (isSelected)
             {
-                float f = (float)Math.Sin(time * 6.0f) + 1.0f;
-                scale = 1.0f + f * 0.25f * selectionFade;
+                float pulsate = (float)Math.Sin(time * 6.0f) + 1.0f;
+                scale = 1.0f + pulsate * 0.25f * selectionFade;
             }
 
             SpriteBatch spriteBatch = screen.ScreenManager.SpriteBatch;

@@ -365,12 +365,10 @@ namespace XnaProject
             
         }
 
-        public int GetEntry(int x, int y)
+        public int GetEntry(int row, int col)
         {
-            // Callers pass (row, column), so x here holds the row and the result is row * cols +
-            // column; with 4 columns, row 1 column 3 gives 7.
-            int entry = y + x * cols;
-            return entry;
+            // The result is row * cols + column; with 4 columns, row 1 column 3 gives 7.
+            return col + row * cols;
         }
 
         public ItemEntry GetEntry(int i)

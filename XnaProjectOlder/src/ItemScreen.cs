@@ -183,13 +183,13 @@ namespace XnaProject
         {
             // itemEntries.Length counts every cell (rows * cols, 16 for 4x4), not just the filled
             // ones. GetEntry returns null for indexes outside the grid.
-            for (int row = 0; row < itemEntries.Length; row++)
+            for (int i = 0; i < itemEntries.Length; i++)
             {
-                if (GetEntry(row) != null && cursor.Intersects(GetEntry(row).BoundingRectangle))
+                if (GetEntry(i) != null && cursor.Intersects(GetEntry(i).BoundingRectangle))
                 {
                     // The first entry under the cursor wins, and the loop stops there. If no entry
                     // is hit, selectedEntry ends at -1.
-                    selectedEntry = row;
+                    selectedEntry = i;
                     break;
                 }
 
@@ -466,12 +466,11 @@ namespace XnaProject
             selectedEntry = currentCol + currentRow * cols;
         }
 
-        public int GetEntry(int x, int y)
+        public int GetEntry(int row, int col)
         {
-            // Callers pass (row, col), so this evaluates col + row * cols, the same row-major
-            // index that LoadContent uses to fill the grid. Row 2, col 1 gives 1 + 2*4 = 9.
-            int row = y + x * cols;
-            return row;
+            // This is col + row * cols, the same row-major index that LoadContent uses to fill
+            // the grid. Row 2, col 1 gives 1 + 2*4 = 9.
+            return col + row * cols;
         }
         public ItemEntry GetEntry(int i)
         {

@@ -342,7 +342,7 @@ namespace XnaProject
 
         public Vector2 GetPosition(int i)
         {
-            Vector2 source = Vector2.Zero;
+            Vector2 position = Vector2.Zero;
 
             for (int y = 0; y < rows; y++)
             {
@@ -350,12 +350,12 @@ namespace XnaProject
                 {
                     if (GetEntry(y, x) == i)
                     {
-                        source = GetPosition(x, y);
+                        position = GetPosition(x, y);
                     }
                 }
             }
 
-            return source;
+            return position;
         }
 
         public void SetEntry()

@@ -91,18 +91,16 @@ namespace XnaProject
             starTexture = AssetManager.GetTexture("Textures/Icons/star");
 
             int i = 0;
-            // The loop names are swapped: "col" walks the first array index (rows) and "row" the
-            // second (cols).
-            for (int col = 0; col < rows; col++)
+            for (int row = 0; row < rows; row++)
             {
-                for (int row = 0; row < cols; row++)
+                for (int col = 0; col < cols; col++)
                 {
-                    entries[col, row].ID = i;
-                    entries[col, row].Description = storeItems[i].Description;
-                    entries[col, row].Name = storeItems[i].Name;
-                    entries[col, row].Price = storeItems[i].Price;
-                    entries[col, row].Texture = AssetManager.GetTexture(storeItems[i].AssetName);
-                    entries[col, row].Limit = storeItems[i].Limit;
+                    entries[row, col].ID = i;
+                    entries[row, col].Description = storeItems[i].Description;
+                    entries[row, col].Name = storeItems[i].Name;
+                    entries[row, col].Price = storeItems[i].Price;
+                    entries[row, col].Texture = AssetManager.GetTexture(storeItems[i].AssetName);
+                    entries[row, col].Limit = storeItems[i].Limit;
 
                     // Cell size comes from the first texture only, so every icon is assumed to be
                     // the same size as the first.
@@ -112,11 +110,11 @@ namespace XnaProject
                         cellSize = new Point(entries[0, 0].Texture.Width + spacing.X, entries[0, 0].Texture.Height + spacing.Y);
                     }
 
-                    entries[col, row].Origin = Hud.GetTextureOrigin(entries[col, row].Texture);
+                    entries[row, col].Origin = Hud.GetTextureOrigin(entries[row, col].Texture);
                     // GetPosition takes the column first here, so the second array index maps to
                     // screen X.
-                    Vector2 position = GetPosition(row, col);
-                    entries[col, row].BoundingRectangle = new Rectangle((int)(position.X - entries[col, row].Origin.X), (int)(position.Y - entries[col, row].Origin.Y), entries[col, row].Texture.Width, entries[col, row].Texture.Height);
+                    Vector2 position = GetPosition(col, row);
+                    entries[row, col].BoundingRectangle = new Rectangle((int)(position.X - entries[row, col].Origin.X), (int)(position.Y - entries[row, col].Origin.Y), entries[row, col].Texture.Width, entries[row, col].Texture.Height);
                     i++;
                 }
             }
@@ -385,22 +383,22 @@ namespace XnaProject
         /// </summary>
         public void SetInActive()
         {
-            for (int col = 0; col < rows; col++)
+            for (int row = 0; row < rows; row++)
             {
-                for (int row = 0; row < cols; row++)
+                for (int col = 0; col < cols; col++)
                 {
-                    entries[col, row].IsSelected = false;
+                    entries[row, col].IsSelected = false;
                 }
             }
         }
 
         protected bool IsSelected(Cursor cursor)
         {
-            for (int col = 0; col < rows; col++)
+            for (int row = 0; row < rows; row++)
             {
-                for (int row = 0; row < cols; row++)
+                for (int col = 0; col < cols; col++)
                 {
-                    if (entries[col, row].IsSelected)
+                    if (entries[row, col].IsSelected)
                         return true;
                 }
             }
@@ -416,12 +414,11 @@ namespace XnaProject
             return GetPosition(0, cols - 1);
         }
         /// <summary>
-        /// The first argument moves along X and the second along Y, whatever the parameter names
-        /// say.
+        /// The first argument, the column, moves along X and the second, the row, along Y.
         /// </summary>
-        public Vector2 GetPosition(int row, int col)
+        public Vector2 GetPosition(int col, int row)
         {
-            return new Vector2(row * cellSize.X + offset.X, col * cellSize.Y + offset.Y);
+            return new Vector2(col * cellSize.X + offset.X, row * cellSize.Y + offset.Y);
         }
         #endregion
 

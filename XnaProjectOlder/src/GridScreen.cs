@@ -493,9 +493,9 @@ namespace XnaProject
         /// <summary>
         /// X comes from the first argument and Y from the second, so callers pass the column first.
         /// </summary>
-        public Vector2 GetPosition(int row, int col)
+        public Vector2 GetPosition(int col, int row)
         {
-            return new Vector2(row * cellSize.X + offset.X, col * cellSize.Y + offset.Y);
+            return new Vector2(col * cellSize.X + offset.X, row * cellSize.Y + offset.Y);
         }
 
 

@@ -163,12 +163,12 @@ namespace XnaProject
             // 2, with s the scaled star width. A 200 px texture gives s = 20 and slots -10, -15,
             // -20, -25, -30. Draw indexes these five slots by level, so a level above 5 would run
             // past the array.
-            float starSize2 = (starTexture.Width * smallStarScale);
-            starPositions[0] = (new Vector2(starSize2 * -1, 0)) / 2;
-            starPositions[1] = (new Vector2(starSize2 * -2 + 10, 0)) / 2;
-            starPositions[2] = (new Vector2(starSize2 * -3 + 20, 0)) / 2;
-            starPositions[3] = (new Vector2(starSize2 * -4 + 30, 0)) / 2;
-            starPositions[4] = (new Vector2(starSize2 * -5 + 40, 0)) / 2;
+            float starWidth = (starTexture.Width * smallStarScale);
+            starPositions[0] = (new Vector2(starWidth * -1, 0)) / 2;
+            starPositions[1] = (new Vector2(starWidth * -2 + 10, 0)) / 2;
+            starPositions[2] = (new Vector2(starWidth * -3 + 20, 0)) / 2;
+            starPositions[3] = (new Vector2(starWidth * -4 + 30, 0)) / 2;
+            starPositions[4] = (new Vector2(starWidth * -5 + 40, 0)) / 2;
 
         }
 

@@ -403,11 +403,11 @@ namespace XnaProject
         private int GetItemPrice(int entry)
         {
             int price = GetItemOldPrice(entry);
-            int cost = GetItemLevel(entry);
+            int level = GetItemLevel(entry);
             // A level of zero or below skips the loop and returns the base price.
-            if (cost > 0)
+            if (level > 0)
             {
-                for (int i = 0; i < cost; i++)
+                for (int i = 0; i < level; i++)
                 {
                     price = price * 2;
                 }

@@ -112,7 +112,7 @@ namespace XnaProject
             }
 
             // Create animated ship sprite objects
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < shipSprite.Length; i++)
             {
                 shipSprite[i] = new Animation(new Vector2(125f, 125f), 0f, 1.0f, 0f);
             }

@@ -17,10 +17,10 @@ namespace XnaProject
         #region Fields
 
         /// <summary>
-        /// Hit boxes built by SetCollision are scaled by this to match the arrows, which Draw
-        /// renders at 0.5 scale.
+        /// Draw renders the arrows at this scale, and SetCollision scales their hit boxes by it to
+        /// match.
         /// </summary>
-        private const float backgroundTextureScale = 0.5f;
+        private const float arrowScale = 0.5f;
 
         // Current selected index
         private int currentIndex = 0;
@@ -142,16 +142,16 @@ namespace XnaProject
         private void SetCollision()
         {
             arrowLeftBoundingRectangle = new Rectangle(
-                (int)(arrowLeftPosition.X - (arrowTexture.Width / 2) * backgroundTextureScale),
-                (int)(arrowLeftPosition.Y - (arrowTexture.Height / 2) * backgroundTextureScale),
-                (int)(arrowTexture.Width * backgroundTextureScale),
-                (int)(arrowTexture.Height * backgroundTextureScale));
+                (int)(arrowLeftPosition.X - (arrowTexture.Width / 2) * arrowScale),
+                (int)(arrowLeftPosition.Y - (arrowTexture.Height / 2) * arrowScale),
+                (int)(arrowTexture.Width * arrowScale),
+                (int)(arrowTexture.Height * arrowScale));
 
             arrowRightBoundingRectangle = new Rectangle(
-                (int)(arrowRightPosition.X - (arrowTexture.Width / 2) * backgroundTextureScale),
-                (int)(arrowRightPosition.Y - (arrowTexture.Height / 2) * backgroundTextureScale),
-                (int)(arrowTexture.Width * backgroundTextureScale),
-                (int)(arrowTexture.Height * backgroundTextureScale));
+                (int)(arrowRightPosition.X - (arrowTexture.Width / 2) * arrowScale),
+                (int)(arrowRightPosition.Y - (arrowTexture.Height / 2) * arrowScale),
+                (int)(arrowTexture.Width * arrowScale),
+                (int)(arrowTexture.Height * arrowScale));
 
             optionRectangle = new Rectangle(
                 (int)(position.X - backgroundTextureOrigin.X),
@@ -409,7 +409,7 @@ namespace XnaProject
                 leftColor = leftColor * 0.2f;
 
             spriteBatch.Draw(arrowTexture, arrowLeftPosition, null,
-                leftColor, 0.0f, arrowOrigin, 0.5f,
+                leftColor, 0.0f, arrowOrigin, arrowScale,
                 SpriteEffects.FlipHorizontally, 0);
 
             // If the right texture is being hovered over
@@ -421,7 +421,7 @@ namespace XnaProject
                 rightColor = rightColor * 0.2f;
 
             spriteBatch.Draw(arrowTexture, arrowRightPosition, null,
-                rightColor, 0.0f, arrowOrigin, 0.5f,
+                rightColor, 0.0f, arrowOrigin, arrowScale,
                 SpriteEffects.None, 0);
 
             // Update the menu entry text anticipating a language change.
@@ -445,11 +445,11 @@ namespace XnaProject
                 SpriteEffects.None, 0);
 
             spriteBatch.Draw(arrowTexture, arrowLeftPosition, null,
-                color, 0.0f, arrowOrigin, 0.5f,
+                color, 0.0f, arrowOrigin, arrowScale,
                 SpriteEffects.FlipHorizontally, 0);
 
             spriteBatch.Draw(arrowTexture, arrowRightPosition, null,
-                color, 0.0f, arrowOrigin, 0.5f,
+                color, 0.0f, arrowOrigin, arrowScale,
                 SpriteEffects.None, 0);
 
             // Update the menu entry text anticipating a language change.

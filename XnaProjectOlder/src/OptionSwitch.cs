@@ -13,7 +13,7 @@ namespace XnaProject
     /// </summary>
     public class OptionSwitch
     {
-        private const float backgroundTextureScale = 0.5f;
+        private const float arrowScale = 0.5f;
 
         private int currentIndex;
         private string text;
@@ -81,18 +81,18 @@ namespace XnaProject
         {
             arrowLeftBoundingRectangle
                 = new Rectangle ( ( int ) ( arrowLeftPosition.X -
-                    arrowTexture.Width / 2 * backgroundTextureScale ),
+                    arrowTexture.Width / 2 * arrowScale ),
                 ( int ) ( arrowLeftPosition.Y -
-                    arrowTexture.Height / 2 * backgroundTextureScale ),
-                ( int ) ( arrowTexture.Width * backgroundTextureScale ),
-                ( int ) ( arrowTexture.Height * backgroundTextureScale ) );
+                    arrowTexture.Height / 2 * arrowScale ),
+                ( int ) ( arrowTexture.Width * arrowScale ),
+                ( int ) ( arrowTexture.Height * arrowScale ) );
             arrowRightBoundingRectangle
                 = new Rectangle ( ( int ) ( arrowRightPosition.X -
-                    arrowTexture.Width / 2 * backgroundTextureScale ),
+                    arrowTexture.Width / 2 * arrowScale ),
                 ( int ) ( arrowRightPosition.Y -
-                    arrowTexture.Height / 2 * backgroundTextureScale ),
-                ( int ) ( arrowTexture.Width * backgroundTextureScale ),
-                ( int ) ( arrowTexture.Height * backgroundTextureScale ) );
+                    arrowTexture.Height / 2 * arrowScale ),
+                ( int ) ( arrowTexture.Width * arrowScale ),
+                ( int ) ( arrowTexture.Height * arrowScale ) );
             optionRectangle
                 = new Rectangle ( ( int ) ( position.X -
                     backgroundTextureOrigin.X ),
@@ -254,7 +254,7 @@ namespace XnaProject
 
             spriteBatch.Draw ( arrowTexture, arrowLeftPosition, null,
                 leftArrowColor, 0.0f, arrowOrigin,
-                backgroundTextureScale, SpriteEffects.FlipHorizontally, 0.0f );
+                arrowScale, SpriteEffects.FlipHorizontally, 0.0f );
 
             if ( hoverRight )
                 rightArrowColor = Color.Yellow;
@@ -263,7 +263,7 @@ namespace XnaProject
 
             spriteBatch.Draw ( arrowTexture, arrowRightPosition, null,
                 rightArrowColor, 0.0f, arrowOrigin,
-                backgroundTextureScale, SpriteEffects.None, 0.0f );
+                arrowScale, SpriteEffects.None, 0.0f );
 
             text = options [ currentIndex ];
             Hud.DrawCenteredText ( spriteBatch, Fonts.HudFont, title + " "+ text,
@@ -280,10 +280,10 @@ namespace XnaProject
                 backgroundTextureOrigin, 1.0f, SpriteEffects.None, 0.0f );
             spriteBatch.Draw ( arrowTexture, arrowLeftPosition, null,
                 arrowColor, 0.0f, arrowOrigin,
-                backgroundTextureScale, SpriteEffects.FlipHorizontally, 0.0f );
+                arrowScale, SpriteEffects.FlipHorizontally, 0.0f );
             spriteBatch.Draw ( arrowTexture, arrowRightPosition, null,
                 arrowColor, 0.0f, arrowOrigin,
-                backgroundTextureScale, SpriteEffects.None, 0.0f );
+                arrowScale, SpriteEffects.None, 0.0f );
 
             text = options [ currentIndex ];
             Hud.DrawCenteredText ( spriteBatch, Fonts.HudFont, title + " " + text,

@@ -375,7 +375,7 @@ namespace XnaProject
             }                                                                   
 
             // Clamps the current index within 0 and the number of options
-            currentIndex = (int)MathHelper.Clamp(currentIndex, 0, options.Count - 1);
+            currentIndex = MathHelper.Clamp(currentIndex, 0, options.Count - 1);
 
             // Set the options text
             text = options[currentIndex];

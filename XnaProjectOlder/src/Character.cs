@@ -60,7 +60,7 @@ namespace XnaProject
             // depth. Y 200 with a 100-pixel texture gives 1/250 = 0.004. A sum of zero makes the
             // depth infinite.
             CurrentSprite.Depth = 1.0f / (position.Y + CurrentSprite.Texture.Height / 2);
-            CurrentSprite.DrawFrame(spriteBatch, position, flip, Color, (float)Color.A, 1.0f);
+            CurrentSprite.DrawFrame(spriteBatch, position, flip, Color, Color.A, 1.0f);
         }
 
     }

@@ -342,7 +342,7 @@ namespace XnaProject
 
         public Vector2 GetPosition(int i)
         {
-            Vector2 source = Vector2.Zero;
+            Vector2 position = Vector2.Zero;
 
             for (int y = 0; y < rows; y++)
             {
@@ -350,12 +350,12 @@ namespace XnaProject
                 {
                     if (GetEntry(y, x) == i)
                     {
-                        source = GetPosition(x, y);
+                        position = GetPosition(x, y);
                     }
                 }
             }
 
-            return source;
+            return position;
         }
 
         public void SetEntry()
@@ -365,12 +365,10 @@ namespace XnaProject
             
         }
 
-        public int GetEntry(int x, int y)
+        public int GetEntry(int row, int col)
         {
-            // Callers pass (row, column), so x here holds the row and the result is row * cols +
-            // column; with 4 columns, row 1 column 3 gives 7.
-            int entry = y + x * cols;
-            return entry;
+            // The result is row * cols + column; with 4 columns, row 1 column 3 gives 7.
+            return col + row * cols;
         }
 
         public ItemEntry GetEntry(int i)

@@ -112,7 +112,7 @@ namespace XnaProject
             }
 
             // Create animated ship sprite objects
-            for (int i = 0; i < 4; i++)
+            for (int i = 0; i < shipSprite.Length; i++)
             {
                 shipSprite[i] = new Animation(new Vector2(125f, 125f), 0f, 1.0f, 0f);
             }
@@ -403,11 +403,11 @@ namespace XnaProject
         private int GetItemPrice(int entry)
         {
             int price = GetItemOldPrice(entry);
-            int cost = GetItemLevel(entry);
+            int level = GetItemLevel(entry);
             // A level of zero or below skips the loop and returns the base price.
-            if (cost > 0)
+            if (level > 0)
             {
-                for (int i = 0; i < cost; i++)
+                for (int i = 0; i < level; i++)
                 {
                     price = price * 2;
                 }

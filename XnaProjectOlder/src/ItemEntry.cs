@@ -132,7 +132,7 @@ namespace XnaProject
 
             // This is passed as layer depth, with selected entries at 0 and others at 1. It only
             // orders sprites when the batch sorts by depth.
-            float gray = isSelected ? 0 : 1;
+            float layerDepth = isSelected ? 0 : 1;
 
             double time = gameTime.TotalGameTime.TotalSeconds;
 
@@ -140,10 +140,10 @@ namespace XnaProject
             float scale = 1.0f;
             if (isSelected)
             {
-                // f runs from 0 to 2, so at full fade the scale pulses between 1.0 and 1.5, with a
+                // pulsate runs from 0 to 2, so at full fade the scale pulses between 1.0 and 1.5, with a
                 // period of about 1.05 seconds.
-                float f = (float)Math.Sin(time * 6.0f) + 1.0f;
-                scale = 1.0f + f * 0.25f * selectionFade;
+                float pulsate = (float)Math.Sin(time * 6.0f) + 1.0f;
+                scale = 1.0f + pulsate * 0.25f * selectionFade;
             }
 
             SpriteBatch spriteBatch = screen.ScreenManager.SpriteBatch;
@@ -155,7 +155,7 @@ namespace XnaProject
             
 
             spriteBatch.Draw(texture, position, null, color, 0,
-                         imageOrigin, scale, SpriteEffects.None, gray);
+                         imageOrigin, scale, SpriteEffects.None, layerDepth);
             
         }
 
@@ -174,7 +174,7 @@ namespace XnaProject
             if (color != Color.Red)
                 color = isSelected ? Color.White : new Color(Color.White, .8f);
 
-            float gray = isSelected ? 0 : 1;
+            float layerDepth = isSelected ? 0 : 1;
 
             double time = gameTime.TotalGameTime.TotalSeconds;
 
@@ -182,8 +182,8 @@ namespace XnaProject
             float scale = 1.0f;
             if (isSelected)
             {
-                float f = (float)Math.Sin(time * 6.0f) + 1.0f;
-                scale = 1.0f + f * 0.25f * selectionFade;
+                float pulsate = (float)Math.Sin(time * 6.0f) + 1.0f;
+                scale = 1.0f + pulsate * 0.25f * selectionFade;
             }
 
             SpriteBatch spriteBatch = screen.ScreenManager.SpriteBatch;
@@ -194,7 +194,7 @@ namespace XnaProject
 
 
             spriteBatch.Draw(texture, position, null, color, 0,
-                         imageOrigin, scale, SpriteEffects.None, gray);
+                         imageOrigin, scale, SpriteEffects.None, layerDepth);
         }
         
         /// <summary>

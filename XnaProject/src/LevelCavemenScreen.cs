@@ -556,7 +556,7 @@ namespace XnaProject
         {
             Vector2 timePosition = new Vector2(Hud.Area.Center.X, Hud.Area.Top);
             
-            string num = soldiersRemaining[0].ToString();
+            string cavemenCount = soldiersRemaining[0].ToString();
             string numRemaining = soldiersRemaining[1].ToString();
             // On kill-count levels, the second HUD number shows the kills still needed, for
             // example a KillCount of 20 with 7 kills shows 13.
@@ -565,7 +565,7 @@ namespace XnaProject
                 int remaining = level.KillCount - player.EnemyKillCount;
                 numRemaining = remaining.ToString();
             }
-            hud.Draw(spriteBatch, level.Zones, player.Position, num, numRemaining);
+            hud.Draw(spriteBatch, level.Zones, player.Position, cavemenCount, numRemaining);
 
             if (hasTimeLimit)
             {

@@ -2040,7 +2040,7 @@ namespace XnaProject
         {
             Vector2 center = new Vector2(Hud.Area.Center.X, Hud.Area.Top);
 
-            string zoneCount = soldiersRemaining[0].ToString();
+            string cavemenCount = soldiersRemaining[0].ToString();
             string enemyCount = soldiersRemaining[1].ToString();
 
             if (hasKillCount)
@@ -2051,7 +2051,7 @@ namespace XnaProject
                 enemyCount = num.ToString();
             }
 
-            hud.Draw(spriteBatch, level.Zones, player.Position, zoneCount, enemyCount);
+            hud.Draw(spriteBatch, level.Zones, player.Position, cavemenCount, enemyCount);
 
             #region TimeRemaining
             if (hasTimeLimit)

@@ -604,8 +604,7 @@ namespace XnaProject
                 // plus the name.
                 if (level.PickUps[i].GoldValue > 0)
                 {
-                    int gold = level.PickUps[i].GoldValue;
-                    value = gold.ToString();
+                    value = level.PickUps[i].GoldValue.ToString();
                 }
                 overlayStrings[i].LoadTextContent(content, value + " " + level.PickUps[i].Name, TimeSpan.FromSeconds(5), textOffset);
 
@@ -2047,8 +2046,8 @@ namespace XnaProject
             {
                 // With a kill target, the enemy counter shows kills still needed instead of aliens
                 // alive. For example, a target of 20 with 7 kills shows 13.
-                int num = level.KillCount - player.EnemyKillCount;
-                enemyCount = num.ToString();
+                int remaining = level.KillCount - player.EnemyKillCount;
+                enemyCount = remaining.ToString();
             }
 
             hud.Draw(spriteBatch, level.Zones, player.Position, cavemenCount, enemyCount);
@@ -2056,8 +2055,7 @@ namespace XnaProject
             #region TimeRemaining
             if (hasTimeLimit)
             {
-                int time = timeRemaining.Minutes;
-                string timeString = time.ToString("0") + ":" + timeRemaining.Seconds.ToString("00");
+                string timeString = timeRemaining.Minutes.ToString("0") + ":" + timeRemaining.Seconds.ToString("00");
                 Color timeColor;
                 if (timeRemaining > WarningTime || (timeRemaining.Seconds % 2) == 0)
                 {
@@ -2090,21 +2088,18 @@ namespace XnaProject
                     {
                         if (level.KillCount > 0)
                         {
-                            int num = player.EnemyKillCount;
-                            missions = num.ToString() + "/" + level.KillCount.ToString();
+                            missions = player.EnemyKillCount.ToString() + "/" + level.KillCount.ToString();
                         }
                     }
                     else
                     {
                         if (level.KillCount == 0)
                         {
-                            int num = player.EnemyKillCount;
-                            missions = num.ToString() + "/" + enemy.StartingSoldierCount.ToString();
+                            missions = player.EnemyKillCount.ToString() + "/" + enemy.StartingSoldierCount.ToString();
                         }
                         else
                         {
-                            int num = player.EnemyKillCount;
-                            missions = num.ToString() + "/" + level.KillCount.ToString();
+                            missions = player.EnemyKillCount.ToString() + "/" + level.KillCount.ToString();
                         }
                     }
 
@@ -2114,15 +2109,9 @@ namespace XnaProject
                     }
                     break;
                 case GameRules.Domination:
-                    {
-                        int num = player.EnemyKillCount;
-                        missions = num.ToString() + "/" + enemy.StartingSoldierCount.ToString();
-                    }
+                    missions = player.EnemyKillCount.ToString() + "/" + enemy.StartingSoldierCount.ToString();
                     timeIcon = overlayAlienTexture;
-                    {
-                        int num = GetCapturedZones(0);
-                        timeStatus = num.ToString() + "/" + level.Zones.Count;
-                    }
+                    timeStatus = GetCapturedZones(0).ToString() + "/" + level.Zones.Count;
                     missionIcon = overlayZoneTexture;
 
                     break;

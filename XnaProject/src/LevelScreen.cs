@@ -2074,10 +2074,10 @@ namespace XnaProject
             }
             #endregion
 
-            string missions = "";
-            string timeStatus = "";
-            Texture2D timeIcon = null;
-            Texture2D missionIcon = null;
+            string killText = "";
+            string zoneText = "";
+            Texture2D killIcon = null;
+            Texture2D zoneIcon = null;
             // The left corner shows kills against the target or starting count, and the right
             // corner shows captured zones against the total. Rules without a case here leave both
             // corners empty.
@@ -2088,66 +2088,66 @@ namespace XnaProject
                     {
                         if (level.KillCount > 0)
                         {
-                            missions = player.EnemyKillCount.ToString() + "/" + level.KillCount.ToString();
+                            killText = player.EnemyKillCount.ToString() + "/" + level.KillCount.ToString();
                         }
                     }
                     else
                     {
                         if (level.KillCount == 0)
                         {
-                            missions = player.EnemyKillCount.ToString() + "/" + enemy.StartingSoldierCount.ToString();
+                            killText = player.EnemyKillCount.ToString() + "/" + enemy.StartingSoldierCount.ToString();
                         }
                         else
                         {
-                            missions = player.EnemyKillCount.ToString() + "/" + level.KillCount.ToString();
+                            killText = player.EnemyKillCount.ToString() + "/" + level.KillCount.ToString();
                         }
                     }
 
-                    if (missions != "")
+                    if (killText != "")
                     {
-                        timeIcon = overlayAlienTexture;
+                        killIcon = overlayAlienTexture;
                     }
                     break;
                 case GameRules.Domination:
-                    missions = player.EnemyKillCount.ToString() + "/" + enemy.StartingSoldierCount.ToString();
-                    timeIcon = overlayAlienTexture;
-                    timeStatus = GetCapturedZones(0).ToString() + "/" + level.Zones.Count;
-                    missionIcon = overlayZoneTexture;
+                    killText = player.EnemyKillCount.ToString() + "/" + enemy.StartingSoldierCount.ToString();
+                    killIcon = overlayAlienTexture;
+                    zoneText = GetCapturedZones(0).ToString() + "/" + level.Zones.Count;
+                    zoneIcon = overlayZoneTexture;
 
                     break;
                 case GameRules.Zones:
-                    timeStatus = GetCapturedZones(0) + "/" + level.Zones.Count;
-                    missionIcon = overlayZoneTexture;
+                    zoneText = GetCapturedZones(0) + "/" + level.Zones.Count;
+                    zoneIcon = overlayZoneTexture;
                     break;
             }
 
             // Left text is anchored at its left edge and right text at its right edge, both
             // centred vertically, so each grows inward from its corner.
-            Vector2 timeOrigin = Fonts.HudFont.MeasureString(missions) / 2;
-            timeOrigin.X = 0;
+            Vector2 killOrigin = Fonts.HudFont.MeasureString(killText) / 2;
+            killOrigin.X = 0;
 
-            Vector2 completedOrigin = Fonts.HudFont.MeasureString(timeStatus);
+            Vector2 completedOrigin = Fonts.HudFont.MeasureString(zoneText);
             completedOrigin.Y = completedOrigin.Y / 2;
 
-            Vector2 timeUIOffset = Vector2.Zero;
+            Vector2 iconOffset = Vector2.Zero;
 
-            if (timeIcon != null)
+            if (killIcon != null)
             {
-                timeUIOffset.X = timeIcon.Width + 5;
-                Vector2 timeIconOrigin = new Vector2(0, timeIcon.Height/2);
-                spriteBatch.Draw(timeIcon, Hud.TopLeft, null, Color.White, 0f, timeIconOrigin, 1f, SpriteEffects.None, 0);
+                iconOffset.X = killIcon.Width + 5;
+                Vector2 killIconOrigin = new Vector2(0, killIcon.Height/2);
+                spriteBatch.Draw(killIcon, Hud.TopLeft, null, Color.White, 0f, killIconOrigin, 1f, SpriteEffects.None, 0);
             }
-            Hud.DrawShadowedString(spriteBatch, Fonts.HudFont, missions, Hud.TopLeft + timeUIOffset, Color.White,
-                                      timeOrigin);
+            Hud.DrawShadowedString(spriteBatch, Fonts.HudFont, killText, Hud.TopLeft + iconOffset, Color.White,
+                                      killOrigin);
 
-            Vector2 missionUIOffset = Vector2.Zero;
-            if (missionIcon != null)
+            Vector2 zoneIconOffset = Vector2.Zero;
+            if (zoneIcon != null)
             {
-                missionUIOffset.X = missionIcon.Width + 5;
-                Vector2 missionIconOrigin = new Vector2(missionIcon.Width, missionIcon.Height/2);
-                spriteBatch.Draw(missionIcon, Hud.TopRight, null, Color.White, 0f, missionIconOrigin, 1f, SpriteEffects.None, 0);
+                zoneIconOffset.X = zoneIcon.Width + 5;
+                Vector2 zoneIconOrigin = new Vector2(zoneIcon.Width, zoneIcon.Height/2);
+                spriteBatch.Draw(zoneIcon, Hud.TopRight, null, Color.White, 0f, zoneIconOrigin, 1f, SpriteEffects.None, 0);
             }
-            Hud.DrawShadowedString(spriteBatch, Fonts.HudFont, timeStatus, Hud.TopRight - missionUIOffset, Color.White,
+            Hud.DrawShadowedString(spriteBatch, Fonts.HudFont, zoneText, Hud.TopRight - zoneIconOffset, Color.White,
                                       completedOrigin);
 
 
@@ -2155,14 +2155,14 @@ namespace XnaProject
             {
                 if (GetArnie() != null)
                 {
-                    timeUIOffset = new Vector2(overlayCavemanTexture.Width + 5, 0);
+                    iconOffset = new Vector2(overlayCavemanTexture.Width + 5, 0);
 
                     Vector2 arnieOrigin = Hud.BottomLeft;
                     arnieOrigin.Y -= overlayCavemanTexture.Height / 2;
                     Vector2 cavemanIconOrigin = new Vector2(0, overlayCavemanTexture.Height / 2);
                     spriteBatch.Draw(overlayCavemanTexture, arnieOrigin, null, Color.White, 0f, cavemanIconOrigin, 1f,
                                      SpriteEffects.None, 0);
-                    GetArnie().DrawHealthBar(arnieOrigin + timeUIOffset, spriteBatch);
+                    GetArnie().DrawHealthBar(arnieOrigin + iconOffset, spriteBatch);
                 }
             }
 
@@ -2170,14 +2170,14 @@ namespace XnaProject
             {
                 if (GetCornelious() != null)
                 {
-                    timeUIOffset = new Vector2(overlayCavemanTexture.Width + 5, 0);
+                    iconOffset = new Vector2(overlayCavemanTexture.Width + 5, 0);
 
                     Vector2 arnieOrigin = Hud.BottomLeft;
                     arnieOrigin.Y -= overlayCavemanTexture.Height / 2;
                     Vector2 cavemanIconOrigin = new Vector2(0, overlayCorneliousTexture.Height / 2);
                     spriteBatch.Draw(overlayCorneliousTexture, arnieOrigin, null, Color.White, 0f, cavemanIconOrigin, 1f,
                                      SpriteEffects.None, 0);
-                    GetCornelious().DrawHealthBar(arnieOrigin + timeUIOffset, spriteBatch);
+                    GetCornelious().DrawHealthBar(arnieOrigin + iconOffset, spriteBatch);
                 }
             }
 
@@ -2187,13 +2187,13 @@ namespace XnaProject
                 completedOrigin.Y = completedOrigin.Y / 2;
 
                 float scale = 0.5f;
-                timeUIOffset = new Vector2(overlayItemHuntTexture.Width * scale + 5, 0);
+                iconOffset = new Vector2(overlayItemHuntTexture.Width * scale + 5, 0);
 
                 Vector2 offset = new Vector2(overlayItemHuntTexture.Width, overlayItemHuntTexture.Height/2);
 
 
                 spriteBatch.Draw(overlayItemHuntTexture, Hud.BottomRight, null, Color.White, 0f, offset, scale, SpriteEffects.None, 0);
-                Hud.DrawShadowedString(spriteBatch, Fonts.HudFont, "GET", Hud.BottomRight - timeUIOffset, Color.White, completedOrigin);
+                Hud.DrawShadowedString(spriteBatch, Fonts.HudFont, "GET", Hud.BottomRight - iconOffset, Color.White, completedOrigin);
             }
 
             // Shows READY, SET and BATTLE! for seconds 3, 2 and 1. At 5 and 4 nothing is drawn

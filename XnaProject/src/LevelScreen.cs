@@ -2341,11 +2341,11 @@ namespace XnaProject
 
         protected void DrawTimeRunningOut(int second)
         {
-            string score = second.ToString(); ;
+            string secondText = second.ToString();
             Vector2 position = Hud.Center;
-            Vector2 origin = Fonts.TitleFont.MeasureString(score) / 2;
+            Vector2 origin = Fonts.TitleFont.MeasureString(secondText) / 2;
 
-            Hud.DrawShadowedString(spriteBatch, Fonts.TitleFont, Color.White, score, position);
+            Hud.DrawShadowedString(spriteBatch, Fonts.TitleFont, Color.White, secondText, position);
         }
 
         /// <summary>

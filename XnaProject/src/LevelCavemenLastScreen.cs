@@ -117,7 +117,7 @@ namespace XnaProject
             finalNode = pathNodes[pathNodes.Count - 1];
 
             player.LoadPathNodes(pathNodes);
-            ((Commander)enemy).LoadPathNodes(pathNodes);
+            enemy.LoadPathNodes(pathNodes);
 
             // The graph assumes exactly thirteen nodes (ids 0 to 12); a level with fewer nodes
             // would give ids that index past pathNodes.
@@ -214,7 +214,7 @@ namespace XnaProject
             player.FindPath(level, pathNodes, pathConnections);
             player.UpdateCavemen(gameTime, level, timeCountdown.TotalSeconds < 1);
 
-            ((Commander)enemy).FindPath(level, pathNodes, pathConnections);
+            enemy.FindPath(level, pathNodes, pathConnections);
             enemy.UpdateAliens(gameTime, level, timeCountdown.TotalSeconds < 1, ActiveAliens().Count);
 
             foreach (Soldier soldier in player.Soldiers)
@@ -580,7 +580,7 @@ namespace XnaProject
             #region Draw Characters
 
             player.DrawWithoutShips(spriteBatch);
-            ((Commander)enemy).DrawWithoutShips(spriteBatch);
+            enemy.DrawWithoutShips(spriteBatch);
             #endregion
 
             #region Draw Sceneries

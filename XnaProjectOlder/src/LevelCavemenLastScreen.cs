@@ -603,7 +603,7 @@ namespace XnaProject
                 Rectangle r = new Rectangle ( ( int ) node.X,
                     ( int ) node.Y, 10, 10 );
 
-                Vector2 stringLoc = new Vector2 ( ( float ) node.X, ( float ) node.Y - 10 );
+                Vector2 stringLoc = new Vector2 ( node.X, node.Y - 10 );
                 // Draw the node the node
                 spriteBatch.DrawString ( smallFont, i.ToString (), stringLoc, Color.Black );
                 spriteBatch.Draw ( blackTexture, r, Color.Black );

@@ -604,8 +604,7 @@ namespace XnaProject
                 // plus the name.
                 if (level.PickUps[i].GoldValue > 0)
                 {
-                    int gold = level.PickUps[i].GoldValue;
-                    value = gold.ToString();
+                    value = level.PickUps[i].GoldValue.ToString();
                 }
                 overlayStrings[i].LoadTextContent(content, value + " " + level.PickUps[i].Name, TimeSpan.FromSeconds(5), textOffset);
 
@@ -2040,24 +2039,23 @@ namespace XnaProject
         {
             Vector2 center = new Vector2(Hud.Area.Center.X, Hud.Area.Top);
 
-            string zoneCount = soldiersRemaining[0].ToString();
+            string cavemenCount = soldiersRemaining[0].ToString();
             string enemyCount = soldiersRemaining[1].ToString();
 
             if (hasKillCount)
             {
                 // With a kill target, the enemy counter shows kills still needed instead of aliens
                 // alive. For example, a target of 20 with 7 kills shows 13.
-                int num = level.KillCount - player.EnemyKillCount;
-                enemyCount = num.ToString();
+                int remaining = level.KillCount - player.EnemyKillCount;
+                enemyCount = remaining.ToString();
             }
 
-            hud.Draw(spriteBatch, level.Zones, player.Position, zoneCount, enemyCount);
+            hud.Draw(spriteBatch, level.Zones, player.Position, cavemenCount, enemyCount);
 
             #region TimeRemaining
             if (hasTimeLimit)
             {
-                int time = timeRemaining.Minutes;
-                string timeString = time.ToString("0") + ":" + timeRemaining.Seconds.ToString("00");
+                string timeString = timeRemaining.Minutes.ToString("0") + ":" + timeRemaining.Seconds.ToString("00");
                 Color timeColor;
                 if (timeRemaining > WarningTime || (timeRemaining.Seconds % 2) == 0)
                 {
@@ -2076,10 +2074,10 @@ namespace XnaProject
             }
             #endregion
 
-            string missions = "";
-            string timeStatus = "";
-            Texture2D timeIcon = null;
-            Texture2D missionIcon = null;
+            string killText = "";
+            string zoneText = "";
+            Texture2D killIcon = null;
+            Texture2D zoneIcon = null;
             // The left corner shows kills against the target or starting count, and the right
             // corner shows captured zones against the total. Rules without a case here leave both
             // corners empty.
@@ -2090,75 +2088,66 @@ namespace XnaProject
                     {
                         if (level.KillCount > 0)
                         {
-                            int num = player.EnemyKillCount;
-                            missions = num.ToString() + "/" + level.KillCount.ToString();
+                            killText = player.EnemyKillCount.ToString() + "/" + level.KillCount.ToString();
                         }
                     }
                     else
                     {
                         if (level.KillCount == 0)
                         {
-                            int num = player.EnemyKillCount;
-                            missions = num.ToString() + "/" + enemy.StartingSoldierCount.ToString();
+                            killText = player.EnemyKillCount.ToString() + "/" + enemy.StartingSoldierCount.ToString();
                         }
                         else
                         {
-                            int num = player.EnemyKillCount;
-                            missions = num.ToString() + "/" + level.KillCount.ToString();
+                            killText = player.EnemyKillCount.ToString() + "/" + level.KillCount.ToString();
                         }
                     }
 
-                    if (missions != "")
+                    if (killText != "")
                     {
-                        timeIcon = overlayAlienTexture;
+                        killIcon = overlayAlienTexture;
                     }
                     break;
                 case GameRules.Domination:
-                    {
-                        int num = player.EnemyKillCount;
-                        missions = num.ToString() + "/" + enemy.StartingSoldierCount.ToString();
-                    }
-                    timeIcon = overlayAlienTexture;
-                    {
-                        int num = GetCapturedZones(0);
-                        timeStatus = num.ToString() + "/" + level.Zones.Count;
-                    }
-                    missionIcon = overlayZoneTexture;
+                    killText = player.EnemyKillCount.ToString() + "/" + enemy.StartingSoldierCount.ToString();
+                    killIcon = overlayAlienTexture;
+                    zoneText = GetCapturedZones(0).ToString() + "/" + level.Zones.Count;
+                    zoneIcon = overlayZoneTexture;
 
                     break;
                 case GameRules.Zones:
-                    timeStatus = GetCapturedZones(0) + "/" + level.Zones.Count;
-                    missionIcon = overlayZoneTexture;
+                    zoneText = GetCapturedZones(0) + "/" + level.Zones.Count;
+                    zoneIcon = overlayZoneTexture;
                     break;
             }
 
             // Left text is anchored at its left edge and right text at its right edge, both
             // centred vertically, so each grows inward from its corner.
-            Vector2 timeOrigin = Fonts.HudFont.MeasureString(missions) / 2;
-            timeOrigin.X = 0;
+            Vector2 killOrigin = Fonts.HudFont.MeasureString(killText) / 2;
+            killOrigin.X = 0;
 
-            Vector2 completedOrigin = Fonts.HudFont.MeasureString(timeStatus);
+            Vector2 completedOrigin = Fonts.HudFont.MeasureString(zoneText);
             completedOrigin.Y = completedOrigin.Y / 2;
 
-            Vector2 timeUIOffset = Vector2.Zero;
+            Vector2 iconOffset = Vector2.Zero;
 
-            if (timeIcon != null)
+            if (killIcon != null)
             {
-                timeUIOffset.X = timeIcon.Width + 5;
-                Vector2 timeIconOrigin = new Vector2(0, timeIcon.Height/2);
-                spriteBatch.Draw(timeIcon, Hud.TopLeft, null, Color.White, 0f, timeIconOrigin, 1f, SpriteEffects.None, 0);
+                iconOffset.X = killIcon.Width + 5;
+                Vector2 killIconOrigin = new Vector2(0, killIcon.Height/2);
+                spriteBatch.Draw(killIcon, Hud.TopLeft, null, Color.White, 0f, killIconOrigin, 1f, SpriteEffects.None, 0);
             }
-            Hud.DrawShadowedString(spriteBatch, Fonts.HudFont, missions, Hud.TopLeft + timeUIOffset, Color.White,
-                                      timeOrigin);
+            Hud.DrawShadowedString(spriteBatch, Fonts.HudFont, killText, Hud.TopLeft + iconOffset, Color.White,
+                                      killOrigin);
 
-            Vector2 missionUIOffset = Vector2.Zero;
-            if (missionIcon != null)
+            Vector2 zoneIconOffset = Vector2.Zero;
+            if (zoneIcon != null)
             {
-                missionUIOffset.X = missionIcon.Width + 5;
-                Vector2 missionIconOrigin = new Vector2(missionIcon.Width, missionIcon.Height/2);
-                spriteBatch.Draw(missionIcon, Hud.TopRight, null, Color.White, 0f, missionIconOrigin, 1f, SpriteEffects.None, 0);
+                zoneIconOffset.X = zoneIcon.Width + 5;
+                Vector2 zoneIconOrigin = new Vector2(zoneIcon.Width, zoneIcon.Height/2);
+                spriteBatch.Draw(zoneIcon, Hud.TopRight, null, Color.White, 0f, zoneIconOrigin, 1f, SpriteEffects.None, 0);
             }
-            Hud.DrawShadowedString(spriteBatch, Fonts.HudFont, timeStatus, Hud.TopRight - missionUIOffset, Color.White,
+            Hud.DrawShadowedString(spriteBatch, Fonts.HudFont, zoneText, Hud.TopRight - zoneIconOffset, Color.White,
                                       completedOrigin);
 
 
@@ -2166,14 +2155,14 @@ namespace XnaProject
             {
                 if (GetArnie() != null)
                 {
-                    timeUIOffset = new Vector2(overlayCavemanTexture.Width + 5, 0);
+                    iconOffset = new Vector2(overlayCavemanTexture.Width + 5, 0);
 
                     Vector2 arnieOrigin = Hud.BottomLeft;
                     arnieOrigin.Y -= overlayCavemanTexture.Height / 2;
                     Vector2 cavemanIconOrigin = new Vector2(0, overlayCavemanTexture.Height / 2);
                     spriteBatch.Draw(overlayCavemanTexture, arnieOrigin, null, Color.White, 0f, cavemanIconOrigin, 1f,
                                      SpriteEffects.None, 0);
-                    GetArnie().DrawHealthBar(arnieOrigin + timeUIOffset, spriteBatch);
+                    GetArnie().DrawHealthBar(arnieOrigin + iconOffset, spriteBatch);
                 }
             }
 
@@ -2181,14 +2170,14 @@ namespace XnaProject
             {
                 if (GetCornelious() != null)
                 {
-                    timeUIOffset = new Vector2(overlayCavemanTexture.Width + 5, 0);
+                    iconOffset = new Vector2(overlayCavemanTexture.Width + 5, 0);
 
                     Vector2 arnieOrigin = Hud.BottomLeft;
                     arnieOrigin.Y -= overlayCavemanTexture.Height / 2;
                     Vector2 cavemanIconOrigin = new Vector2(0, overlayCorneliousTexture.Height / 2);
                     spriteBatch.Draw(overlayCorneliousTexture, arnieOrigin, null, Color.White, 0f, cavemanIconOrigin, 1f,
                                      SpriteEffects.None, 0);
-                    GetCornelious().DrawHealthBar(arnieOrigin + timeUIOffset, spriteBatch);
+                    GetCornelious().DrawHealthBar(arnieOrigin + iconOffset, spriteBatch);
                 }
             }
 
@@ -2198,13 +2187,13 @@ namespace XnaProject
                 completedOrigin.Y = completedOrigin.Y / 2;
 
                 float scale = 0.5f;
-                timeUIOffset = new Vector2(overlayItemHuntTexture.Width * scale + 5, 0);
+                iconOffset = new Vector2(overlayItemHuntTexture.Width * scale + 5, 0);
 
                 Vector2 offset = new Vector2(overlayItemHuntTexture.Width, overlayItemHuntTexture.Height/2);
 
 
                 spriteBatch.Draw(overlayItemHuntTexture, Hud.BottomRight, null, Color.White, 0f, offset, scale, SpriteEffects.None, 0);
-                Hud.DrawShadowedString(spriteBatch, Fonts.HudFont, "GET", Hud.BottomRight - timeUIOffset, Color.White, completedOrigin);
+                Hud.DrawShadowedString(spriteBatch, Fonts.HudFont, "GET", Hud.BottomRight - iconOffset, Color.White, completedOrigin);
             }
 
             // Shows READY, SET and BATTLE! for seconds 3, 2 and 1. At 5 and 4 nothing is drawn
@@ -2352,11 +2341,11 @@ namespace XnaProject
 
         protected void DrawTimeRunningOut(int second)
         {
-            string score = second.ToString(); ;
+            string secondText = second.ToString();
             Vector2 position = Hud.Center;
-            Vector2 origin = Fonts.TitleFont.MeasureString(score) / 2;
+            Vector2 origin = Fonts.TitleFont.MeasureString(secondText) / 2;
 
-            Hud.DrawShadowedString(spriteBatch, Fonts.TitleFont, Color.White, score, position);
+            Hud.DrawShadowedString(spriteBatch, Fonts.TitleFont, Color.White, secondText, position);
         }
 
         /// <summary>

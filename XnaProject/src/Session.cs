@@ -327,7 +327,7 @@ namespace XnaProject
             CreateElder();
 
             // the hero of this game
-            player = new MapCommander(content, new Point(2560, 3072));
+            player = new MapCommander(content, mapSize);
             // player is built just above, so SetCursor and CreateMapSoldiers (which reads
             // player.CursorPosition for Arnie) must stay below this point.
             shop = new MapShop(content, instance.data.CurrentStage);
@@ -1012,7 +1012,7 @@ namespace XnaProject
                     groupPositions[1] = markers[6].Position;
                     groupPositions[2] = markers[7].Position;
                     groupPositions[3] = markers[8].Position;
-                    groupPositions[4] = new Vector2(1273, 2524);
+                    groupPositions[bankId] = new Vector2(1273, 2524);
 
                     // amount sent to tutorial
                     GenerateMapSoldiers(markers[5].NumSoldiers, 0);
@@ -1043,7 +1043,7 @@ namespace XnaProject
                     groupPositions[1] = markers[10].Position;
                     groupPositions[2] = markers[11].Position;
                     groupPositions[3] = markers[12].Position;
-                    groupPositions[4] = new Vector2(1653, 2128);
+                    groupPositions[bankId] = new Vector2(1653, 2128);
 
                     // amount sent to tutorial
                     GenerateMapSoldiers(markers[9].NumSoldiers, 0);
@@ -1892,7 +1892,7 @@ namespace XnaProject
                         if (m.Id == id)
                         {
                             m.Id = bankId;
-                            m.MoveTo(groupPositions[4]);
+                            m.MoveTo(groupPositions[bankId]);
 
                             break;
                         }

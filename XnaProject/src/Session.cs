@@ -1852,7 +1852,7 @@ namespace XnaProject
             // get the current amount of soldiers for that stage
             int amount = instance.data.Group[id];
             // A stage holds 30 soldiers, so removing is blocked once all 30 are banked.
-            int maxTotal = 30;
+            int maxTotal = PlayerData.soldiersPerStage;
 
             #region -----ADD-----
 
@@ -1964,7 +1964,7 @@ namespace XnaProject
                         instance.data.Level[i].died = 0;
 
                         // move soldiers from the group to the bank
-                        instance.data.BankedSoldiers = 30;
+                        instance.data.BankedSoldiers = PlayerData.soldiersPerStage;
                     }
 
                     break;
@@ -1981,7 +1981,7 @@ namespace XnaProject
                         instance.data.Level[i].died = 0;
 
                         // move soldiers from the group to the bank
-                        instance.data.BankedSoldiers = 30;
+                        instance.data.BankedSoldiers = PlayerData.soldiersPerStage;
                     }
 
                     break;

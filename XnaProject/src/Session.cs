@@ -555,10 +555,10 @@ namespace XnaProject
             player.CursorPosition = pos;
 
             Rectangle levelBounds = new Rectangle();
-            // levelBounds is still empty here, so y is simply mapSize.Y. The cursor may move
-            // within x up to 2560 minus the cursor width.
-            int x = mapSize.X - player.CursorTexture.Width;
-            int y = mapSize.Y - levelBounds.Y;
+            // levelBounds is still empty here, so height is simply mapSize.Y. The cursor may move
+            // within a width of 2560 minus the cursor width.
+            int width = mapSize.X - player.CursorTexture.Width;
+            int height = mapSize.Y - levelBounds.Y;
 
             switch (Data.CurrentStage)
             {
@@ -567,7 +567,7 @@ namespace XnaProject
                 case World.beach:
                     // Each stage limits how far up the map the cursor can go by its top Y: beach
                     // 2322, forest 2200, desert 1700, mountain 1200 and peak 0.
-                    levelBounds = new Rectangle(0, 2322, x, y);
+                    levelBounds = new Rectangle(0, 2322, width, height);
 
                     // Exactly one of beach levels 1 to 3 is complete. This is the moment the
                     // upgrade dialogue plays (see CreateElder), so the cursor starts on the shop.
@@ -581,23 +581,23 @@ namespace XnaProject
                     break;
 
                 case World.desert:
-                    levelBounds = new Rectangle(0, 1700, x, y);
+                    levelBounds = new Rectangle(0, 1700, width, height);
                     break;
 
                 case World.forest:
-                    levelBounds = new Rectangle(0, 2200, x, y);
+                    levelBounds = new Rectangle(0, 2200, width, height);
                     break;
 
                 case World.MountainPeak:
-                    levelBounds = new Rectangle(0, 1200, x, y);
+                    levelBounds = new Rectangle(0, 1200, width, height);
                     break;
 
                 case World.MountainPeak2:
-                    levelBounds = new Rectangle(0, 0, x, y);
+                    levelBounds = new Rectangle(0, 0, width, height);
                     break;
 
                 default:
-                    levelBounds = new Rectangle(0, 0, x, y);
+                    levelBounds = new Rectangle(0, 0, width, height);
                     break;
             }
 

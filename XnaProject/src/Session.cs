@@ -943,9 +943,9 @@ namespace XnaProject
 
         private void CreateMapSoldiers()
         {
-            // errorId ends as the highest completed mountain level plus one. It stays 0 when
+            // markerId ends as the highest completed mountain level plus one. It stays 0 when
             // nothing has set it, and then marker 0's count is used.
-            int errorId = 0;
+            int markerId = 0;
 
             // Strip along the start shore, with its center, where the forest map Arnie wanders.
             Rectangle startArea = new Rectangle(433, 2485, 1597, 75);
@@ -1075,27 +1075,27 @@ namespace XnaProject
                     if (instance.data.Level[12].completed)
                     {
                         groupPositions[0] = markers[13].Position;
-                        errorId = 13;
+                        markerId = 13;
                     }
                     if (instance.data.Level[13].completed)
                     {
                         groupPositions[0] = markers[14].Position;
-                        errorId = 14;
+                        markerId = 14;
                     }
                         
                     if (instance.data.Level[14].completed)
                     {
                         groupPositions[0] = markers[15].Position;
-                        errorId = 15;
+                        markerId = 15;
                     }
 
                     if (instance.data.Level[15].completed)
                     {
                         groupPositions[0] = markers[16].Position;
-                        errorId = 16;
+                        markerId = 16;
                     }
 
-                    GenerateMapSoldiers(markers[errorId].NumSoldiers, 0);
+                    GenerateMapSoldiers(markers[markerId].NumSoldiers, 0);
 
                     break;
                     
@@ -1110,21 +1110,21 @@ namespace XnaProject
                     if (instance.data.Level[16].completed)
                     {
                         groupPositions[0] = markers[17].Position;
-                        errorId = 17;
+                        markerId = 17;
                     }
                     if (instance.data.Level[17].completed)
                     {
                         groupPositions[0] = markers[18].Position;
-                        errorId = 18;
+                        markerId = 18;
                     }
 
                     if (instance.data.Level[18].completed)
                     {
                         groupPositions[0] = markers[19].Position;
-                        errorId = 19;
+                        markerId = 19;
                     }
 
-                    GenerateMapSoldiers(markers[errorId].NumSoldiers, 0);
+                    GenerateMapSoldiers(markers[markerId].NumSoldiers, 0);
 
                     break;
             }

@@ -1138,16 +1138,16 @@ namespace XnaProject
         {
             for (int i = 0; i < soldierCount; i++)
             {
-                Animation g1, g2;
+                Animation standing, moving;
 
                 // load animation shells
-                g1 = new Animation(spriteCavemanStood);
-                g1.Clone(spriteCavemanStood);
+                standing = new Animation(spriteCavemanStood);
+                standing.Clone(spriteCavemanStood);
 
-                g2 = new Animation(spriteCavemanMoving);
-                g2.Clone(spriteMoving);
+                moving = new Animation(spriteCavemanMoving);
+                moving.Clone(spriteMoving);
 
-                soldiers.Add(new MapSoldier(g1, g2, id, groupPositions[id], groupPositions[id]));
+                soldiers.Add(new MapSoldier(standing, moving, id, groupPositions[id], groupPositions[id]));
             }
         }
         

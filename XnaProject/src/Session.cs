@@ -1460,11 +1460,11 @@ namespace XnaProject
                 controllingPlayer = (int)ControllingPlayer;
             }
 
-            int player = (int)ControllingPlayer;
+            int playerIndex = (int)ControllingPlayer;
 
-            GamePadState currentGamePadState = input.CurrentGamePadStates[player];
+            GamePadState currentGamePadState = input.CurrentGamePadStates[playerIndex];
             // A newly connected pad gets an empty previous state.
-            GamePadState wasGamePadState = input.GamePadWasConnected[player] ? input.LastGamePadStates[player] : new GamePadState();
+            GamePadState wasGamePadState = input.GamePadWasConnected[playerIndex] ? input.LastGamePadStates[playerIndex] : new GamePadState();
 
             // player wants to pause
             if (input.IsButtonPressed(ControllingPlayer, Buttons.Start) && !cornelius.IsActive)
@@ -1476,7 +1476,7 @@ namespace XnaProject
             {
                 if (!isSpeaking)
                 {
-                    this.player.HandleInput(input, player);
+                    this.player.HandleInput(input, playerIndex);
                     HandleLevel(input);
                 
                 }

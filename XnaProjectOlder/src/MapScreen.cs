@@ -363,7 +363,7 @@ namespace XnaProject
             int width = mapTexture.Width - player.CursorTexture.Width;
             // rect is still empty at this point, so rect.Y is 0 and this value is the full map
             // height.
-            int right = mapTexture.Height - rect.Y;
+            int height = mapTexture.Height - rect.Y;
 
             // Each stage sets how far down the map the cursor area starts. Stage 0 uses the Forest
             // bound. Boss and any stage without a case may use the whole map.
@@ -372,22 +372,22 @@ namespace XnaProject
                     
                 case 0:
                 case XnaLibrary.World.Forest:
-                    rect = new Rectangle(0, 2322, width, right);
+                    rect = new Rectangle(0, 2322, width, height);
                     break;
                 case XnaLibrary.World.Mountain:
-                    rect = new Rectangle(0, 1700, width, right);
+                    rect = new Rectangle(0, 1700, width, height);
                     break;
                 case XnaLibrary.World.Desert:
-                    rect = new Rectangle(0, 2200, width, right);
+                    rect = new Rectangle(0, 2200, width, height);
                     break;
                 case XnaLibrary.World.Space:
-                    rect = new Rectangle(0, 1200, width, right);
+                    rect = new Rectangle(0, 1200, width, height);
                     break;
                 case XnaLibrary.World.Boss:
-                    rect = new Rectangle(0, 0, width, right);
+                    rect = new Rectangle(0, 0, width, height);
                     break;
                 default:
-                    rect = new Rectangle(0, 0, width, right);
+                    rect = new Rectangle(0, 0, width, height);
                     break;
                     
             }

@@ -338,7 +338,7 @@ namespace XnaProject
             }
             else
             {
-                string countCText = total.ToString();
+                string countCText = total;
                 DrawShadowedString(spriteBatch, Fonts.HudFont,
                     countCText, countCPosition, Color1, Vector2.Zero);
             }

@@ -308,10 +308,10 @@ namespace XnaProject
 
             // Colors start as the normal scheme, and a perfect win swaps them to white text on an
             // orange-tinted backing.
-            var Color1 = Color.White * (TransitionAlpha / 255f);
-            var Color2 = new Color(Color.Black, TransitionAlpha);
-            var Color3 = new Color(Color.Black, TransitionAlpha);
-            var Color4 = Color.White * (TransitionAlpha / 255f);
+            var whiteColor = Color.White * (TransitionAlpha / 255f);
+            var descriptionColor = new Color(Color.Black, TransitionAlpha);
+            var titleColor = new Color(Color.Black, TransitionAlpha);
+            var backingColor = Color.White * (TransitionAlpha / 255f);
 
             SpriteBatch spriteBatch = ScreenManager.SpriteBatch;
             spriteBatch.Begin();
@@ -319,13 +319,13 @@ namespace XnaProject
             //perfect color
             if (perfect == true)
             {
-                Color2 = Color.White * (TransitionAlpha / 255f);
-                Color3 = Color.White * (TransitionAlpha / 255f);
-                Color4 = Color.Orange * (TransitionAlpha / 255f);
+                descriptionColor = Color.White * (TransitionAlpha / 255f);
+                titleColor = Color.White * (TransitionAlpha / 255f);
+                backingColor = Color.Orange * (TransitionAlpha / 255f);
             }
 
             //background
-            spriteBatch.Draw(backgroundTexture, centerPosition, null, Color4, 0f,
+            spriteBatch.Draw(backgroundTexture, centerPosition, null, backingColor, 0f,
                 backgroundOrigin, 1f, SpriteEffects.None, 0f);
 
             //soldier totals
@@ -334,13 +334,13 @@ namespace XnaProject
                 string countCText = soldierCount.ToString();
                 if (id == 0) { countCText = 3.ToString(); }
                 DrawShadowedString(spriteBatch, Fonts.HudFont,
-                    countCText, countCPosition, Color1, Vector2.Zero);
+                    countCText, countCPosition, whiteColor, Vector2.Zero);
             }
             else
             {
                 string countCText = total;
                 DrawShadowedString(spriteBatch, Fonts.HudFont,
-                    countCText, countCPosition, Color1, Vector2.Zero);
+                    countCText, countCPosition, whiteColor, Vector2.Zero);
             }
 
             if (colinActive == true)
@@ -366,11 +366,11 @@ namespace XnaProject
 
             //enemy totals
             DrawShadowedString(spriteBatch, Fonts.HudFont, enemyCount.ToString(),
-                countAPosition, Color1, new Vector2(Fonts.HudFont.MeasureString(enemyCount.ToString()).X, 0f));
+                countAPosition, whiteColor, new Vector2(Fonts.HudFont.MeasureString(enemyCount.ToString()).X, 0f));
 
-            Fonts.DrawCenteredText(spriteBatch, Fonts.HudFont, title, titlePosition, Color3);
-            spriteBatch.Draw(screenshotTexture, screenshotPosition, Color1);
-            DrawLines(spriteBatch, Fonts.HudFont, descriptionPosition, descriptionText, Color2);
+            Fonts.DrawCenteredText(spriteBatch, Fonts.HudFont, title, titlePosition, titleColor);
+            spriteBatch.Draw(screenshotTexture, screenshotPosition, whiteColor);
+            DrawLines(spriteBatch, Fonts.HudFont, descriptionPosition, descriptionText, descriptionColor);
 
             if (perfect == true)
             {

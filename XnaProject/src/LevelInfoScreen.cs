@@ -94,7 +94,7 @@ namespace XnaProject
             // One shared sprite is advanced once per soldier, so each call gets a share of the
             // frame time. With 4 soldiers and 0.016 s elapsed, each call advances 0.004 s, which
             // totals 0.016 s. With zero soldiers the loop never runs and the result is unused.
-            float frames = (float)gameTime.ElapsedGameTime.TotalSeconds / (float)soldierCount;
+            float elapsedPerSoldier = (float)gameTime.ElapsedGameTime.TotalSeconds / soldierCount;
 
             Color color = new Color(Color.White, TransitionAlpha);
             Color foreColor = new Color(Color.Orange, TransitionAlpha);
@@ -109,7 +109,7 @@ namespace XnaProject
             Vector2 tempPos = new Vector2(cavemanPosition.X, cavemanPosition.Y);
             for (int i = 0; i < soldierCount; i++)
             {
-                cavemanSprite.UpdateFrame(frames);
+                cavemanSprite.UpdateFrame(elapsedPerSoldier);
                 cavemanSprite.DrawFrame(spriteBatch, tempPos, SpriteEffects.None, backColor, TransitionAlpha, 1);
                 // Each caveman is offset by half a sprite width, so neighbours overlap.
                 tempPos.X += cavemanSprite.Width/2;

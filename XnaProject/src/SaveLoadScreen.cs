@@ -103,7 +103,7 @@ namespace XnaProject
             player.AwardProgress = player.Awards.GetAwardProgress();
 
             // Stages were done same way
-            player.Stage = ((World)player.CurrentStage).ToString();
+            player.Stage = player.CurrentStage.ToString();
 
             // Any existing entry with the same gamertag is removed so the list keeps one entry per
             // player. The break is required, because removing from a List during foreach makes the

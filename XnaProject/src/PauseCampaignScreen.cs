@@ -53,7 +53,7 @@ namespace XnaProject
 
             //Save some return text for now so that accessing the game
             //object is kept to LoadContent
-            previousStage = ((XnaLibrary.World)(Session.Data.CurrentStage - 1)).ToString();
+            previousStage = (Session.Data.CurrentStage - 1).ToString();
 
             // Create our menu entries.
             MenuEntry resumeGameMenuEntry = new MenuEntry("Resume Game", "Continue on your adventure");

@@ -285,7 +285,7 @@ namespace XnaProject
 
             // Calculate start of the title safe area.
             Vector2 viewportOriginCrnr =
-                new Vector2((float)titleSafeArea.X, (float)titleSafeArea.Y);
+                new Vector2(titleSafeArea.X, titleSafeArea.Y);
 
             Vector2 viewportOrigin = new Vector2(
                         titleSafeArea.X + titleSafeArea.Width / 2f,

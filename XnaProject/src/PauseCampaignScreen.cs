@@ -287,7 +287,7 @@ namespace XnaProject
             Vector2 viewportOriginCrnr =
                 new Vector2(titleSafeArea.X, titleSafeArea.Y);
 
-            Vector2 viewportOrigin = new Vector2(
+            Vector2 viewportCenter = new Vector2(
                         titleSafeArea.X + titleSafeArea.Width / 2f,
                         titleSafeArea.Y + titleSafeArea.Height / 2f);
 

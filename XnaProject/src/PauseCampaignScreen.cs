@@ -151,7 +151,7 @@ namespace XnaProject
                 }
                 catch
                 {
-                    Catch();
+                    PromptForSaveDevice();
                     return;
                 }
 
@@ -165,7 +165,7 @@ namespace XnaProject
         /// Registers a handler that answers DeviceDisconnected with Force, then asks the player to
         /// choose a storage device.
         /// </summary>
-        private void Catch()
+        private void PromptForSaveDevice()
         {
             // The save device outlives this screen; taking the handler off first keeps a single
             // copy of it however many saves fail.

@@ -129,9 +129,9 @@ namespace XnaProject
         /// </summary>
         void RestartBackMenuEntrySelected(object sender, PlayerIndexEventArgs e)
         {
-            string selection = "Do you want to restart the " + previousStage + " stage?\nAll current progress will be lost.";
+            string message = "Do you want to restart the " + previousStage + " stage?\nAll current progress will be lost.";
 
-            ExitBoxScreen restartConfirmation = new ExitBoxScreen(selection, "Yes", "Nope");
+            ExitBoxScreen restartConfirmation = new ExitBoxScreen(message, "Yes", "Nope");
             restartConfirmation.Accepted += ConfirmRestartBackMessageBoxAccepted;
             ScreenManager.AddScreen(restartConfirmation, ControllingPlayer);
         }
@@ -190,7 +190,7 @@ namespace XnaProject
 
             Rectangle realViewport = ScreenManager.GraphicsDevice.Viewport.TitleSafeArea;
             Vector2 topLeft = new Vector2(realViewport.X, realViewport.Y);
-            Vector2 topRight = new Vector2(realViewport.X + realViewport.Width / 2f, realViewport.Y + realViewport.Height / 2f);
+            Vector2 center = new Vector2(realViewport.X + realViewport.Width / 2f, realViewport.Y + realViewport.Height / 2f);
 
             batch.Begin();
             batch.End();

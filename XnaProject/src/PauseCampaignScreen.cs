@@ -53,7 +53,7 @@ namespace XnaProject
 
             //Save some return text for now so that accessing the game
             //object is kept to LoadContent
-            previousStage = ((XnaLibrary.World)(Session.Data.CurrentStage - 1)).ToString();
+            previousStage = (Session.Data.CurrentStage - 1).ToString();
 
             // Create our menu entries.
             MenuEntry resumeGameMenuEntry = new MenuEntry("Resume Game", "Continue on your adventure");
@@ -151,7 +151,7 @@ namespace XnaProject
                 }
                 catch
                 {
-                    Catch();
+                    PromptForSaveDevice();
                     return;
                 }
 
@@ -165,7 +165,7 @@ namespace XnaProject
         /// Registers a handler that answers DeviceDisconnected with Force, then asks the player to
         /// choose a storage device.
         /// </summary>
-        private void Catch()
+        private void PromptForSaveDevice()
         {
             // The save device outlives this screen; taking the handler off first keeps a single
             // copy of it however many saves fail.
@@ -285,9 +285,9 @@ namespace XnaProject
 
             // Calculate start of the title safe area.
             Vector2 viewportOriginCrnr =
-                new Vector2((float)titleSafeArea.X, (float)titleSafeArea.Y);
+                new Vector2(titleSafeArea.X, titleSafeArea.Y);
 
-            Vector2 viewportOrigin = new Vector2(
+            Vector2 viewportCenter = new Vector2(
                         titleSafeArea.X + titleSafeArea.Width / 2f,
                         titleSafeArea.Y + titleSafeArea.Height / 2f);
 

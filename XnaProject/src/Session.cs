@@ -327,7 +327,7 @@ namespace XnaProject
             CreateElder();
 
             // the hero of this game
-            player = new MapCommander(content, new Point(2560, 3072));
+            player = new MapCommander(content, mapSize);
             // player is built just above, so SetCursor and CreateMapSoldiers (which reads
             // player.CursorPosition for Arnie) must stay below this point.
             shop = new MapShop(content, instance.data.CurrentStage);
@@ -555,10 +555,10 @@ namespace XnaProject
             player.CursorPosition = pos;
 
             Rectangle levelBounds = new Rectangle();
-            // levelBounds is still empty here, so y is simply mapSize.Y. The cursor may move
-            // within x up to 2560 minus the cursor width.
-            int x = mapSize.X - player.CursorTexture.Width;
-            int y = mapSize.Y - levelBounds.Y;
+            // levelBounds is still empty here, so height is simply mapSize.Y. The cursor may move
+            // within a width of 2560 minus the cursor width.
+            int width = mapSize.X - player.CursorTexture.Width;
+            int height = mapSize.Y - levelBounds.Y;
 
             switch (Data.CurrentStage)
             {
@@ -567,7 +567,7 @@ namespace XnaProject
                 case World.beach:
                     // Each stage limits how far up the map the cursor can go by its top Y: beach
                     // 2322, forest 2200, desert 1700, mountain 1200 and peak 0.
-                    levelBounds = new Rectangle(0, 2322, x, y);
+                    levelBounds = new Rectangle(0, 2322, width, height);
 
                     // Exactly one of beach levels 1 to 3 is complete. This is the moment the
                     // upgrade dialogue plays (see CreateElder), so the cursor starts on the shop.
@@ -581,23 +581,23 @@ namespace XnaProject
                     break;
 
                 case World.desert:
-                    levelBounds = new Rectangle(0, 1700, x, y);
+                    levelBounds = new Rectangle(0, 1700, width, height);
                     break;
 
                 case World.forest:
-                    levelBounds = new Rectangle(0, 2200, x, y);
+                    levelBounds = new Rectangle(0, 2200, width, height);
                     break;
 
                 case World.MountainPeak:
-                    levelBounds = new Rectangle(0, 1200, x, y);
+                    levelBounds = new Rectangle(0, 1200, width, height);
                     break;
 
                 case World.MountainPeak2:
-                    levelBounds = new Rectangle(0, 0, x, y);
+                    levelBounds = new Rectangle(0, 0, width, height);
                     break;
 
                 default:
-                    levelBounds = new Rectangle(0, 0, x, y);
+                    levelBounds = new Rectangle(0, 0, width, height);
                     break;
             }
 
@@ -943,9 +943,9 @@ namespace XnaProject
 
         private void CreateMapSoldiers()
         {
-            // errorId ends as the highest completed mountain level plus one. It stays 0 when
+            // markerId ends as the highest completed mountain level plus one. It stays 0 when
             // nothing has set it, and then marker 0's count is used.
-            int errorId = 0;
+            int markerId = 0;
 
             // Strip along the start shore, with its center, where the forest map Arnie wanders.
             Rectangle startArea = new Rectangle(433, 2485, 1597, 75);
@@ -1012,7 +1012,7 @@ namespace XnaProject
                     groupPositions[1] = markers[6].Position;
                     groupPositions[2] = markers[7].Position;
                     groupPositions[3] = markers[8].Position;
-                    groupPositions[4] = new Vector2(1273, 2524);
+                    groupPositions[bankId] = new Vector2(1273, 2524);
 
                     // amount sent to tutorial
                     GenerateMapSoldiers(markers[5].NumSoldiers, 0);
@@ -1043,7 +1043,7 @@ namespace XnaProject
                     groupPositions[1] = markers[10].Position;
                     groupPositions[2] = markers[11].Position;
                     groupPositions[3] = markers[12].Position;
-                    groupPositions[4] = new Vector2(1653, 2128);
+                    groupPositions[bankId] = new Vector2(1653, 2128);
 
                     // amount sent to tutorial
                     GenerateMapSoldiers(markers[9].NumSoldiers, 0);
@@ -1075,27 +1075,27 @@ namespace XnaProject
                     if (instance.data.Level[12].completed)
                     {
                         groupPositions[0] = markers[13].Position;
-                        errorId = 13;
+                        markerId = 13;
                     }
                     if (instance.data.Level[13].completed)
                     {
                         groupPositions[0] = markers[14].Position;
-                        errorId = 14;
+                        markerId = 14;
                     }
                         
                     if (instance.data.Level[14].completed)
                     {
                         groupPositions[0] = markers[15].Position;
-                        errorId = 15;
+                        markerId = 15;
                     }
 
                     if (instance.data.Level[15].completed)
                     {
                         groupPositions[0] = markers[16].Position;
-                        errorId = 16;
+                        markerId = 16;
                     }
 
-                    GenerateMapSoldiers(markers[errorId].NumSoldiers, 0);
+                    GenerateMapSoldiers(markers[markerId].NumSoldiers, 0);
 
                     break;
                     
@@ -1110,21 +1110,21 @@ namespace XnaProject
                     if (instance.data.Level[16].completed)
                     {
                         groupPositions[0] = markers[17].Position;
-                        errorId = 17;
+                        markerId = 17;
                     }
                     if (instance.data.Level[17].completed)
                     {
                         groupPositions[0] = markers[18].Position;
-                        errorId = 18;
+                        markerId = 18;
                     }
 
                     if (instance.data.Level[18].completed)
                     {
                         groupPositions[0] = markers[19].Position;
-                        errorId = 19;
+                        markerId = 19;
                     }
 
-                    GenerateMapSoldiers(markers[errorId].NumSoldiers, 0);
+                    GenerateMapSoldiers(markers[markerId].NumSoldiers, 0);
 
                     break;
             }
@@ -1138,16 +1138,16 @@ namespace XnaProject
         {
             for (int i = 0; i < soldierCount; i++)
             {
-                Animation g1, g2;
+                Animation standing, moving;
 
                 // load animation shells
-                g1 = new Animation(spriteCavemanStood);
-                g1.Clone(spriteCavemanStood);
+                standing = new Animation(spriteCavemanStood);
+                standing.Clone(spriteCavemanStood);
 
-                g2 = new Animation(spriteCavemanMoving);
-                g2.Clone(spriteMoving);
+                moving = new Animation(spriteCavemanMoving);
+                moving.Clone(spriteMoving);
 
-                soldiers.Add(new MapSoldier(g1, g2, id, groupPositions[id], groupPositions[id]));
+                soldiers.Add(new MapSoldier(standing, moving, id, groupPositions[id], groupPositions[id]));
             }
         }
         
@@ -1460,11 +1460,11 @@ namespace XnaProject
                 controllingPlayer = (int)ControllingPlayer;
             }
 
-            int player = (int)ControllingPlayer;
+            int playerIndex = (int)ControllingPlayer;
 
-            GamePadState currentGamePadState = input.CurrentGamePadStates[player];
+            GamePadState currentGamePadState = input.CurrentGamePadStates[playerIndex];
             // A newly connected pad gets an empty previous state.
-            GamePadState wasGamePadState = input.GamePadWasConnected[player] ? input.LastGamePadStates[player] : new GamePadState();
+            GamePadState wasGamePadState = input.GamePadWasConnected[playerIndex] ? input.LastGamePadStates[playerIndex] : new GamePadState();
 
             // player wants to pause
             if (input.IsButtonPressed(ControllingPlayer, Buttons.Start) && !cornelius.IsActive)
@@ -1476,7 +1476,7 @@ namespace XnaProject
             {
                 if (!isSpeaking)
                 {
-                    this.player.HandleInput(input, player);
+                    this.player.HandleInput(input, playerIndex);
                     HandleLevel(input);
                 
                 }
@@ -1852,7 +1852,7 @@ namespace XnaProject
             // get the current amount of soldiers for that stage
             int amount = instance.data.Group[id];
             // A stage holds 30 soldiers, so removing is blocked once all 30 are banked.
-            int maxTotal = 30;
+            int maxTotal = PlayerData.soldiersPerStage;
 
             #region -----ADD-----
 
@@ -1892,7 +1892,7 @@ namespace XnaProject
                         if (m.Id == id)
                         {
                             m.Id = bankId;
-                            m.MoveTo(groupPositions[4]);
+                            m.MoveTo(groupPositions[bankId]);
 
                             break;
                         }
@@ -1964,7 +1964,7 @@ namespace XnaProject
                         instance.data.Level[i].died = 0;
 
                         // move soldiers from the group to the bank
-                        instance.data.BankedSoldiers = 30;
+                        instance.data.BankedSoldiers = PlayerData.soldiersPerStage;
                     }
 
                     break;
@@ -1981,7 +1981,7 @@ namespace XnaProject
                         instance.data.Level[i].died = 0;
 
                         // move soldiers from the group to the bank
-                        instance.data.BankedSoldiers = 30;
+                        instance.data.BankedSoldiers = PlayerData.soldiersPerStage;
                     }
 
                     break;

@@ -204,8 +204,8 @@ namespace XnaProject
 
             // Snapshots taken before anything this frame changes, so UpdateAwards can compare old
             // and new army size and base count.
-            int prevArmySize = soldiersRemaining[1];
-            int prevNrOfBases = GetNumberOfBases(0);
+            int prevArmySize = soldiersRemaining[(int)PlayerIndex.Two];
+            int prevNrOfBases = GetNumberOfBases((int)PlayerIndex.One);
 
             #region Characters
 
@@ -247,7 +247,7 @@ namespace XnaProject
 
                 RefreshSoldiers(zone);
 
-                foreach (Soldier soldier in zone.Soldiers[1])
+                foreach (Soldier soldier in zone.Soldiers[(int)PlayerIndex.Two])
                 {
                     // Dying aliens drop what they carry before the zone list changes, so the item
                     // stays in the level.
@@ -265,18 +265,18 @@ namespace XnaProject
             #endregion
 
             #region Village 1
-            // The zone at index 1 may only build "Arnie" once player one holds every
+            // The zone at index PlayerIndex.Two may only build "Arnie" once player one holds every
             // zone but one; until then "Arnie" is blocked. The marker is only added when the list
             // is empty, so it is never added twice.
-            if (GetCapturedZones(0) >= level.Zones.Count - 1)
+            if (GetCapturedZones((int)PlayerIndex.One) >= level.Zones.Count - 1)
             {
-                level.Zones[1].CannotBuild.Clear();
+                level.Zones[(int)PlayerIndex.Two].CannotBuild.Clear();
             }
             else
             {
-                if (level.Zones[1].CannotBuild.Count == 0)
+                if (level.Zones[(int)PlayerIndex.Two].CannotBuild.Count == 0)
                 {
-                    level.Zones[1].CannotBuild.Add("Arnie");
+                    level.Zones[(int)PlayerIndex.Two].CannotBuild.Add("Arnie");
                 }
             }
 
@@ -285,7 +285,7 @@ namespace XnaProject
             #region Rumble
             // The screen shakes harder with each zone captured; shake stays set once turned on, as
             // it is never reset here.
-            shakeRange = GetCapturedZones(0);
+            shakeRange = GetCapturedZones((int)PlayerIndex.One);
             if (shakeRange > 0)
             {
                 shake = true;
@@ -697,7 +697,7 @@ namespace XnaProject
 
             foreach (Zone zone in level.Zones)
             {
-                foreach (Soldier alien in zone.Soldiers[1])
+                foreach (Soldier alien in zone.Soldiers[(int)PlayerIndex.Two])
                 {
                     if (alien.HasPickUp)
                     {
